@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class InviteRecordItem : MonoBehaviour
+{
+    public Text textDate;
+    public Text textName;
+    public Text textGold;
+    public Image imgLevel;
+    public GameObject objInfo;
+
+    public void Init(long unixTime, string name, Sprite spTag, int gold)
+    {
+        textDate.text = Constant.Unix2Str(unixTime, "MM月dd日");
+        textName.text = name;
+        textGold.text = $"{gold}";
+        imgLevel.sprite = spTag;
+        imgLevel.SetNativeSize();
+
+        // Name text is rebuilt first so the info container measures its updated width.
+        LayoutRebuilder.ForceRebuildLayoutImmediate(textName.GetComponent<RectTransform>());
+        LayoutRebuilder.ForceRebuildLayoutImmediate(objInfo.GetComponent<RectTransform>());
+        objInfo.GetComponent<ContentSizeFitter>().SetLayoutHorizontal();
+    }
+}

@@ -1,0 +1,98 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TurntableRecordUI : MonoBehaviour
+{
+    public GameObject objRecordList;
+
+    public GameObject objRecordListSV;
+
+    public Button btnClose;
+
+    public GameObject prefabRecordItem;
+
+    private void OnEnable()
+    {
+        btnClose.onClick.AddListener(delegate
+        {
+            GameCtrl.GetInstance().CloseTurntableRecordUI();
+        });
+        RequestUtils.Request("game/turntable/history", null, delegate(JSONObject res)
+        {
+            RenderTurntableRecordItems(res);
+        }, delegate
+        {
+        });
+    }
+
+    private void OnDisable()
+    {
+        btnClose.onClick.RemoveAllListeners();
+    }
+
+    /// <summary>
+    /// A null or empty history hides the scroll view and keeps the old items.
+    /// </summary>
+    public void RenderTurntableRecordItems(JSONObject jo)
+    {
+        if (jo == null || jo.IsNull)
+        {
+            objRecordListSV.gameObject.SetActive(false);
+        }
+        else if (jo == null || jo.IsNull || jo.Count <= 0)
+        {
+            objRecordListSV.gameObject.SetActive(false);
+        }
+        else
+        {
+            CreateRecordItems(jo);
+            InitRecordItems(jo);
+            // The parent rebuild is delayed by 0.1 seconds so child text sizes have settled before
+            // the content size is fitted.
+            LeanTween.delayedCall(0.1f, delegate
+            {
+                LayoutRebuilder.ForceRebuildLayoutImmediate(objRecordList.GetComponent<RectTransform>());
+                objRecordList.GetComponent<ContentSizeFitter>().SetLayoutVertical();
+            });
+        }
+    }
+
+    /// <summary>
+    /// Reuses existing rows, adding or removing only the difference. For example, 3 rows and 5
+    /// entries adds 2 rows, while 5 rows and 3 entries removes 2.
+    /// </summary>
+    private void CreateRecordItems(JSONObject listData)
+    {
+        objRecordListSV.gameObject.SetActive(true);
+        int num = listData.Count - objRecordList.transform.childCount;
+        if (num > 0)
+        {
+            for (int i = 0; i < num; i++)
+            {
+                Object.Instantiate(prefabRecordItem, objRecordList.transform);
+            }
+        }
+        else
+        {
+            for (int num2 = 0; num2 < -num; num2++)
+            {
+                // DestroyImmediate makes childCount and GetChild(0) reflect each removal right
+                // away inside the loop.
+                Object.DestroyImmediate(objRecordList.transform.GetChild(0).gameObject);
+            }
+        }
+    }
+
+    private void InitRecordItems(JSONObject listData)
+    {
+        // Entry i fills child i, so the row count must already match the entry count.
+        for (int num = listData.Count - 1; num >= 0; num--)
+        {
+            JSONObject jSONObject = listData[num];
+            long time = jSONObject["create_time"].i;
+            string reward = jSONObject["name"].str;
+            int num2 = (int)jSONObject["count"].i;
+            objRecordList.transform.GetChild(num).gameObject.GetComponent<TurntableRecordItem>().Init(time, reward, num2);
+        }
+    }
+}
