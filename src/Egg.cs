@@ -8,6 +8,14 @@ using System.Collections.Generic;
 /// </summary>
 public class Egg : MonoBehaviour
 {
+    /// <summary>
+    /// 可收取的蛋，与 egg_type 比较（灰色蛋、金蛋）
+    /// </summary>
+    public enum EggType
+    {
+        NormalEggs = EnumClass.GrowState.NORMALEGG,
+        RipeChicken = EnumClass.GrowState.GOLDEGG,
+    }
     public Image imageEgg;//蛋图片
     public List<Sprite> eggSpriteArray;
     public EnumClass.GrowState GROW_STATE;

@@ -1311,7 +1311,7 @@ public class GameMain : MonoBehaviour
         for (int i = 0; i < chickParent.childCount; i++)
         {
             GameObject trans = chickParent.GetChild(i).gameObject;
-            ObjectPool.instance.PutObject(trans);
+            ObjectPool.instance.PutObject(trans, 0);
         }
     }
 

@@ -317,7 +317,7 @@ public class HelpUI : MonoBehaviour
                     {
                         GameMain.GetInstance().GetGameData().guideInfo.is_tutorial = true;
                         GameMain.GetInstance().isCompleteNoviceGuide = GameMain.GetInstance().GetGameData().guideInfo.is_tutorial;
-                        GameMain.GetInstance().CallBackMature(jo["data"]);
+                        GameMain.GetInstance().CallBackMature(jo["data"], null);
                         Debug.Log("------------------------HelpOver TUTORIAL_FINISH jo " + jo);
                         //引导结束列表关闭
                         CloseALL();

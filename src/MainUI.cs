@@ -519,7 +519,7 @@ public class MainUI : MonoBehaviour
             }
             GameMain.GetInstance().GetGameData().config.egg_accelerate_used_times++;
             // The popup reward is re-rolled for the next round of eight taps.
-            AccelerateManager.GetInstance().InitPopupReward();
+            AccelerateManager.GetInstance().InitPopupReward(false);
             MySentManager.GetInstance().reportAppLog("complete_manualAcc");
         }
         SetTimeDown();

@@ -109,6 +109,12 @@ public class RedPacketUI : MonoBehaviour
     }
 
     //index 1.登录 2.幸运风 3.气泡
+    public static class RedPacketMode
+    {
+        public const int New = 1;
+        public const int WindFall = 2;
+    }
+
     public void InitData(int index, Action action)
     {
         _action = action;

@@ -1,0 +1,75 @@
+// Unity's part of the start: the scene "OneScene" as the game's code finds it (the objects it looks up by name
+// or path that carry one of its scripts, with those scripts attached and the panels that start hidden hidden),
+// and the prefabs that Resources.Load or a serialized prefab field must carry a script on.
+using System;
+using UnityEngine;
+
+namespace Example
+{
+    public static class Scene
+    {
+        /// <summary>Objects and their scripts, in the order Unity wakes them: the canvas's panels before GameMain
+        /// (MainUI.OnEnable finds no GameMain yet at load, as its check expects).</summary>
+        static readonly (string path, Type[] scripts, bool active)[] objects =
+        {
+            ("MainCanvas", new[] { typeof(Canvas) }, true),
+            ("GameMain", new[] { typeof(GameMain), typeof(GameCtrl) }, true),
+            ("MySentManager", new[] { typeof(MySentManager) }, true),
+            ("ObjectPool", new[] { typeof(ObjectPool) }, true),
+            ("EffectsManager", new[] { typeof(EffectsManager) }, true),
+            ("EcpmDataMgr", new[] { typeof(EcpmDataMgr) }, true),
+            ("MainCanvas/MainUIGroup/GameMenu/MainUI", new[] { typeof(MainUI) }, true),
+            ("MainCanvas/MainUIGroup/GameMenu/chicken/accelerateLayEgg", new[] { typeof(AccelerateUI) }, false),
+            ("MainCanvas/MainUIGroup/GameMenu/HorseRaceLamp", new[] { typeof(HorseRaceLamp) }, true),
+            ("MainCanvas/MainUIGroup/GameMenu/StealUI", new[] { typeof(StealUI) }, false),
+            ("MainCanvas/MainUIGroup/FriendUI", new[] { typeof(FriendUI) }, false),
+            ("MainCanvas/MainUIGroup/WithdrawUI", new[] { typeof(ContentCashLow) }, false),
+            ("MainCanvas/lowBar", new Type[0], true),
+            ("MainCanvas/LoadingUI", new Type[0], false),
+            ("MainCanvas/EggCollectUI", new[] { typeof(EggCollectUI) }, false),
+            ("MainCanvas/TurntableUI", new[] { typeof(TurntableUI) }, false),
+            ("MainCanvas/CertificationUI", new[] { typeof(CertificationUI) }, false),
+            ("MainCanvas/WXLoadingUI", new Type[0], false),
+            ("MainCanvas/RedPacketUI", new[] { typeof(RedPacketUI) }, false),
+            ("MainCanvas/RedPackeGratefultUI", new[] { typeof(RedPackeGratefulUI) }, false),
+            ("MainCanvas/UpdateVersionUI", new[] { typeof(CoerceUpdate) }, false),
+            ("MainCanvas/ReceiveCompleteUI", new[] { typeof(ReceiveCompleteUI) }, false),
+            ("MainCanvas/GuideMask", new[] { typeof(Guide) }, false),
+            ("MainCanvas/ClockInUI", new[] { typeof(ClockInUI) }, false),
+            ("MainCanvas/AccelerateTipsUI", new[] { typeof(AccelerateTipsUI) }, false),
+            ("MainCanvas/PrivacyPolicyUI", new[] { typeof(PrivacyPolicyUI) }, false),
+            ("MainCanvas/UserAgreementUI", new Type[0], false),
+            ("MainCanvas/HenhouseUI", new[] { typeof(HenHouseUI) }, false),
+            ("MainCanvas/PiggyBankUI", new[] { typeof(PiggyBankUI) }, false),
+            ("MainCanvas/WithdrawalsRecordUI", new Type[0], false),
+            ("MainCanvas/HelpUI", new[] { typeof(HelpUI) }, true),
+        };
+
+        /// <summary>Builds the scene (Engine.SceneBuilder); Unity wakes its objects once it is all there.</summary>
+        public static void Build(string sceneName)
+        {
+            GameObject toast = Engine.CreatePrefab("ToastUI");
+            toast.AddComponent<ToastUI>();
+            GameObject audio = Engine.CreatePrefab("AudioCtrl");
+            audio.tag = "AudioCtrl";
+            audio.AddComponent<AudioCtrl>();
+            Engine.Prefabs["Prefabs/Audio/AudioCtrl"] = audio;
+
+            foreach (var (path, scripts, active) in objects)
+            {
+                GameObject go = GameObject.Find(path);
+                foreach (Type script in scripts) go.AddComponent(script);
+                go.SetActive(active);
+            }
+            SetPrefab(GameObject.Find("GameMain").GetComponent<GameCtrl>(), "toastUIPrf", toast);
+        }
+
+        /// <summary>Points a serialized prefab field at the prefab, dropping the blank object that stood in.</summary>
+        static void SetPrefab(Component owner, string field, GameObject prefab)
+        {
+            var f = owner.GetType().GetField(field);
+            if (f.GetValue(owner) is GameObject blank) UnityEngine.Object.DestroyImmediate(blank);
+            f.SetValue(owner, prefab);
+        }
+    }
+}
