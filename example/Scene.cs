@@ -45,6 +45,13 @@ namespace Example
             ("MainCanvas/HelpUI", new[] { typeof(HelpUI) }, true),
         };
 
+        /// <summary>Parts of screens that the game shows when it needs them: hidden in the scene.</summary>
+        static readonly string[] hidden =
+        {
+            "MainCanvas/HelpUI/hand", "MainCanvas/HelpUI/helpInfoGroup", "MainCanvas/HelpUI/helpInfoGroupBgBtn",
+            "MainCanvas/HelpUI/shieldBg",
+        };
+
         /// <summary>Builds the scene (Engine.SceneBuilder); Unity wakes its objects once it is all there.</summary>
         public static void Build(string sceneName)
         {
@@ -61,15 +68,32 @@ namespace Example
                 foreach (Type script in scripts) go.AddComponent(script);
                 go.SetActive(active);
             }
-            SetPrefab(GameObject.Find("GameMain").GetComponent<GameCtrl>(), "toastUIPrf", toast);
+            foreach (string path in hidden) GameObject.Find(path).SetActive(false);
+            foreach (HelpInfoPanel panel in GameObject.Find("MainCanvas/HelpUI").GetComponent<HelpUI>().helpInfoPanelArray)
+                panel.gameObject.SetActive(false);
+            Link(GameObject.Find("GameMain").GetComponent<GameCtrl>(), "toastUIPrf", toast);
+
+            // GameMain's references into the home screen.
+            var main = GameObject.Find("GameMain").GetComponent<GameMain>();
+            Transform menu = GameObject.Find("MainCanvas/MainUIGroup/GameMenu").transform;
+            Link(main, "eggArrObj", menu.Find("eggArray").gameObject);
+            foreach (Egg egg in main.eggArray) egg.transform.SetParent(main.eggArrObj.transform, false);
+            Link(main, "accelerateLayEggObj", menu.Find("chicken/accelerateLayEgg").gameObject);
+            Link(main, "redPacketText", menu.Find("MainUI").GetComponent<MainUI>().redpacketText);
+            main.redPacketText.text = "0";
+            Link(main, "accelerateVideoGuideBtn", main.accelerateLayEggObj.GetComponent<AccelerateUI>().accelerateVideoGuideBtn.gameObject);
+            Link(main, "multipleGetRewardGuideBtn", GameObject.Find("MainCanvas/EggCollectUI").GetComponent<EggCollectUI>().goldMultipleGetBtn.gameObject);
+            Link(main, "redPacketSureGuideBtn", GameObject.Find("MainCanvas/ReceiveCompleteUI").GetComponent<ReceiveCompleteUI>().sureBtn.gameObject);
         }
 
-        /// <summary>Points a serialized prefab field at the prefab, dropping the blank object that stood in.</summary>
-        static void SetPrefab(Component owner, string field, GameObject prefab)
+        /// <summary>Points a serialized field at the scene's object or a prefab, dropping the blank object that
+        /// stood in for it.</summary>
+        static void Link(Component owner, string field, object value)
         {
             var f = owner.GetType().GetField(field);
-            if (f.GetValue(owner) is GameObject blank) UnityEngine.Object.DestroyImmediate(blank);
-            f.SetValue(owner, prefab);
+            GameObject blank = f.GetValue(owner) is Component c ? c.gameObject : f.GetValue(owner) as GameObject;
+            if (blank != null && blank.transform.parent == owner.transform) UnityEngine.Object.DestroyImmediate(blank);
+            f.SetValue(owner, value);
         }
     }
 }

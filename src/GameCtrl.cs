@@ -115,6 +115,7 @@ public class GameCtrl : MonoBehaviour
 
         wXLoadingUI = GameMain.GetInstance().mainCanvas.transform.Find("WXLoadingUI").gameObject;
         someUIList.Add(wXLoadingUI);
+        wXLoadingUI.transform.Find("wxLoginBtn").GetComponent<Button>().onClick.AddListener(() => MySentManager.GetInstance().LoginWX());
 
         redPacketUI = GameMain.GetInstance().mainCanvas.transform.Find("RedPacketUI").GetComponent<RedPacketUI>();
         someUIList.Add(redPacketUI.gameObject);

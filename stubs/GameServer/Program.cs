@@ -1,7 +1,7 @@
 // GameServer: a plain stand-in for the game's server. It listens on 127.0.0.1 only and logs each request on one
 // line. A path is answered from the JSON file data/<path>.json (repeated slashes folded, so "//user/verify" reads
 // data/user/verify.json; a path already ending .json, e.g. apk/reward.json, reads data/<path>), an image path
-// (.png/.jpg/.jpeg) with a blank PNG made here, the log report "a" with {"code":0}, anything else with 404.
+// (.png/.jpg/.jpeg) with a blank PNG made here, a file kept in the data folder under the path's own name as it is, the log report "a" with {"code":0}, anything else with 404.
 // It keeps no game rules: a path answers whatever its file holds, whatever was sent.
 // Usage: GameServer [port, default 22930] [data folder, default the data folder beside GameServer.csproj]
 using System.Buffers.Binary;
@@ -75,7 +75,8 @@ async Task Serve(TcpClient client)
     if (lower.EndsWith(".png") || lower.EndsWith(".jpg") || lower.EndsWith(".jpeg"))
         return (200, "image/png", blankPng, "blank png");
     if (path == "a") return (200, "application/json; charset=utf-8", Encoding.UTF8.GetBytes("{\"code\":0}"), "log report");
-    string file = Path.Combine(dataDir, lower.EndsWith(".json") ? path : path + ".json");
+    // A file kept under its own name (e.g. an APK to download) is served as it is.
+    string file = Path.Combine(dataDir, lower.EndsWith(".json") || File.Exists(Path.Combine(dataDir, path)) ? path : path + ".json");
     if (path.Length > 0 && !segments.Contains("..") && File.Exists(file))
         return (200, "application/json; charset=utf-8", File.ReadAllBytes(file), Path.GetRelativePath(dataDir, file));
     return (404, "text/plain; charset=utf-8", Encoding.UTF8.GetBytes("not found: " + path), "not found (no " + Path.GetRelativePath(dataDir, file) + ")");

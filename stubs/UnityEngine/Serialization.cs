@@ -12,8 +12,9 @@ namespace UnityEngine
 {
     internal static class Serialization
     {
-        /// <summary>How many blank entries a serialized array of engine objects gets: the smallest count that
-        /// every fixed index the game's code uses fits (HelpUI opens help panel 5).</summary>
+        /// <summary>How many blank entries a serialized array or list of engine objects gets: the smallest count that
+        /// every fixed index the game's code uses fits (HelpUI opens help panel 5; an egg's sprite list is indexed by
+        /// its five states).</summary>
         internal const int ArrayLength = 6;
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         [ThreadStatic] static List<Type> filling;
@@ -64,15 +65,18 @@ namespace UnityEngine
         static object Blank(Type t, string name, GameObject owner)
         {
             if (t == typeof(string)) return "";
-            if (t.IsArray)
+            bool list = t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+            if (t.IsArray || list)
             {
-                Type e = t.GetElementType();
-                if (!typeof(Object).IsAssignableFrom(e)) return Array.CreateInstance(e, 0);
-                var arr = Array.CreateInstance(e, ArrayLength);
-                for (int i = 0; i < ArrayLength; i++) arr.SetValue(Blank(e, name + "[" + i + "]", owner), i);
+                Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                int n = typeof(Object).IsAssignableFrom(e) ? ArrayLength : 0;
+                var items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(e));
+                for (int i = 0; i < n; i++) items.Add(Blank(e, name + "[" + i + "]", owner));
+                if (list) return items;
+                var arr = Array.CreateInstance(e, n);
+                items.CopyTo(arr, 0);
                 return arr;
             }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
             if (t == typeof(GameObject)) return Child(owner, name);
             if (typeof(Component).IsAssignableFrom(t))
             {

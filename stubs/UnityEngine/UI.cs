@@ -71,7 +71,9 @@ namespace UnityEngine.EventSystems
         {
             if (target == null || !target.activeInHierarchy) return false;
             var handlers = target.components.Where(c => !c.destroyed && (!(c is Behaviour b) || b.enabled)).OfType<T>().ToList();
-            foreach (var h in handlers) functor(h, eventData);
+            foreach (var h in handlers)
+                try { functor(h, eventData); }
+                catch (Exception e) { Engine.Report(e); }
             return handlers.Count > 0;
         }
         /// <summary>The object itself or the nearest parent that has a handler of type T.</summary>
@@ -127,7 +129,10 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
-        public Material material;
+        static readonly Material defaultMaterial = new Material { name = "Default UI Material" };
+        Material _material;
+        /// <summary>The shared default material unless one is set, as in Unity.</summary>
+        public Material material { get { return _material ?? defaultMaterial; } set { _material = value; } }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public virtual void SetNativeSize() { }
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
@@ -88,9 +89,14 @@ namespace Game.Tests
         /// <summary>The server's log lines of requests to a path ("POST /user/visit …").</summary>
         public List<string> Requests(string path)
         {
-            Thread.Sleep(50);
+            // The server logs in order: once a marker request's line has come, every earlier line has too.
+            string marker = "sync-" + Guid.NewGuid().ToString("N");
+            using (var http = new HttpClient()) http.GetAsync(WebRequests.Server + "/" + marker).Wait();
+            for (int i = 0; i < 500 && !Logged(marker); i++) Thread.Sleep(10);
             lock (requests) return requests.Where(l => l.Contains(" /" + path.TrimStart('/') + " ") || l.Contains("//" + path.TrimStart('/') + " ")).ToList();
         }
+
+        bool Logged(string text) { lock (requests) return requests.Any(l => l.Contains(text)); }
 
         public T Find<T>(string path) where T : Component { return Player.Resolve(path).GetComponent<T>(); }
 
@@ -120,6 +126,12 @@ namespace Game.Tests
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             return port;
+        }
+
+        /// <summary>A file of the server stand-in's shipped data folder.</summary>
+        public static string ShippedData(string file)
+        {
+            return File.ReadAllText(Path.Combine(RepoRoot(), "stubs", "GameServer", "data", file));
         }
 
         static string RepoRoot()

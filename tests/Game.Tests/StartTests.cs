@@ -1,10 +1,24 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
+    /// <summary>The start: visit, certification, WeChat bind, version check, tutorial, quitting.</summary>
     public class StartTests
     {
+        const string Home = "MainCanvas/MainUIGroup/GameMenu";
+
+        static Harness ReturningPlayer(Dictionary<string, string> data = null)
+        {
+            var game = new Harness(data: data);
+            PlayerPrefs.SetInt("IsBindWx", 1);
+            return game;
+        }
+
         [Fact]
         public void WithNoServerTheVisitFailsWithItsToastAndTheSceneReloads()
         {
@@ -17,6 +31,149 @@ namespace Game.Tests
                 Assert.Contains("[toast] 网络链接不好，请重新进入", game.Screen.ToString());
                 Assert.NotSame(first, GameMain.GetInstance());
                 Assert.Empty(Engine.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void AReturningPlayerReachesTheHomeScreenWithTheServersEggsAndTotal()
+        {
+            using (var game = ReturningPlayer().Open(2f))
+            {
+                foreach (var path in new[] { "user/visit", "ad/conf", "client/version", "game/relateconfig", "user/tutorial/status", "game/egg" })
+                    Assert.Single(game.Requests(path));
+                Assert.Equal("1280", game.Find<Text>(Home + "/MainUI/redpacketText").text);
+                Assert.Equal("eggSpriteArray[1]", game.Find<Image>(Home + "/eggArray/eggArray[1]/imageEgg").sprite.name);
+                Assert.False(game.Player.Resolve(Home + "/eggArray/eggArray[5]/imageEgg").activeSelf);
+                Assert.False(GameCtrl.GetInstance().loadingUI.activeSelf);
+                Assert.Empty(Engine.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void AnUnverifiedPlayerCertifiesAndTheStartGoesOn()
+        {
+            string visit = Harness.ShippedData("user/visit.json").Replace("\"is_verified\":1", "\"is_verified\":0");
+            using (var game = ReturningPlayer(new Dictionary<string, string> { ["user/visit.json"] = visit }).Open())
+            {
+                const string ui = "MainCanvas/CertificationUI";
+                Assert.True(game.Player.Resolve(ui).activeSelf);
+                Assert.Empty(game.Requests("client/version"));
+
+                game.Do("tap " + ui + "/agreeBtn");
+                Assert.Contains("[toast] 姓名不可为空！！！", game.Screen.ToString());
+                game.Do("type " + ui + "/nameInput 张三");
+                game.Do("type " + ui + "/numInput 11010519491231002X");
+                game.Do("tap " + ui + "/agreeBtn");
+                Assert.True(game.Player.Resolve(ui + "/tips").activeSelf);
+                Assert.Empty(game.Requests("user/verify"));
+
+                game.Do("toggle " + ui + "/toggle");
+                game.Do("tap " + ui + "/agreeBtn", 2f);
+                Assert.Contains("\"id_no\":\"11010519491231002X\"", Assert.Single(game.Requests("user/verify")));
+                Assert.False(game.Player.Resolve(ui).activeSelf);
+                Assert.Single(game.Requests("client/version"));
+                Assert.Single(game.Requests("game/egg"));
+            }
+        }
+
+        [Fact]
+        public void APlayerWhoHasNotBoundWeChatLogsInFromTheLoadingScreen()
+        {
+            using (var game = new Harness().Open())
+            {
+                Assert.True(GameCtrl.GetInstance().wXLoadingUI.activeSelf);
+                Assert.Empty(game.Requests("game/egg"));
+
+                game.Do("tap MainCanvas/WXLoadingUI/wxLoginBtn", 2f);
+                Assert.Equal("loginWx", com.teldalin.game.yqlsd.UnityBridge.Actions.Single().Key);
+                Assert.Contains("\"code\":\"wx-code-", Assert.Single(game.Requests("user/wx/bind")));
+                Assert.False(GameCtrl.GetInstance().wXLoadingUI.activeSelf);
+                Assert.Equal(1, PlayerPrefs.GetInt("IsBindWx"));
+                Assert.Single(game.Requests("game/egg"));
+                Assert.Equal("1280", game.Find<Text>(Home + "/MainUI/redpacketText").text);
+            }
+        }
+
+        [Fact]
+        public void ANewerVersionOpensTheForcedUpdateWhichDownloadsAndInstalls()
+        {
+            var data = new Dictionary<string, string>
+            {
+                ["client/version.json"] = "{\"code\":0,\"msg\":\"\",\"data\":{\"version_name\":\"1.1.0\",\"app_version_code\":2,\"download_url\":\"http://cdn.config.example/apk/eggs-1.1.0.apk\"}}",
+                ["apk/eggs-1.1.0.apk"] = "APK",
+            };
+            using (var game = ReturningPlayer(data))
+            {
+                game.Player.Open();
+                GameMain.GetInstance().isApprove = false;
+                game.Wait(1f);
+
+                Assert.True(GameCtrl.GetInstance().versionUpdateUI.activeSelf);
+                Assert.Equal("http://cdn.config.example/apk/eggs-1.1.0.apk", CoerceUpdate.DownLoadApkUrl);
+                Assert.Empty(game.Requests("game/egg"));
+
+                game.Do("tap MainCanvas/UpdateVersionUI/btnUpdate");
+                Assert.Single(game.Requests("apk/eggs-1.1.0.apk"));
+                Assert.Equal("APK", File.ReadAllText(Path.Combine(Application.persistentDataPath, "update.apk")));
+                Assert.Contains("installAPK", game.Screen.ToString());
+            }
+        }
+
+        [Fact]
+        public void InReviewModeTheVersionCheckNeverAsksForAnUpdate()
+        {
+            var data = new Dictionary<string, string>
+            {
+                ["client/version.json"] = "{\"code\":0,\"msg\":\"\",\"data\":{\"version_name\":\"9.0.0\",\"app_version_code\":9,\"download_url\":\"http://cdn.config.example/apk/x.apk\"}}",
+            };
+            using (var game = ReturningPlayer(data).Open())
+            {
+                Assert.False(GameCtrl.GetInstance().versionUpdateUI.activeSelf);
+                Assert.Single(game.Requests("game/egg"));
+            }
+        }
+
+        [Fact]
+        public void ANewPlayerIsGuidedThroughTheTutorialToItsFinish()
+        {
+            var data = new Dictionary<string, string>
+            {
+                ["user/tutorial/status.json"] = "{\"code\":0,\"msg\":\"\",\"data\":{\"is_tutorial\":false,\"tutorial_packet\":50}}",
+            };
+            using (var game = ReturningPlayer(data).Open(2f))
+            {
+                Assert.Empty(game.Requests("game/egg"));
+                Assert.Equal(HelpUI.HelpState.HelpStep1, HelpUI.StepNum);
+                Assert.True(game.Player.Resolve("MainCanvas/HelpUI/helpInfoPanelArray[0]").activeInHierarchy);
+
+                game.Do("tap MainCanvas/HelpUI/helpInfoGroupBgBtn");
+                Assert.Equal(HelpUI.HelpState.HelpStep2, HelpUI.StepNum);
+                game.Do("tap " + Home + "/chicken/accelerateLayEgg/accelerateVideoGuideBtn", 1.5f);
+                Assert.Equal(HelpUI.HelpState.HelpStep3, HelpUI.StepNum);
+                game.Do("tap " + Home + "/eggArray/eggArray[1]");
+                Assert.Equal(HelpUI.HelpState.HelpStep4, HelpUI.StepNum);
+                game.Do("tap MainCanvas/EggCollectUI/goldMultipleGetBtn");
+                Assert.Equal(HelpUI.HelpState.HelpStep5, HelpUI.StepNum);
+                game.Do("tap MainCanvas/ReceiveCompleteUI/sureBtn", 2f);
+
+                Assert.Single(game.Requests("game/egg/tutorial/finish"));
+                Assert.True(GameMain.GetInstance().isCompleteNoviceGuide);
+                Assert.Equal(1280, GameMain.GetInstance().GetGameData().config.total_packet);
+                Assert.Equal("eggSpriteArray[1]", game.Find<Image>(Home + "/eggArray/eggArray[3]/imageEgg").sprite.name);
+                Assert.True(Engine.Exceptions.Count == 0, game.Screen.ToString());
+            }
+        }
+
+        [Fact]
+        public void BackTwiceQuitsAndBackOnceOnlyWarns()
+        {
+            using (var game = ReturningPlayer().Open(3f))
+            {
+                game.Do("back");
+                Assert.Contains("[toast] 再次点击后退键退出游戏!", game.Screen.ToString());
+                Assert.False(Engine.QuitRequested);
+                game.Do("back");
+                Assert.True(Engine.QuitRequested);
             }
         }
     }
