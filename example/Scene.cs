@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Example
 {
-    public static class Scene
+    public static partial class Scene
     {
         /// <summary>Objects and their scripts, in the order Unity wakes them: the canvas's panels before GameMain
         /// (MainUI.OnEnable finds no GameMain yet at load, as its check expects).</summary>
@@ -42,6 +42,22 @@ namespace Example
             ("MainCanvas/HenhouseUI", new[] { typeof(HenHouseUI) }, false),
             ("MainCanvas/PiggyBankUI", new[] { typeof(PiggyBankUI) }, false),
             ("MainCanvas/WithdrawalsRecordUI", new Type[0], false),
+            ("MainCanvas/SignInUI", new[] { typeof(SignInUI) }, false),
+            ("MainCanvas/TaskUI", new Type[0], false),
+            ("MainCanvas/TaskSpecialUI", new[] { typeof(TaskSpecialUI) }, false),
+            ("MainCanvas/InviteUI", new[] { typeof(InviteUI) }, false),
+            ("MainCanvas/InviteRecordUI", new[] { typeof(InviteRecordUI) }, false),
+            ("MainCanvas/InviteHelpUI", new[] { typeof(InviteHelpUI) }, false),
+            ("MainCanvas/ShareUI", new[] { typeof(ShareUI) }, false),
+            ("MainCanvas/SettingUI", new[] { typeof(SettingUI) }, false),
+            ("MainCanvas/AccountCancellationUI", new[] { typeof(AccountCancellationUI) }, false),
+            ("MainCanvas/HowToPlayUI", new[] { typeof(HowToPlayUI) }, false),
+            ("MainCanvas/ProtectionGuidelinesUI", new[] { typeof(ProtectionGuidelinesUI) }, false),
+            ("MainCanvas/ReceiveUI", new[] { typeof(ReceiveUI) }, false),
+            ("MainCanvas/TurntableCompleteUI", new[] { typeof(TurntableCompleteUI) }, false),
+            ("MainCanvas/TurntableRecordUI", new[] { typeof(TurntableRecordUI) }, false),
+            ("MainCanvas/TurntableHelpUI", new[] { typeof(TurntableHelpUI) }, false),
+            ("MainCanvas/TurntableResetUI", new[] { typeof(TurntableResetUI) }, false),
             ("MainCanvas/HelpUI", new[] { typeof(HelpUI) }, true),
         };
 
@@ -84,11 +100,26 @@ namespace Example
             Link(main, "accelerateVideoGuideBtn", main.accelerateLayEggObj.GetComponent<AccelerateUI>().accelerateVideoGuideBtn.gameObject);
             Link(main, "multipleGetRewardGuideBtn", GameObject.Find("MainCanvas/EggCollectUI").GetComponent<EggCollectUI>().goldMultipleGetBtn.gameObject);
             Link(main, "redPacketSureGuideBtn", GameObject.Find("MainCanvas/ReceiveCompleteUI").GetComponent<ReceiveCompleteUI>().sureBtn.gameObject);
+
+            // Each screen's own references and parts, as the scene holds them.
+            BuildEggs(main);
+            BuildAds(main);
+            BuildFriends(main);
+            BuildInvite(main);
+            BuildDaily(main);
+            BuildCash(main);
         }
+
+        static partial void BuildEggs(GameMain main);
+        static partial void BuildAds(GameMain main);
+        static partial void BuildFriends(GameMain main);
+        static partial void BuildInvite(GameMain main);
+        static partial void BuildDaily(GameMain main);
+        static partial void BuildCash(GameMain main);
 
         /// <summary>Points a serialized field at the scene's object or a prefab, dropping the blank object that
         /// stood in for it.</summary>
-        static void Link(Component owner, string field, object value)
+        internal static void Link(Component owner, string field, object value)
         {
             var f = owner.GetType().GetField(field);
             GameObject blank = f.GetValue(owner) is Component c ? c.gameObject : f.GetValue(owner) as GameObject;

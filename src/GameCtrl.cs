@@ -152,6 +152,54 @@ public class GameCtrl : MonoBehaviour
 
         withdrawalsRecordUI = GameMain.GetInstance().mainCanvas.transform.Find("WithdrawalsRecordUI").gameObject;
         someUIList.Add(withdrawalsRecordUI);
+
+        signinUI = GameMain.GetInstance().mainCanvas.transform.Find("SignInUI").gameObject;
+        someUIList.Add(signinUI);
+
+        taskUI = GameMain.GetInstance().mainCanvas.transform.Find("TaskUI").gameObject;
+        someUIList.Add(taskUI);
+
+        taskSpecialUI = GameMain.GetInstance().mainCanvas.transform.Find("TaskSpecialUI").gameObject;
+        someUIList.Add(taskSpecialUI);
+
+        inviteUI = GameMain.GetInstance().mainCanvas.transform.Find("InviteUI").gameObject;
+        someUIList.Add(inviteUI);
+
+        inviteRecordUI = GameMain.GetInstance().mainCanvas.transform.Find("InviteRecordUI").gameObject;
+        someUIList.Add(inviteRecordUI);
+
+        inviteHelpUI = GameMain.GetInstance().mainCanvas.transform.Find("InviteHelpUI").gameObject;
+        someUIList.Add(inviteHelpUI);
+
+        shareUI = GameMain.GetInstance().mainCanvas.transform.Find("ShareUI").gameObject;
+        someUIList.Add(shareUI);
+
+        settingUI = GameMain.GetInstance().mainCanvas.transform.Find("SettingUI").gameObject;
+        someUIList.Add(settingUI);
+
+        accountCancellationUI = GameMain.GetInstance().mainCanvas.transform.Find("AccountCancellationUI").gameObject;
+        someUIList.Add(accountCancellationUI);
+
+        howToPlayUI = GameMain.GetInstance().mainCanvas.transform.Find("HowToPlayUI").gameObject;
+        someUIList.Add(howToPlayUI);
+
+        protectionGuidelinesUI = GameMain.GetInstance().mainCanvas.transform.Find("ProtectionGuidelinesUI").gameObject;
+        someUIList.Add(protectionGuidelinesUI);
+
+        receiveUI = GameMain.GetInstance().mainCanvas.transform.Find("ReceiveUI").gameObject;
+        someUIList.Add(receiveUI);
+
+        turntableCompleteUI = GameMain.GetInstance().mainCanvas.transform.Find("TurntableCompleteUI").gameObject;
+        someUIList.Add(turntableCompleteUI);
+
+        turntableRecordUI = GameMain.GetInstance().mainCanvas.transform.Find("TurntableRecordUI").gameObject;
+        someUIList.Add(turntableRecordUI);
+
+        turntableHelpUI = GameMain.GetInstance().mainCanvas.transform.Find("TurntableHelpUI").gameObject;
+        someUIList.Add(turntableHelpUI);
+
+        turntableResetUI = GameMain.GetInstance().mainCanvas.transform.Find("TurntableResetUI").gameObject;
+        someUIList.Add(turntableResetUI);
     }
 
     string pos;
