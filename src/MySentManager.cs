@@ -705,7 +705,8 @@ public class MySentManager : MonoBehaviour
     IEnumerator SendPost(string url, JSONObject data, Action<JSONObject> cbSuccess, Action<string> cbFail)
     {
         UploadHandler encBodyHandler;
-        // data must not be null; it is serialized unconditionally on both branches.
+        // A request with no data goes out with an empty object as its body.
+        if (data == null) data = new JSONObject();
         if (Constant.IsEncrypte())
         {
             encBodyHandler = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(GetEncrypteMsgBody(data.ToString())));
