@@ -66,7 +66,7 @@ public class StealUI : MonoBehaviour
             MySentManager.GetInstance().PostRequest("game/egg/stealegg/info", jsonInfo, jo =>
             {
                 InitInfo(friendInfo);
-                FriendManager.GetInstance().UpdateFriendEggs(jo);
+                FriendManager.GetInstance().UpdateFriendEggs(jo["data"]);
                 GameMain.GetInstance().RefreshEggs(FriendManager.GetInstance().EggList);
 
             }, err =>

@@ -123,6 +123,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterAFailedDrawTheRefreshReloadsTheFriendsEggs()
+        {
+            using (var game = ReturningPlayer().Open(2f))
+            {
+                VisitFirstFriend(game);
+                File.Delete(Path.Combine(game.DataDir, "game/egg/stealegg.json"));
+
+                game.Do("tap " + Steal + "/randomStealEggBtn", 3f);
+                Assert.Contains("[toast] 网络状况不好,请稍后", game.Screen.ToString());
+                Assert.Equal(2, game.Requests("game/egg/stealegg/info").Count);
+                Assert.Equal(new[] { 0, 1, 0, 2, 3, 4 }, FriendManager.GetInstance().EggList.Select(e => e.egg_type));
+                Assert.Empty(Engine.Exceptions);
+            }
+        }
+
+        [Fact]
         public void AProFriendIsAddedAfterWatchingAnAd()
         {
             using (var game = ReturningPlayer())
