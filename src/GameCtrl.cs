@@ -817,6 +817,7 @@ public class GameCtrl : MonoBehaviour
 
     public void OpenInviteHelpUI(string avatarUrl,string inviteUrl)
     {
+        inviteHelpUI.GetComponent<InviteHelpUI>().Init(avatarUrl, inviteUrl);
         inviteHelpUI.SetActive(true);
     }
 
