@@ -919,6 +919,8 @@ public class GameMain : MonoBehaviour
         GameCtrl.GetInstance().CloseLoadingUI();
         if (isCompleteNoviceGuide && isLogin)
         {
+            AccelerateManager.GetInstance().InitEggAccelerateRewards(isLogin);
+            AccelerateManager.GetInstance().InitEggConfigInfo(isLogin);
             AccelerateManager.GetInstance().InitPopupReward(isLogin);
             if (!gameData.gameConfig.login_config.login_reward && gameData.config.is_new_user == 2)
             {
