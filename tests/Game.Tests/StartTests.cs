@@ -152,7 +152,7 @@ namespace Game.Tests
                 Assert.Equal(HelpUI.HelpState.HelpStep3, HelpUI.StepNum);
                 game.Do("tap " + Home + "/eggArray/eggArray[1]");
                 Assert.Equal(HelpUI.HelpState.HelpStep4, HelpUI.StepNum);
-                game.Do("tap MainCanvas/EggCollectUI/goldMultipleGetBtn");
+                game.Do("tap MainCanvas/EggCollectUI/goldEggPanel/goldMultipleGetBtn");
                 Assert.Equal(HelpUI.HelpState.HelpStep5, HelpUI.StepNum);
                 game.Do("tap MainCanvas/ReceiveCompleteUI/sureBtn", 2f);
 
