@@ -82,9 +82,9 @@ namespace Game.Tests
                 game.Do("tap " + Steal + "/randomStealEggBtn", 6f);
                 Assert.Single(game.Requests("game/egg/stealegg"));
                 Assert.False(HorseRaceLamp.GetInstance().isOnClickPlaying);
-                Assert.Equal("X 20", game.Find<Text>("MainCanvas/EggCollectUI/normalRedpacketpriceText").text);
+                Assert.Equal("X 20", game.Find<Text>("MainCanvas/EggCollectUI/normalEggPanel/normalRedpacketpriceText").text);
 
-                game.Do("tap MainCanvas/EggCollectUI/normalSellBtn", 1f);
+                game.Do("tap MainCanvas/EggCollectUI/normalEggPanel/normalSellBtn", 1f);
                 string sell = Assert.Single(game.Requests("game/egg/stealsell"));
                 Assert.Contains("\"pos\":2", sell);
                 Assert.Contains("\"nickname\":\"小花\"", sell);
