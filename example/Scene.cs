@@ -23,7 +23,7 @@ namespace Example
             ("MainCanvas/MainUIGroup/GameMenu/HorseRaceLamp", new[] { typeof(HorseRaceLamp) }, true),
             ("MainCanvas/MainUIGroup/GameMenu/StealUI", new[] { typeof(StealUI) }, false),
             ("MainCanvas/MainUIGroup/FriendUI", new[] { typeof(FriendUI) }, false),
-            ("MainCanvas/MainUIGroup/WithdrawUI", new[] { typeof(ContentCashLow) }, false),
+            ("MainCanvas/MainUIGroup/WithdrawUI", new Type[0], false),
             ("MainCanvas/lowBar", new Type[0], true),
             ("MainCanvas/LoadingUI", new Type[0], false),
             ("MainCanvas/EggCollectUI", new[] { typeof(EggCollectUI) }, false),

@@ -152,6 +152,7 @@ public class GameCtrl : MonoBehaviour
 
         withdrawalsRecordUI = GameMain.GetInstance().mainCanvas.transform.Find("WithdrawalsRecordUI").gameObject;
         someUIList.Add(withdrawalsRecordUI);
+        withdrawalsRecordUI.transform.Find("closeBtn").GetComponent<Button>().onClick.AddListener(CloseWithdrawalsRecordUI);
 
         signinUI = GameMain.GetInstance().mainCanvas.transform.Find("SignInUI").gameObject;
         someUIList.Add(signinUI);

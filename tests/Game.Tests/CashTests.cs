@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Cash-out: tiers, balance, withdraw, sign-in, record.</summary>
+    public class CashTests
+    {
+        const string MainUI = "MainCanvas/MainUIGroup/GameMenu/MainUI";
+        const string Content = "MainCanvas/MainUIGroup/WithdrawUI/ScrollView/Viewport/Content";
+        const string Pad = Content + "/objCashPad";
+        const string Items = Pad + "/objNormalCashList";
+
+        static Harness ReturningPlayer(Dictionary<string, string> data = null)
+        {
+            var game = new Harness(data: data);
+            PlayerPrefs.SetInt("IsBindWx", 1);
+            return game;
+        }
+
+        [Fact]
+        public void TheWithdrawTabShowsTiersAndBalanceAndWithdrawsThePickedTier()
+        {
+            using (var game = ReturningPlayer())
+            {
+                game.Player.Open();
+                GameMain.GetInstance().isApprove = false;
+                game.Wait(2f);
+                game.Do("tap " + MainUI + "/withdrawBtn", 1f);
+
+                Assert.Equal("0.5元", game.Find<Text>(Content + "/objUserInfoPad/textMoney").text);
+                Assert.Equal("1280", game.Find<Text>(Content + "/objUserInfoPad/textCoin").text);
+                Assert.Equal(new[] { "0.3元", "1元", "5元", "20元" },
+                    Enumerable.Range(0, 4).Select(i => game.Find<Text>(Items + "/item" + i + "/textMoney").text));
+                Assert.Equal("-3000", game.Find<Text>(Items + "/item0/textCoin").text);
+                Assert.StartsWith("1.每天可提现1次\n2.", game.Find<Text>(Content + "/textCashDesc").text);
+
+                game.Do("tap " + Items + "/item1/btnCash");
+                game.Do("tap " + Content + "/btnCash");
+                Assert.Contains("[toast] 红包不足", game.Screen.ToString());
+                Assert.Empty(game.Requests("pay/start"));
+
+                game.Do("tap " + Items + "/item0/btnCash");
+                game.Do("tap " + Content + "/btnCash", 2f);
+                Assert.Single(game.Requests("game/egg/payguide"));
+                Assert.Contains("\"id\":1", Assert.Single(game.Requests("pay/start")));
+                Assert.Contains("[toast] 提现成功", game.Screen.ToString());
+
+                game.Do("tap " + Pad + "/btnSignIn");
+                Assert.Single(game.Requests("user/pay/sign"));
+                Assert.EndsWith("当前签到：2 / 5", game.Find<Text>(Pad + "/signInText").text);
+
+                game.Do("tap " + Pad + "/btnCashRecord");
+                Assert.True(GameCtrl.GetInstance().withdrawalsRecordUI.activeSelf);
+                game.Do("tap MainCanvas/WithdrawalsRecordUI/closeBtn");
+                Assert.False(GameCtrl.GetInstance().withdrawalsRecordUI.activeSelf);
+                Assert.True(Engine.Exceptions.Count == 0, game.Screen.ToString());
+            }
+        }
+
+        [Fact]
+        public void AWithdrawalThatNeedsAuthorisationOpensWeChatLoginInsteadOfAToast()
+        {
+            var data = new Dictionary<string, string> { ["pay/start.json"] = "{\"code\":20513,\"msg\":\"需要授权\",\"data\":{}}" };
+            using (var game = ReturningPlayer(data))
+            {
+                game.Player.Open();
+                GameMain.GetInstance().isApprove = false;
+                game.Wait(2f);
+                game.Do("tap " + MainUI + "/withdrawBtn", 1f);
+                game.Do("tap " + Content + "/btnCash", 2f);
+
+                Assert.Single(game.Requests("pay/start"));
+                Assert.Contains(com.teldalin.game.yqlsd.UnityBridge.Actions, a => a.Key == "loginWx");
+                Assert.DoesNotContain("[toast] 需要授权", game.Screen.ToString());
+                Assert.DoesNotContain("[toast] 提现成功", game.Screen.ToString());
+            }
+        }
+    }
+}
