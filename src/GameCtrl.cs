@@ -143,6 +143,7 @@ public class GameCtrl : MonoBehaviour
 
         userAgreementUI = GameMain.GetInstance().mainCanvas.transform.Find("UserAgreementUI").gameObject;
         someUIList.Add(userAgreementUI);
+        userAgreementUI.transform.Find("closeBtn").GetComponent<Button>().onClick.AddListener(CloseUserAgreementUI);
 
         henHouseUI = GameMain.GetInstance().mainCanvas.transform.Find("HenhouseUI").gameObject;
         someUIList.Add(henHouseUI);

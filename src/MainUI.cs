@@ -29,6 +29,9 @@ public class MainUI : MonoBehaviour
     public Button withdrawBtn;
     public Button piggyBankBtn;
     public Button henHouseBtn;
+    public Button settingBtn;
+    public Button howToPlayBtn;
+    public Button protectionGuidelinesBtn;
 
     public Text redpacketText;
 
@@ -96,6 +99,9 @@ public class MainUI : MonoBehaviour
         {
             piggyBankBtn.onClick.AddListener(() => { OnClickPiggyBankUI(); });
         }
+        settingBtn.onClick.AddListener(() => { GameCtrl.GetInstance().OpenSettingUI(); });
+        howToPlayBtn.onClick.AddListener(() => { GameCtrl.GetInstance().OpenHowToPlayUI(); });
+        protectionGuidelinesBtn.onClick.AddListener(() => { GameCtrl.GetInstance().OpenProtectionGuidelinesUI(); });
        
         
         HorseRaceLamp.GetInstance().HideHaloImg();

@@ -6,7 +6,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Cash-out: tiers, balance, withdraw, sign-in, record.</summary>
+    /// <summary>Cash-out and settings: tiers, balance, withdraw, sign-in, record; agreement, privacy policy,
+    /// account cancellation; the protection notice and how to play.</summary>
     public class CashTests
     {
         const string MainUI = "MainCanvas/MainUIGroup/GameMenu/MainUI";
@@ -77,6 +78,52 @@ namespace Game.Tests
                 Assert.Contains(com.teldalin.game.yqlsd.UnityBridge.Actions, a => a.Key == "loginWx");
                 Assert.DoesNotContain("[toast] 需要授权", game.Screen.ToString());
                 Assert.DoesNotContain("[toast] 提现成功", game.Screen.ToString());
+            }
+        }
+
+        [Fact]
+        public void SettingsOpenTheAgreementThePrivacyPolicyAndAccountCancellation()
+        {
+            using (var game = ReturningPlayer().Open(2f))
+            {
+                game.Do("tap " + MainUI + "/settingBtn");
+                game.Do("tap MainCanvas/SettingUI/userAgreementBtn");
+                Assert.True(GameCtrl.GetInstance().userAgreementUI.activeSelf);
+                game.Do("tap MainCanvas/UserAgreementUI/closeBtn");
+
+                game.Do("tap MainCanvas/SettingUI/privacyPolicyBtn");
+                string policy = game.Find<Text>("MainCanvas/PrivacyPolicyUI/infoText").text;
+                Assert.Contains("一起来领蛋", policy);
+                Assert.DoesNotContain("{gamename}", policy);
+                game.Do("tap MainCanvas/PrivacyPolicyUI/closeBtns");
+
+                game.Do("tap MainCanvas/SettingUI/accountCancellationBtn");
+                game.Do("tap MainCanvas/AccountCancellationUI/accountCancellationBtn");
+                Assert.Equal("removeAccount", com.teldalin.game.yqlsd.UnityBridge.Actions.Single().Key);
+                Assert.False(GameCtrl.GetInstance().userAgreementUI.activeSelf);
+                Assert.False(GameCtrl.GetInstance().privacyPolicyUI.activeSelf);
+                Assert.True(Engine.Exceptions.Count == 0, game.Screen.ToString());
+            }
+        }
+
+        [Fact]
+        public void TheProtectionNoticeAndHowToPlayOpenFromTheHomeScreen()
+        {
+            using (var game = ReturningPlayer().Open(2f))
+            {
+                game.Do("tap " + MainUI + "/protectionGuidelinesBtn");
+                Assert.True(GameCtrl.GetInstance().protectionGuidelinesUI.activeSelf);
+                game.Do("tap MainCanvas/ProtectionGuidelinesUI/okBtn");
+                Assert.False(GameCtrl.GetInstance().protectionGuidelinesUI.activeSelf);
+                Assert.Equal(1, PlayerPrefs.GetInt("isProtocolOK"));
+
+                game.Do("tap " + MainUI + "/howToPlayBtn");
+                string rules = game.Find<Text>("MainCanvas/HowToPlayUI/textContent").text;
+                Assert.StartsWith("玩法说明", rules);
+                Assert.Contains("1.\u00A0", rules);
+                game.Do("tap MainCanvas/HowToPlayUI/btnClose");
+                Assert.False(GameCtrl.GetInstance().howToPlayUI.activeSelf);
+                Assert.True(Engine.Exceptions.Count == 0, game.Screen.ToString());
             }
         }
     }
