@@ -142,9 +142,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABubbleShowsWhenItsTimeComesAndItsPacketIsClaimedThroughAnAd()
+        public void ABubbleShowsWhenItsTimeComesItsPacketIsClaimedThroughAnAdAndItComesBackAtItsNextTime()
         {
-            var data = Config(("\"list\":[30,60,", "\"list\":[1,60,"));
+            var data = Config(("\"list\":[30,60,90,120,", "\"list\":[1,60,90,2,"));
             using (var game = Home(data))
             {
                 game.Wait(1f);
@@ -157,6 +157,9 @@ namespace Game.Tests
                 Assert.Equal("x 300", game.Find<Text>(Receive + "/textReceiveNum").text);
                 Assert.False(Shown(game, MainUI + "/bubbleArr[0]"));
                 Assert.Equal(1, GameMain.GetInstance().GetGameData().gameConfig.bubble_config.used_times);
+                game.Wait(2f);
+                Assert.True(Shown(game, MainUI + "/bubbleArr[0]"));
+                Assert.False(Shown(game, MainUI + "/bubbleArr[1]"));
                 Assert.True(Engine.Exceptions.Count == 0, game.Screen.ToString());
             }
         }
