@@ -3,6 +3,7 @@
 // and the prefabs that Resources.Load or a serialized prefab field must carry a script on.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -100,6 +101,18 @@ namespace Example
             Link(main, "accelerateVideoGuideBtn", main.accelerateLayEggObj.GetComponent<AccelerateUI>().accelerateVideoGuideBtn.gameObject);
             Link(main, "multipleGetRewardGuideBtn", GameObject.Find("MainCanvas/EggCollectUI").GetComponent<EggCollectUI>().goldMultipleGetBtn.gameObject);
             Link(main, "redPacketSureGuideBtn", GameObject.Find("MainCanvas/ReceiveCompleteUI").GetComponent<ReceiveCompleteUI>().sureBtn.gameObject);
+
+            // The bottom bar's tabs: MainUI wires them, GameCtrl marks the chosen one; the bar stays while the
+            // group slides to another page.
+            var mainUI = menu.Find("MainUI").GetComponent<MainUI>();
+            var gameCtrl = main.GetComponent<GameCtrl>();
+            foreach (var tab in new[] { mainUI.homePageBtn, mainUI.taskBtn, mainUI.cashOutBtn, mainUI.stealEggBtn })
+                tab.transform.SetParent(GameObject.Find("MainCanvas/lowBar").transform, false);
+            Link(gameCtrl, "homePageBtn", mainUI.homePageBtn.GetComponent<Image>());
+            Link(gameCtrl, "taskBtn", mainUI.taskBtn.GetComponent<Image>());
+            Link(gameCtrl, "withdrwaBtn", mainUI.cashOutBtn.GetComponent<Image>());
+            Link(gameCtrl, "stealEggBtn", mainUI.stealEggBtn.GetComponent<Image>());
+            Link(main, "animator", menu.Find("chicken").GetComponent<Animator>());
 
             // Each screen's own references and parts, as the scene holds them.
             BuildEggs(main);

@@ -142,6 +142,7 @@ public class GameMain : MonoBehaviour
         EventBus.GetInstance().AddListener("--reset-redpacket-time--", SetWindFallTimeInterval);
         EventBus.GetInstance().AddListener("--notice-is-play--", RefreshNoticePlay);
         flowCloseBtn.onClick.AddListener(OnClickFlowCloseBtn);
+        animator.GetComponent<Button>().onClick.AddListener(OnClickChick);
         if (Constant.IsBug())
         {
             Debug.unityLogger.logEnabled = true;

@@ -33,7 +33,7 @@ namespace Game.Tests
         /// <summary>From home to the first friend's farm (小花).</summary>
         static void VisitFirstFriend(Harness game)
         {
-            game.Do("tap " + Home + "/MainUI/stealEggBtn", 1f);
+            game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
             game.Do("tap " + Friends + "/content/FriendItem(Clone)/stealEggBtn", 1f);
         }
 
@@ -43,7 +43,7 @@ namespace Game.Tests
             string friends = Harness.ShippedData("game/egg/friends.json").Replace("\"expire_time\":86400", "\"expire_time\":3");
             using (var game = ReturningPlayer(new Dictionary<string, string> { ["game/egg/friends.json"] = friends }).Open(2f))
             {
-                game.Do("tap " + Home + "/MainUI/stealEggBtn", 1f);
+                game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
 
                 Assert.Single(game.Requests("game/egg/friends"));
                 Assert.True(GameCtrl.GetInstance().friendUI.gameObject.activeSelf);
@@ -146,7 +146,7 @@ namespace Game.Tests
                 game.Player.Open();
                 GameMain.GetInstance().isApprove = false;
                 game.Wait(2f);
-                game.Do("tap " + Home + "/MainUI/stealEggBtn", 1f);
+                game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
 
                 game.Do("tap " + Friends + "/addProFriendBtn", 2f);
                 Assert.Contains("\"pos\":\"addprofriend\"", Assert.Single(game.Requests("condition/update")));

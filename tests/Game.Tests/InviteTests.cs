@@ -23,7 +23,7 @@ namespace Game.Tests
             var game = new Harness(data: data);
             PlayerPrefs.SetInt("IsBindWx", 1);
             game.Open(2f);
-            game.Do("tap MainCanvas/MainUIGroup/GameMenu/MainUI/stealEggBtn", 1f);
+            game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
             game.Do("tap MainCanvas/MainUIGroup/FriendUI/addPerFriendBtn", 1f);
             return game;
         }

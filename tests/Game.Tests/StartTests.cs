@@ -165,6 +165,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBottomTabsSlideToTheFriendsPageAndBackHome()
+        {
+            using (var game = ReturningPlayer().Open(2f))
+            {
+                game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
+                Assert.True(GameCtrl.GetInstance().friendUI.gameObject.activeSelf);
+                Assert.False(GameCtrl.GetInstance().mainUI.activeSelf);
+                Assert.Equal("stealeggbtnchoose", game.Find<Image>("MainCanvas/lowBar/stealEggBtn").sprite.name);
+
+                game.Do("tap MainCanvas/lowBar/homePageBtn", 1f);
+                Assert.True(GameCtrl.GetInstance().mainUI.activeSelf);
+                Assert.False(GameCtrl.GetInstance().friendUI.gameObject.activeSelf);
+                Assert.Equal("homepagechoose", game.Find<Image>("MainCanvas/lowBar/homePageBtn").sprite.name);
+            }
+        }
+
+        [Fact]
+        public void TappingTheChickPlaysItsAnimation()
+        {
+            using (var game = ReturningPlayer().Open())
+            {
+                game.Do("tap " + Home + "/chicken");
+                Assert.Equal("chick_small", game.Find<Animator>(Home + "/chicken").currentState);
+            }
+        }
+
+        [Fact]
         public void BackTwiceQuitsAndBackOnceOnlyWarns()
         {
             using (var game = ReturningPlayer().Open(3f))
