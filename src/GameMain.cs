@@ -131,6 +131,8 @@ public class GameMain : MonoBehaviour
         GetComponent<GameCtrl>().Init(); //控制器实例化
         AccelerateManager.GetInstance();//单例加速动画管理器
         CashDataManager.GetInstance();//单例现金管理器;
+        TaskDataManager.GetInstance();//单例任务数据管理器
+        TurntableDataManager.GetInstance();//单例转盘数据管理器
         AdController.GetInstance();//单例广告控制器
         SentManager = GameObject.Find("MySentManager").GetComponent<MySentManager>();
         SentManager.Init();
