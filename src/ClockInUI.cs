@@ -125,9 +125,8 @@ public class ClockInUI : MonoBehaviour
             clockInSuccessText.text = string.Format("打卡成功 <size=50>{0}</size>人", 0);
             eliminateText.text = string.Format("已淘汰 <size=50>{0}</size>人", ClockInManager.GetInstance().clockInData.eliminate);
             // Before the section opens the estimate shares the pool among applicants not
-            // eliminated; if amount and these counts are integers this division truncates before
-            // F1 formatting.
-            estimateText.text = string.Format("预计可分 <size=50>{0}</size>元", (ClockInManager.GetInstance().clockInData.amount / (ClockInManager.GetInstance().clockInData.applicants - ClockInManager.GetInstance().clockInData.eliminate)).ToString("F1"));
+            // eliminated.
+            estimateText.text = string.Format("预计可分 <size=50>{0}</size>元", (ClockInManager.GetInstance().clockInData.amount / System.Convert.ToDouble(ClockInManager.GetInstance().clockInData.applicants - ClockInManager.GetInstance().clockInData.eliminate)).ToString("F1"));
         }
         else
         {
@@ -136,7 +135,7 @@ public class ClockInUI : MonoBehaviour
             // With no check-ins yet, dividing by punch would be by zero, so the estimate falls
             // back to applicants minus eliminated.
             if(ClockInManager.GetInstance().clockInData.punch == 0)
-                estimateText.text = string.Format("预计可分 <size=50>{0}</size>元", (ClockInManager.GetInstance().clockInData.amount / (ClockInManager.GetInstance().clockInData.applicants - ClockInManager.GetInstance().clockInData.eliminate)).ToString("F1"));
+                estimateText.text = string.Format("预计可分 <size=50>{0}</size>元", (ClockInManager.GetInstance().clockInData.amount / System.Convert.ToDouble(ClockInManager.GetInstance().clockInData.applicants - ClockInManager.GetInstance().clockInData.eliminate)).ToString("F1"));
             else
                 estimateText.text = string.Format("预计可分 <size=50>{0}</size>元", (ClockInManager.GetInstance().clockInData.amount / (System.Convert.ToDouble(ClockInManager.GetInstance().clockInData.punch))).ToString("F1"));
         }
