@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 现金数据管理(单例):收到 REFRESH_CASH_DATA 时请求提现页数据(pay/info),保存后发 LOAD_CASH_DATA_SUCCESS;
-/// 数据里有打卡提现信息(pay_sign)时再发 UPDATE_CLOCK_IN_INFO 给 PadClockIn。
+/// 现金数据管理(单例):收到 REFRESH_CASH_DATA 时请求提现页数据(pay/info),保存后发 LOAD_CASH_DATA_SUCCESS。
 /// </summary>
 public class CashDataManager
 {
@@ -48,11 +47,6 @@ public class CashDataManager
         {
             _cashData = res;
             EventBus.GetInstance().Emit(EventDef.LOAD_CASH_DATA_SUCCESS, _cashData);
-            //打卡提现进度
-            if (_cashData != null && _cashData.HasField("pay_sign"))
-            {
-                EventBus.GetInstance().Emit(EventDef.UPDATE_CLOCK_IN_INFO, _cashData);
-            }
         }, (int errorCode, string err) =>
         {
             Debug.Log("加载现金数据失败：" + err);

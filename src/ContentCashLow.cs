@@ -62,6 +62,7 @@ public class ContentCashLow : MonoBehaviour
         // The pads rebuild their lists from this same object, so it must carry the fields each pad
         // reads.
         EventBus.GetInstance().Emit(EventDef.UPDATE_CASH_PAD, jo);
+        EventBus.GetInstance().Emit(EventDef.UPDATE_CLOCK_IN_INFO, jo);//打卡提现进度
 
         OnReLayoutSV();
     }
