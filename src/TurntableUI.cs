@@ -8,6 +8,12 @@ public class TurntableUI : MonoBehaviour
 
     public Button startTurnBackBtn;
 
+    public Button btnHelp;
+
+    public Button btnRecord;
+
+    public Button btnReset;
+
     public Text surplusCountText;
 
     public GameObject turntableitem;
@@ -20,6 +26,16 @@ public class TurntableUI : MonoBehaviour
 
     private void OnEnable()
     {
+        EventBus.GetInstance().AddListener(EventDef.LOAD_TURNTABLE_DATA_SUCCESS, OnLoadTurntableDataSuccess);
+        var jo = TurntableDataManager.GetInstance().GetTurntableData();
+        if (jo == null)
+        {
+            EventBus.GetInstance().Emit(EventDef.REFRESH_TURNTABLE_DATA, null);
+        }
+        else
+        {
+            OnLoadTurntableDataSuccess(jo);
+        }
         chooseImg.SetActive(false);
         // Shows the remaining spins from the local config value, which is decremented after each
         // finished spin.
@@ -28,16 +44,30 @@ public class TurntableUI : MonoBehaviour
 
     private void OnDisable()
     {
+        EventBus.GetInstance().RemoveListener(EventDef.LOAD_TURNTABLE_DATA_SUCCESS, OnLoadTurntableDataSuccess);
     }
 
     private void Start()
     {
         btnBack.onClick.AddListener(OnClickBackBtn);
         startTurnBackBtn.onClick.AddListener(OnClickLotteryBtn);
+        btnHelp.onClick.AddListener(GameCtrl.GetInstance().OpenTurntableHelpUI);
+        btnRecord.onClick.AddListener(GameCtrl.GetInstance().OpenTurntableRecordUI);
+        btnReset.onClick.AddListener(OnClickResetBtn);
     }
 
     private void OnLoadTurntableDataSuccess(object param)
     {
+        _turntableData = (JSONObject)param;
+    }
+
+    /// <summary>
+    /// can_reset comes from the wheel info (game/turntable/info); before it has loaded the dialog
+    /// opens with OK disabled.
+    /// </summary>
+    private void OnClickResetBtn()
+    {
+        GameCtrl.GetInstance().OpenTurntableResetUI(_turntableData != null && _turntableData["can_reset"].b);
     }
 
     private void OnClickBackBtn()
