@@ -43,7 +43,7 @@ namespace Example
             ("MainCanvas/PiggyBankUI", new[] { typeof(PiggyBankUI) }, false),
             ("MainCanvas/WithdrawalsRecordUI", new Type[0], false),
             ("MainCanvas/SignInUI", new[] { typeof(SignInUI) }, false),
-            ("MainCanvas/TaskUI", new Type[0], false),
+            ("MainCanvas/TaskUI", new[] { typeof(TaskUI) }, false),
             ("MainCanvas/TaskSpecialUI", new[] { typeof(TaskSpecialUI) }, false),
             ("MainCanvas/InviteUI", new[] { typeof(InviteUI) }, false),
             ("MainCanvas/InviteRecordUI", new[] { typeof(InviteRecordUI) }, false),
