@@ -78,7 +78,7 @@ namespace Game.Tests
                 Assert.Equal("已打卡", game.Find<Text>(ui + "/clockInObj/clockInBtn/clockInBtnText").text);
 
                 game.Do("tap " + ui + "/backBtn");
-                game.Do("tap " + Home + "/cashOutBtn", 1f);
+                game.Do("tap MainCanvas/lowBar/cashOutBtn", 1f);
                 const string pad = "MainCanvas/MainUIGroup/WithdrawUI/PadClockIn";
                 Assert.Equal("已连续打卡：2天", game.Find<Text>(pad + "/textClockInInfo").text);
                 Assert.Equal("今日打卡：观看任意位置视频2次可达成", game.Find<Text>(pad + "/textClockInDesc").text);
@@ -132,7 +132,7 @@ namespace Game.Tests
             using (var game = Open())
             {
                 const string ui = "MainCanvas/TaskUI", row = ui + "/objTaskList/TaskItem(Clone)";
-                game.Do("tap " + Home + "/taskBtn", 1f);
+                game.Do("tap MainCanvas/lowBar/taskBtn", 1f);
                 Assert.True(GameCtrl.GetInstance().taskUI.activeSelf);
                 var items = game.Player.Resolve(ui).GetComponentsInChildren<TaskItem>();
                 Assert.Equal(new[] { "观看视频3次 1/3", "偷好友的蛋2次 2/2", "收取金蛋1次 1/1", "下载并试玩应用 0/1" },
