@@ -15,17 +15,6 @@ namespace Game.Tests
         const string Grateful = "MainCanvas/RedPackeGratefultUI";
         const string Receive = "MainCanvas/ReceiveCompleteUI";
 
-        /// <summary>A returning player out of review mode, at the home screen with the ads loaded.</summary>
-        static Harness Home(Dictionary<string, string> data = null)
-        {
-            var game = new Harness(data: data);
-            PlayerPrefs.SetInt("IsBindWx", 1);
-            game.Player.Open();
-            GameMain.GetInstance().isApprove = false;
-            game.Wait(2f);
-            return game;
-        }
-
         /// <summary>The shipped game config with some of its values replaced.</summary>
         static Dictionary<string, string> Config(params (string from, string to)[] edits)
         {
@@ -45,7 +34,7 @@ namespace Game.Tests
         {
             var data = Config(("\"ecpm_config\":{\"day_times\":30,\"day_limit\":100", "\"ecpm_config\":{\"day_times\":1,\"day_limit\":2"),
                 ("\"interval\":300", "\"interval\":1"));
-            using (var game = Home(data))
+            using (var game = Harness.OutOfReviewMode(data))
             {
                 // The online reward is the caller: its own cooldown is cut to 1 s.
                 game.Do("tap " + MainUI + "/onLineRewardBtn", 1f);
@@ -77,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void ASurpriseEggsPacketPlaysAnAdAndSellsTheEggForTheAdsReward()
         {
-            using (var game = Home())
+            using (var game = Harness.OutOfReviewMode())
             {
                 game.Do("tap MainCanvas/MainUIGroup/GameMenu/eggArray/eggArray[3]", 1f);
                 Assert.True(Shown(game, RedPacket));
@@ -98,7 +87,7 @@ namespace Game.Tests
         {
             var data = Config(("\"login_reward\":true", "\"login_reward\":false"), ("\"windfall_config\":{\"interval\":180}", "\"windfall_config\":{\"interval\":2}"));
             data["game/egg.json"] = Harness.ShippedData("game/egg.json").Replace("\"is_new_user\":0", "\"is_new_user\":2");
-            using (var game = Home(data))
+            using (var game = Harness.OutOfReviewMode(data))
             {
                 Assert.True(Shown(game, RedPacket));
                 Assert.Equal("titleSpriteArr[0]", game.Find<Image>(RedPacket + "/titleImg").sprite.name);
@@ -122,7 +111,7 @@ namespace Game.Tests
         public void EveryNthPacketIsTheGratefulGoldenEggWhoseTapsPlayAnAdForItsExtraReward()
         {
             var data = Config(("\"grateful_config\":{\"interval\":5", "\"grateful_config\":{\"interval\":2"), ("\"windfall_config\":{\"interval\":180}", "\"windfall_config\":{\"interval\":1}"));
-            using (var game = Home(data))
+            using (var game = Harness.OutOfReviewMode(data))
             {
                 Assert.True(Shown(game, RedPacket));
                 game.Do("tap " + RedPacket + "/giveupBtn", 1.5f);
@@ -145,7 +134,7 @@ namespace Game.Tests
         public void ABubbleShowsWhenItsTimeComesItsPacketIsClaimedThroughAnAdAndItComesBackAtItsNextTime()
         {
             var data = Config(("\"list\":[30,60,90,120,", "\"list\":[1,60,90,2,"));
-            using (var game = Home(data))
+            using (var game = Harness.OutOfReviewMode(data))
             {
                 game.Wait(1f);
                 Assert.True(Shown(game, MainUI + "/bubbleArr[0]"));
@@ -168,7 +157,7 @@ namespace Game.Tests
         public void TheOnlineRewardPaysTheServersPriceThenCoolsDownUntilItsDailyTimesAreUsed()
         {
             var data = Config(("\"online_config\":{\"day_times\":5", "\"online_config\":{\"day_times\":1"));
-            using (var game = Home(data))
+            using (var game = Harness.OutOfReviewMode(data))
             {
                 game.Do("tap " + MainUI + "/onLineRewardBtn", 1f);
                 Assert.Contains("\"packet_type\":4,", Assert.Single(game.Requests("game/packet/reward")));
@@ -187,7 +176,7 @@ namespace Game.Tests
         [Fact]
         public void ARewardPopupBringsTheInterstitialThenTheFeedAdWhoseCloseButtonTakesItDown()
         {
-            using (var game = Home())
+            using (var game = Harness.OutOfReviewMode())
             {
                 game.Do("tap " + MainUI + "/onLineRewardBtn", 0.3f);
                 Assert.True(Shown(game, Receive));

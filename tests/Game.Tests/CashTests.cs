@@ -15,21 +15,11 @@ namespace Game.Tests
         const string Pad = Content + "/objCashPad";
         const string Items = Pad + "/objNormalCashList";
 
-        static Harness ReturningPlayer(Dictionary<string, string> data = null)
-        {
-            var game = new Harness(data: data);
-            PlayerPrefs.SetInt("IsBindWx", 1);
-            return game;
-        }
-
         [Fact]
         public void TheWithdrawTabShowsTiersAndBalanceAndWithdrawsThePickedTier()
         {
-            using (var game = ReturningPlayer())
+            using (var game = Harness.OutOfReviewMode())
             {
-                game.Player.Open();
-                GameMain.GetInstance().isApprove = false;
-                game.Wait(2f);
                 game.Do("tap " + MainUI + "/withdrawBtn", 1f);
 
                 Assert.Equal("0.5元", game.Find<Text>(Content + "/objUserInfoPad/textMoney").text);
@@ -66,11 +56,8 @@ namespace Game.Tests
         public void AWithdrawalThatNeedsAuthorisationOpensWeChatLoginInsteadOfAToast()
         {
             var data = new Dictionary<string, string> { ["pay/start.json"] = "{\"code\":20513,\"msg\":\"需要授权\",\"data\":{}}" };
-            using (var game = ReturningPlayer(data))
+            using (var game = Harness.OutOfReviewMode(data))
             {
-                game.Player.Open();
-                GameMain.GetInstance().isApprove = false;
-                game.Wait(2f);
                 game.Do("tap " + MainUI + "/withdrawBtn", 1f);
                 game.Do("tap " + Content + "/btnCash", 2f);
 
@@ -84,7 +71,7 @@ namespace Game.Tests
         [Fact]
         public void SettingsOpenTheAgreementThePrivacyPolicyAndAccountCancellation()
         {
-            using (var game = ReturningPlayer().Open(2f))
+            using (var game = Harness.ReturningPlayer().Open(2f))
             {
                 game.Do("tap " + MainUI + "/settingBtn");
                 game.Do("tap MainCanvas/SettingUI/userAgreementBtn");
@@ -109,7 +96,7 @@ namespace Game.Tests
         [Fact]
         public void TheProtectionNoticeAndHowToPlayOpenFromTheHomeScreen()
         {
-            using (var game = ReturningPlayer().Open(2f))
+            using (var game = Harness.ReturningPlayer().Open(2f))
             {
                 game.Do("tap " + MainUI + "/protectionGuidelinesBtn");
                 Assert.True(GameCtrl.GetInstance().protectionGuidelinesUI.activeSelf);

@@ -12,23 +12,12 @@ namespace Game.Tests
     {
         const string Home = "MainCanvas/MainUIGroup/GameMenu/MainUI";
 
-        /// <summary>A returning player on the home screen, out of review mode (which hides these buttons).</summary>
-        static Harness Open(Dictionary<string, string> data = null)
-        {
-            var game = new Harness(data: data);
-            PlayerPrefs.SetInt("IsBindWx", 1);
-            game.Player.Open();
-            GameMain.GetInstance().isApprove = false;
-            game.Wait(2f);
-            return game;
-        }
-
         static string Sprite(Harness game, string path) { return game.Find<Image>(path).sprite?.name; }
 
         [Fact]
         public void SignInAndTheOnlineRewardAreClaimedAfterAnAd()
         {
-            using (var game = Open())
+            using (var game = Harness.OutOfReviewMode())
             {
                 const string ui = "MainCanvas/SignInUI";
                 game.Do("tap " + Home + "/signInBtn");
@@ -54,7 +43,7 @@ namespace Game.Tests
             {
                 ["game/relateconfig.json"] = Harness.ShippedData("game/relateconfig.json").Replace("\"gold_eggs\":2", "\"gold_eggs\":10"),
             };
-            using (var game = Open(data))
+            using (var game = Harness.OutOfReviewMode(data))
             {
                 const string ui = "MainCanvas/ClockInUI";
                 game.Do("tap " + Home + "/clockInBtn", 1f);
@@ -93,7 +82,7 @@ namespace Game.Tests
             {
                 ["game/turntable/info.json"] = "{\"code\":0,\"msg\":\"\",\"data\":{\"can_reset\":true}}",
             };
-            using (var game = Open(data))
+            using (var game = Harness.OutOfReviewMode(data))
             {
                 const string ui = "MainCanvas/TurntableUI";
                 game.Do("tap " + Home + "/turnTableBtn");
@@ -129,7 +118,7 @@ namespace Game.Tests
             static string List(string row) { return "{\"code\":0,\"msg\":\"\",\"data\":{\"list\":[" + row + "]}}"; }
             const string watched = "{\"id\":1,\"name\":\"观看视频3次\",\"count\":3,\"config\":{\"count\":3,\"action\":\"watch_ad\"},\"reward\":{\"gold\":100},\"show_cycle_count\":0,\"cycle_count\":0,\"status\":1}";
             const string special = "{\"id\":4,\"name\":\"下载并试玩应用\",\"count\":0,\"config\":{\"count\":1,\"action_type\":2,\"action\":\"com.example.game\"},\"reward\":{\"gold\":500},\"show_cycle_count\":0,\"cycle_count\":0,\"status\":0}";
-            using (var game = Open())
+            using (var game = Harness.OutOfReviewMode())
             {
                 const string ui = "MainCanvas/TaskUI", row = ui + "/objTaskList/TaskItem(Clone)";
                 game.Do("tap MainCanvas/lowBar/taskBtn", 1f);
@@ -175,7 +164,7 @@ namespace Game.Tests
             {
                 ["game/egg.json"] = Harness.ShippedData("game/egg.json").Replace("\"egg_now_grow_time\":0", "\"egg_now_grow_time\":125"),
             };
-            using (var game = Open(data))
+            using (var game = Harness.OutOfReviewMode(data))
             {
                 game.Do("tap " + Home + "/henHouseBtn");
                 Assert.Equal("02:05", game.Find<Text>("MainCanvas/HenhouseUI/layTimeText").text);

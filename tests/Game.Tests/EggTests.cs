@@ -24,26 +24,10 @@ namespace Game.Tests
             };
         }
 
-        static Harness ReturningPlayer(Dictionary<string, string> data = null)
-        {
-            var game = new Harness(data: data);
-            PlayerPrefs.SetInt("IsBindWx", 1);
-            return game;
-        }
-
-        static Harness OutOfReviewMode(Dictionary<string, string> data = null)
-        {
-            var game = ReturningPlayer(data);
-            game.Player.Open();
-            GameMain.GetInstance().isApprove = false;
-            game.Wait(2f);
-            return game;
-        }
-
         [Fact]
         public void ARipeEggIsHarvestedAndSoldAndTheTotalGrowsByItsPrice()
         {
-            using (var game = ReturningPlayer().Open(2f))
+            using (var game = Harness.ReturningPlayer().Open(2f))
             {
                 game.Do("tap " + Home + "/eggArray/eggArray[0]");
                 Assert.Contains("\"pos\":0,\"egg_type\":0", Assert.Single(game.Requests("game/egg/gain/info")));
@@ -67,7 +51,7 @@ namespace Game.Tests
         [Fact]
         public void AGoldEggsDoubleIsClosedInReviewModeAndItsPlainCollectPaysWithTheSaleSound()
         {
-            using (var game = ReturningPlayer().Open(2f))
+            using (var game = Harness.ReturningPlayer().Open(2f))
             {
                 AudioSource.Played.Clear();
                 game.Do("tap " + Home + "/eggArray/eggArray[1]");
@@ -92,7 +76,7 @@ namespace Game.Tests
         [Fact]
         public void RubbishIsClearedAfterAnAdAndItsSlotEmpties()
         {
-            using (var game = OutOfReviewMode())
+            using (var game = Harness.OutOfReviewMode())
             {
                 game.Do("tap " + Home + "/eggArray/eggArray[4]");
                 Assert.True(game.Player.Resolve(Collect + "/rubbishPanel").activeInHierarchy);
@@ -110,7 +94,7 @@ namespace Game.Tests
         [Fact]
         public void EightTapsOnTheAccelerateButtonShortenTheLayingAndTheEggsAreLaid()
         {
-            using (var game = ReturningPlayer(Laying()))
+            using (var game = Harness.ReturningPlayer(Laying()))
             {
                 PlayerPrefs.SetInt("manual_random_value", 3); // the tap that opens the tips, drawn in the last session
                 game.Open(2f);
@@ -138,7 +122,7 @@ namespace Game.Tests
         [Fact]
         public void InReviewModeRipeNowOnlyToasts()
         {
-            using (var game = ReturningPlayer(Laying()).Open(2f))
+            using (var game = Harness.ReturningPlayer(Laying()).Open(2f))
             {
                 game.Do("tap " + Home + "/chicken/accelerateLayEgg/accelerateVideoBtn");
                 Assert.Contains("[toast] 功能暂未开放", game.Screen.ToString());
@@ -149,7 +133,7 @@ namespace Game.Tests
         [Fact]
         public void RipeNowPlaysAnAdAndTheEggsRipen()
         {
-            using (var game = OutOfReviewMode(Laying()))
+            using (var game = Harness.OutOfReviewMode(Laying()))
             {
                 AudioSource.Played.Clear();
                 game.Do("tap " + Home + "/chicken/accelerateLayEgg/accelerateVideoBtn", 2f);
@@ -172,7 +156,7 @@ namespace Game.Tests
                     .Replace("{\"reward\":50,\"popups\":[{\"acc_tips_state\":1,\"probability\":60},{\"acc_tips_state\":0,\"probability\":40}]}",
                              "{\"reward\":50,\"popups\":[{\"acc_tips_state\":2,\"probability\":100}]}"),
             };
-            using (var game = ReturningPlayer(data).Open(2f))
+            using (var game = Harness.ReturningPlayer(data).Open(2f))
             {
                 for (int i = 0; i < 7; i++) game.Do("tap " + Home + "/MainUI/receiveBtn", 0.2f);
                 Assert.Empty(game.Requests("game/egg/accelerate"));
@@ -192,7 +176,7 @@ namespace Game.Tests
         public void ASaleTheServerRefusesClosesThePopupKeepsTheTotalAndRefetches()
         {
             var data = new Dictionary<string, string> { ["game/egg/gainsell.json"] = "{\"code\":1,\"msg\":\"egg gone\",\"data\":{}}" };
-            using (var game = ReturningPlayer(data).Open(2f))
+            using (var game = Harness.ReturningPlayer(data).Open(2f))
             {
                 game.Do("tap " + Home + "/eggArray/eggArray[2]");
                 game.Do("tap " + Collect + "/normalEggPanel/normalSellBtn", 2.5f);

@@ -14,13 +14,6 @@ namespace Game.Tests
         const string Friends = "MainCanvas/MainUIGroup/FriendUI";
         const string Steal = Home + "/StealUI";
 
-        static Harness ReturningPlayer(Dictionary<string, string> data = null)
-        {
-            var game = new Harness(data: data);
-            PlayerPrefs.SetInt("IsBindWx", 1);
-            return game;
-        }
-
         /// <summary>The friend list's shown rows: name → cool time text.</summary>
         static Dictionary<string, string> Rows(Harness game)
         {
@@ -41,7 +34,7 @@ namespace Game.Tests
         public void TheStealButtonListsTheFriendsWithAvatarsAndCountdowns()
         {
             string friends = Harness.ShippedData("game/egg/friends.json").Replace("\"expire_time\":86400", "\"expire_time\":3");
-            using (var game = ReturningPlayer(new Dictionary<string, string> { ["game/egg/friends.json"] = friends }).Open(2f))
+            using (var game = Harness.ReturningPlayer(new Dictionary<string, string> { ["game/egg/friends.json"] = friends }).Open(2f))
             {
                 game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
 
@@ -70,7 +63,7 @@ namespace Game.Tests
         public void StealingAFriendsEggSellsTheDrawnEggAndTheRewardReachesTheHomeTotal()
         {
             var data = new Dictionary<string, string> { ["game/egg/stealegg.json"] = "{\"code\":0,\"msg\":\"\",\"data\":{\"pos\":2,\"price\":20}}" };
-            using (var game = ReturningPlayer(data).Open(2f))
+            using (var game = Harness.ReturningPlayer(data).Open(2f))
             {
                 VisitFirstFriend(game);
                 Assert.Contains("\"nickname\":\"小花\"", Assert.Single(game.Requests("game/egg/stealegg/info")));
@@ -99,7 +92,7 @@ namespace Game.Tests
         [Fact]
         public void NextFriendShowsTheirFarmAndBackHomeReturnsToTheFriendList()
         {
-            using (var game = ReturningPlayer().Open(2f))
+            using (var game = Harness.ReturningPlayer().Open(2f))
             {
                 VisitFirstFriend(game);
                 File.WriteAllText(Path.Combine(game.DataDir, "game/egg/stealegg/info.json"),
@@ -125,7 +118,7 @@ namespace Game.Tests
         [Fact]
         public void AfterAFailedDrawTheRefreshReloadsTheFriendsEggs()
         {
-            using (var game = ReturningPlayer().Open(2f))
+            using (var game = Harness.ReturningPlayer().Open(2f))
             {
                 VisitFirstFriend(game);
                 File.Delete(Path.Combine(game.DataDir, "game/egg/stealegg.json"));
@@ -141,11 +134,8 @@ namespace Game.Tests
         [Fact]
         public void AProFriendIsAddedAfterWatchingAnAd()
         {
-            using (var game = ReturningPlayer())
+            using (var game = Harness.OutOfReviewMode())
             {
-                game.Player.Open();
-                GameMain.GetInstance().isApprove = false;
-                game.Wait(2f);
                 game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
 
                 game.Do("tap " + Friends + "/addProFriendBtn", 2f);

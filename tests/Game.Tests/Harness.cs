@@ -67,6 +67,25 @@ namespace Game.Tests
             Player = new Player(Screen);
         }
 
+        /// <summary>A returning player (WeChat bound), the game not opened yet.</summary>
+        public static Harness ReturningPlayer(Dictionary<string, string> data = null)
+        {
+            var game = new Harness(data: data);
+            PlayerPrefs.SetInt("IsBindWx", 1);
+            return game;
+        }
+
+        /// <summary>A returning player at the home screen out of review mode: isApprove set false after Awake, as the
+        /// field allows, before Start runs the start-up.</summary>
+        public static Harness OutOfReviewMode(Dictionary<string, string> data = null)
+        {
+            var game = ReturningPlayer(data);
+            game.Player.Open();
+            GameMain.GetInstance().isApprove = false;
+            game.Wait(2f);
+            return game;
+        }
+
         /// <summary>Opens the game and runs it for the given game time.</summary>
         public Harness Open(float seconds = 1f)
         {

@@ -20,9 +20,7 @@ namespace Game.Tests
         /// <summary>A returning player on the friends screen taps "add personal friend": the invite screen opens.</summary>
         static Harness OpenInvite(Dictionary<string, string> data = null)
         {
-            var game = new Harness(data: data);
-            PlayerPrefs.SetInt("IsBindWx", 1);
-            game.Open(2f);
+            var game = Harness.ReturningPlayer(data).Open(2f);
             game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
             game.Do("tap MainCanvas/MainUIGroup/FriendUI/addPerFriendBtn", 1f);
             return game;

@@ -12,13 +12,6 @@ namespace Game.Tests
     {
         const string Home = "MainCanvas/MainUIGroup/GameMenu";
 
-        static Harness ReturningPlayer(Dictionary<string, string> data = null)
-        {
-            var game = new Harness(data: data);
-            PlayerPrefs.SetInt("IsBindWx", 1);
-            return game;
-        }
-
         [Fact]
         public void WithNoServerTheVisitFailsWithItsToastAndTheSceneReloads()
         {
@@ -37,7 +30,7 @@ namespace Game.Tests
         [Fact]
         public void AReturningPlayerReachesTheHomeScreenWithTheServersEggsAndTotal()
         {
-            using (var game = ReturningPlayer().Open(2f))
+            using (var game = Harness.ReturningPlayer().Open(2f))
             {
                 foreach (var path in new[] { "user/visit", "ad/conf", "client/version", "game/relateconfig", "user/tutorial/status", "game/egg" })
                     Assert.Single(game.Requests(path));
@@ -53,7 +46,7 @@ namespace Game.Tests
         public void AnUnverifiedPlayerCertifiesAndTheStartGoesOn()
         {
             string visit = Harness.ShippedData("user/visit.json").Replace("\"is_verified\":1", "\"is_verified\":0");
-            using (var game = ReturningPlayer(new Dictionary<string, string> { ["user/visit.json"] = visit }).Open())
+            using (var game = Harness.ReturningPlayer(new Dictionary<string, string> { ["user/visit.json"] = visit }).Open())
             {
                 const string ui = "MainCanvas/CertificationUI";
                 Assert.True(game.Player.Resolve(ui).activeSelf);
@@ -102,7 +95,7 @@ namespace Game.Tests
                 ["client/version.json"] = "{\"code\":0,\"msg\":\"\",\"data\":{\"version_name\":\"1.1.0\",\"app_version_code\":2,\"download_url\":\"http://cdn.config.example/apk/eggs-1.1.0.apk\"}}",
                 ["apk/eggs-1.1.0.apk"] = "APK",
             };
-            using (var game = ReturningPlayer(data))
+            using (var game = Harness.ReturningPlayer(data))
             {
                 game.Player.Open();
                 GameMain.GetInstance().isApprove = false;
@@ -126,7 +119,7 @@ namespace Game.Tests
             {
                 ["client/version.json"] = "{\"code\":0,\"msg\":\"\",\"data\":{\"version_name\":\"9.0.0\",\"app_version_code\":9,\"download_url\":\"http://cdn.config.example/apk/x.apk\"}}",
             };
-            using (var game = ReturningPlayer(data).Open())
+            using (var game = Harness.ReturningPlayer(data).Open())
             {
                 Assert.False(GameCtrl.GetInstance().versionUpdateUI.activeSelf);
                 Assert.Single(game.Requests("game/egg"));
@@ -140,7 +133,7 @@ namespace Game.Tests
             {
                 ["user/tutorial/status.json"] = "{\"code\":0,\"msg\":\"\",\"data\":{\"is_tutorial\":false,\"tutorial_packet\":50}}",
             };
-            using (var game = ReturningPlayer(data).Open(2f))
+            using (var game = Harness.ReturningPlayer(data).Open(2f))
             {
                 Assert.Empty(game.Requests("game/egg"));
                 Assert.Equal(HelpUI.HelpState.HelpStep1, HelpUI.StepNum);
@@ -167,7 +160,7 @@ namespace Game.Tests
         [Fact]
         public void TheBottomTabsSlideToTheFriendsPageAndBackHome()
         {
-            using (var game = ReturningPlayer().Open(2f))
+            using (var game = Harness.ReturningPlayer().Open(2f))
             {
                 game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
                 Assert.True(GameCtrl.GetInstance().friendUI.gameObject.activeSelf);
@@ -184,7 +177,7 @@ namespace Game.Tests
         [Fact]
         public void TappingTheChickPlaysItsAnimation()
         {
-            using (var game = ReturningPlayer().Open())
+            using (var game = Harness.ReturningPlayer().Open())
             {
                 game.Do("tap " + Home + "/chicken");
                 Assert.Equal("chick_small", game.Find<Animator>(Home + "/chicken").currentState);
@@ -194,7 +187,7 @@ namespace Game.Tests
         [Fact]
         public void BackTwiceQuitsAndBackOnceOnlyWarns()
         {
-            using (var game = ReturningPlayer().Open(3f))
+            using (var game = Harness.ReturningPlayer().Open(3f))
             {
                 game.Do("back");
                 Assert.Contains("[toast] 再次点击后退键退出游戏!", game.Screen.ToString());
