@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 插屏广告
+/// 插屏广告（全屏视频 FullScreenAd 也是这种 SDK 广告，继承它）
 /// </summary>
 public class InterAd : AdLoaderBase, ATInterstitialAdListener
 {
@@ -16,9 +16,25 @@ public class InterAd : AdLoaderBase, ATInterstitialAdListener
         ecpmGroupBase = new EcpmGroupBase(getAdType());
     }
 
+    /// <summary>
+    /// 广告位类型
+    /// </summary>
+    protected virtual EnumClass.AdType slotType
+    {
+        get { return EnumClass.AdType.instl; }
+    }
+
     protected override string getAdType()
     {
-        return EnumClass.AdType.instl.ToString();
+        return slotType.ToString();
+    }
+
+    /// <summary>
+    /// 日志里的广告名
+    /// </summary>
+    protected virtual string adName
+    {
+        get { return "插屏"; }
     }
 
     public void LoadInterAd()
@@ -32,10 +48,10 @@ public class InterAd : AdLoaderBase, ATInterstitialAdListener
         {
             return;
         }
-        placementId = AdUtils.GetAdSlotId(EnumClass.AdType.instl);
+        placementId = AdUtils.GetAdSlotId(slotType);
         if (Constant.IsNullStr(placementId))
         {
-            Debug.Log("没有插屏广告位");
+            Debug.Log("没有" + adName + "广告位");
             return;
         }
         ATInterstitialAd.Instance.setListener(placementId, this);
@@ -65,36 +81,44 @@ public class InterAd : AdLoaderBase, ATInterstitialAdListener
         }
         else
         {
-            Debug.Log("插屏还没有准备好");
+            Debug.Log(adName + "还没有准备好");
             LoadInterAd();
         }
     }
 
     public void onInterstitialAdLoad(string placementId)
     {
-        Debug.Log("插屏加载成功 " + placementId);
+        Debug.Log(adName + "加载成功 " + placementId);
         isLoading = false;
         setLoadSuccess(true);
     }
 
     public void onInterstitialAdLoadFail(string placementId, string code, string message)
     {
-        Debug.Log("插屏加载失败 " + placementId + " code=" + code + " " + message);
+        Debug.Log(adName + "加载失败 " + placementId + " code=" + code + " " + message);
         isLoading = false;
         setLoadSuccess(false);
     }
 
-    public void onInterstitialAdEndPlayingVideo(string placementId, ATCallbackInfo callbackInfo)
+    public virtual void onInterstitialAdEndPlayingVideo(string placementId, ATCallbackInfo callbackInfo)
     {
         //插屏不关心是否播完
     }
 
     public void onInterstitialAdClose(string placementId, ATCallbackInfo callbackInfo)
     {
-        Debug.Log("插屏关闭 price=" + callbackInfo.adsource_price);
+        Debug.Log(adName + "关闭 price=" + callbackInfo.adsource_price);
         setLastRealEcpm(callbackInfo.adsource_price);
         JSONObject result = new JSONObject();
         result.AddField("adType", getAdType());
+        AddCloseFields(result);
         EventBus.GetInstance().Emit(EventDef.AD_CLOSE, result);
+    }
+
+    /// <summary>
+    /// 关闭事件里的其它字段
+    /// </summary>
+    protected virtual void AddCloseFields(JSONObject result)
+    {
     }
 }
