@@ -165,7 +165,6 @@ public static class LeanTween
         foreach (var t in tweens) t.cancelled = true;
         tweens.Clear();
     }
-    public static bool isTweening(GameObject go) { return tweens.Any(t => t.target == go && t.hasTarget); }
 }
 
 public static class LeanTweenExtensions

@@ -106,12 +106,9 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
-        public bool isNetworkError { get { return isDone && responseCode == 0 && error != null; } }
-        public bool isHttpError { get { return responseCode >= 400; } }
         string contentType;
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public static UnityWebRequest Get(string url) { return new UnityWebRequest(url, kHttpVerbGET) { downloadHandler = new DownloadHandlerBuffer() }; }
         public void SetRequestHeader(string name, string value) { if (name.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)) contentType = value; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -129,13 +126,10 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name; public int buildIndex; }
     public static class SceneManager
     {
-        static string active = "";
         /// <summary>Drops all objects and loads the scene again at the end of the frame.</summary>
-        public static void LoadScene(string sceneName) { active = sceneName; Engine.pendingScene = sceneName; }
+        public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex.ToString()); }
-        public static Scene GetActiveScene() { return new Scene { name = active }; }
     }
 }

@@ -14,17 +14,12 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float timeScale = 1f;
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt; unscaledTime += dt;
             deltaTime = dt * timeScale; time += deltaTime;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1f; }
+        internal static void Reset() { time = deltaTime = 0; timeScale = 1f; }
     }
 
     public interface ILogger { bool logEnabled { get; set; } }
@@ -37,14 +32,11 @@ namespace UnityEngine
         static void Write(string kind, object message) { if (unityLogger.logEnabled) Output(kind + (message ?? "Null")); }
         public static void Log(object message) { Write("", message); }
         public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
-        public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
         /// <summary>Exceptions print even while logging is off, as they stop the code that threw.</summary>
         public static void LogException(Exception e) { Output("Exception: " + e); }
     }
 
-    public enum RuntimePlatform { Android, WindowsEditor, OSXEditor, LinuxPlayer }
     public static class Application
     {
         static string dataPath;
@@ -60,10 +52,8 @@ namespace UnityEngine
             set { dataPath = value; PlayerPrefs.Reload(); }
         }
         public static int targetFrameRate = -1;
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string version = "1.0.0";
         public static void Quit() { Engine.QuitRequested = true; }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
@@ -78,11 +68,9 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         public static int touchCount;
-        public static Vector3 mousePosition;
         /// <summary>Presses a key for the next frame (the host's "back").</summary>
         public static void PressKey(KeyCode key) { down.Add(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetMouseButtonDown(int button) { return false; }
         internal static void EndFrame() { down.Clear(); }
         internal static void Reset() { down.Clear(); touchCount = 0; }
     }
@@ -98,20 +86,11 @@ namespace UnityEngine
                 return go.GetComponent<Camera>();
             }
         }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
     }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    public partial class Canvas : Behaviour
-    {
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public int sortingOrder;
-    }
+    public partial class Canvas : Behaviour { }
     public partial class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true;
     }
 
     /// <summary>Animations don't play here: the animator remembers the state it was told to play.</summary>
@@ -124,23 +103,16 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
         public void SetTrigger(string name) { currentState = name; }
         public void Update(float deltaTime) { }
-        public void SetBool(string name, bool value) { }
-        public void SetInteger(string name, int value) { }
-        public void SetFloat(string name, float value) { }
     }
 
     /// <summary>No sound is made: a source records what it plays.</summary>
     public partial class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public bool loop, mute, playOnAwake;
         public bool isPlaying { get; private set; }
         public static readonly List<string> Played = new List<string>();
         public void Play() { isPlaying = true; if (clip != null) Played.Add(clip.name); }
-        public void PlayOneShot(AudioClip c) { if (c != null) Played.Add(c.name); }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
     }
 
     /// <summary>Blank placeholder art and sound.</summary>
@@ -221,7 +193,6 @@ namespace UnityEngine
         }
         public void SetPixels(Color[] colors) { SetPixels32(colors.Select(c => (Color32)c).ToArray()); }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
 
         byte[] TopDownRgba()
         {
@@ -241,14 +212,6 @@ namespace UnityEngine
             using (var ms = new MemoryStream())
             {
                 new StbImageWriteSharp.ImageWriter().WriteJpg(TopDownRgba(), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, quality);
-                return ms.ToArray();
-            }
-        }
-        public byte[] EncodeToPNG()
-        {
-            using (var ms = new MemoryStream())
-            {
-                new StbImageWriteSharp.ImageWriter().WritePng(TopDownRgba(), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms);
                 return ms.ToArray();
             }
         }
@@ -294,8 +257,6 @@ namespace UnityEngine
 
     public partial class AssetBundle : Object
     {
-        public T LoadAsset<T>(string name) where T : Object { return Resources.Load<T>(name); }
-        public void Unload(bool unloadAllLoadedObjects) { }
     }
 
     public static class Resources
@@ -370,7 +331,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     /// <summary>Calls a static method of the stand-in class named after the Java class (its full name in C#).</summary>
