@@ -65,8 +65,8 @@ namespace Example
         /// <summary>Parts of screens that the game shows when it needs them: hidden in the scene.</summary>
         static readonly string[] hidden =
         {
-            "MainCanvas/HelpUI/hand", "MainCanvas/HelpUI/helpInfoGroup", "MainCanvas/HelpUI/helpInfoGroupBgBtn",
-            "MainCanvas/HelpUI/shieldBg",
+            "MainCanvas/HelpUI/hand", "MainCanvas/HelpUI/helpInfoGroup", "MainCanvas/HelpUI/shieldBg",
+            "MainCanvas/CertificationUI/tips",
         };
 
         /// <summary>Builds the scene (Engine.SceneBuilder); Unity wakes its objects once it is all there.</summary>
@@ -85,9 +85,16 @@ namespace Example
                 foreach (Type script in scripts) go.AddComponent(script);
                 go.SetActive(active);
             }
-            foreach (string path in hidden) GameObject.Find(path).SetActive(false);
-            foreach (HelpInfoPanel panel in GameObject.Find("MainCanvas/HelpUI").GetComponent<HelpUI>().helpInfoPanelArray)
+            // The tutorial's panels and background button sit inside helpInfoGroup, which HelpUI shows and hides.
+            var help = GameObject.Find("MainCanvas/HelpUI").GetComponent<HelpUI>();
+            foreach (HelpInfoPanel panel in help.helpInfoPanelArray)
+            {
+                panel.transform.SetParent(help.helpInfoGroup.transform, false);
                 panel.gameObject.SetActive(false);
+            }
+            help.helpInfoGroupBgBtn.transform.SetParent(help.helpInfoGroup.transform, false);
+            help.helpInfoGroupBgBtn.gameObject.SetActive(false);
+            foreach (string path in hidden) GameObject.Find(path).SetActive(false);
             Link(GameObject.Find("GameMain").GetComponent<GameCtrl>(), "toastUIPrf", toast);
 
             // GameMain's references into the home screen.

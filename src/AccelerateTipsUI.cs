@@ -139,6 +139,7 @@ public class AccelerateTipsUI : MonoBehaviour {
 	public void InitUI(PopupReward popupReward)
 	{
 		this.popupReward = popupReward;
+		value = 0;
 		// count rises on every call; the else branch alternates contentSp[0] and contentSp[1] with
 		// it, so contentSp needs at least two sprites.
 		count++;

@@ -65,11 +65,12 @@ public class CertificationUI : MonoBehaviour
     }
 
     /// <summary>
-    /// On success this screen closes before the client version check runs.
+    /// On success this screen closes before the ad config request and the client version check run.
     /// </summary>
     private void VerifySuccess(JSONObject obj)
     {
         GameCtrl.GetInstance().CloseCerificationUI();
+        GameMain.GetInstance().RequsetAdConf();
         GameMain.GetInstance().ClientVersionCheck();
     }
 }

@@ -94,7 +94,10 @@ namespace Game.Tests
         [Fact]
         public void EightTapsOnTheAccelerateButtonShortenTheLayingAndTheEggsAreLaid()
         {
-            using (var game = Harness.ReturningPlayer(Laying()))
+            var data = Laying();
+            data["game/relateconfig.json"] = Harness.ShippedData("game/relateconfig.json")
+                .Replace("{\"acc_tips_state\":1,\"probability\":60},{\"acc_tips_state\":0,\"probability\":40}", "{\"acc_tips_state\":1,\"probability\":100}");
+            using (var game = Harness.ReturningPlayer(data))
             {
                 PlayerPrefs.SetInt("manual_random_value", 3); // the tap that opens the tips, drawn in the last session
                 game.Open(2f);
@@ -115,6 +118,15 @@ namespace Game.Tests
                 // Each tap's energy burst came from the pool and went back to it.
                 var energies = game.Player.Resolve("EffectsManager/energyParentObj").GetComponentsInChildren<Energy>(true);
                 Assert.True(energies.Length >= 10 && energies.All(e => !e.gameObject.activeSelf));
+
+                // The receive bar's popup then pays its own reward, not the accelerate tips' 30.
+                int total = int.Parse(game.Find<Text>(Total).text);
+                for (int i = 0; i < 8 && !GameCtrl.GetInstance().accelerateTipsUI.gameObject.activeSelf; i++)
+                    game.Do("tap " + Home + "/MainUI/receiveBtn", 0.2f);
+                Assert.Equal("50", game.Find<Text>("MainCanvas/AccelerateTipsUI/redOrProObj/tipsTypeValueText").text);
+                game.Do("tap MainCanvas/AccelerateTipsUI/redOrProObj/sureGetBtn", 2.5f);
+                Assert.Contains("\"accelerate_times\":0,\"red_packet\":\"50\"", game.Requests("game/egg/accelerate").Last());
+                Assert.Equal((total + 50).ToString(), game.Find<Text>(Total).text);
                 Assert.True(Engine.Exceptions.Count == 0, game.Screen.ToString());
             }
         }

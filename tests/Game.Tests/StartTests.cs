@@ -50,6 +50,8 @@ namespace Game.Tests
             {
                 const string ui = "MainCanvas/CertificationUI";
                 Assert.True(game.Player.Resolve(ui).activeSelf);
+                Assert.False(game.Player.Resolve(ui + "/tips").activeSelf);
+                Assert.Empty(game.Requests("ad/conf"));
                 Assert.Empty(game.Requests("client/version"));
 
                 game.Do("tap " + ui + "/agreeBtn");
@@ -64,6 +66,7 @@ namespace Game.Tests
                 game.Do("tap " + ui + "/agreeBtn", 2f);
                 Assert.Contains("\"id_no\":\"11010519491231002X\"", Assert.Single(game.Requests("user/verify")));
                 Assert.False(game.Player.Resolve(ui).activeSelf);
+                Assert.Single(game.Requests("ad/conf"));
                 Assert.Single(game.Requests("client/version"));
                 Assert.Single(game.Requests("game/egg"));
             }
@@ -133,13 +136,14 @@ namespace Game.Tests
             {
                 ["user/tutorial/status.json"] = "{\"code\":0,\"msg\":\"\",\"data\":{\"is_tutorial\":false,\"tutorial_packet\":50}}",
             };
+            const string Group = "MainCanvas/HelpUI/helpInfoGroup";
             using (var game = Harness.ReturningPlayer(data).Open(2f))
             {
                 Assert.Empty(game.Requests("game/egg"));
                 Assert.Equal(HelpUI.HelpState.HelpStep1, HelpUI.StepNum);
-                Assert.True(game.Player.Resolve("MainCanvas/HelpUI/helpInfoPanelArray[0]").activeInHierarchy);
+                Assert.True(game.Player.Resolve(Group + "/helpInfoPanelArray[0]").activeInHierarchy);
 
-                game.Do("tap MainCanvas/HelpUI/helpInfoGroupBgBtn");
+                game.Do("tap " + Group + "/helpInfoGroupBgBtn");
                 Assert.Equal(HelpUI.HelpState.HelpStep2, HelpUI.StepNum);
                 game.Do("tap " + Home + "/chicken/accelerateLayEgg/accelerateVideoGuideBtn", 1.5f);
                 Assert.Equal(HelpUI.HelpState.HelpStep3, HelpUI.StepNum);
@@ -150,6 +154,8 @@ namespace Game.Tests
                 game.Do("tap MainCanvas/ReceiveCompleteUI/sureBtn", 2f);
 
                 Assert.Single(game.Requests("game/egg/tutorial/finish"));
+                Assert.False(game.Player.Resolve(Group + "/helpInfoPanelArray[5]").activeInHierarchy);
+                Assert.False(game.Player.Resolve(Group + "/helpInfoGroupBgBtn").activeInHierarchy);
                 Assert.True(GameMain.GetInstance().isCompleteNoviceGuide);
                 Assert.Equal(1280, GameMain.GetInstance().GetGameData().config.total_packet);
                 Assert.Equal("eggSpriteArray[1]", game.Find<Image>(Home + "/eggArray/eggArray[3]/imageEgg").sprite.name);
