@@ -66,7 +66,7 @@ namespace Example
         static readonly string[] hidden =
         {
             "MainCanvas/HelpUI/hand", "MainCanvas/HelpUI/helpInfoGroup", "MainCanvas/HelpUI/shieldBg",
-            "MainCanvas/CertificationUI/tips",
+            "MainCanvas/CertificationUI/tips", "MainCanvas/SettingUI/contactWay",
         };
 
         /// <summary>Builds the scene (Engine.SceneBuilder); Unity wakes its objects once it is all there.</summary>

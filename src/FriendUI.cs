@@ -12,7 +12,6 @@ public class FriendUI : MonoBehaviour
     public Transform content;
     public Button addProFriendBtn;
     public Button addPerFriendBtn;
-    public Button closeBtn;
 
     public Text redPacketText;
     public Button withdrawBtn;
@@ -26,7 +25,6 @@ private List<FriendItem> friendList=new List<FriendItem>();
         addProFriendBtn.onClick.AddListener(OnClickAddProFriendBtn);
         addPerFriendBtn.onClick.AddListener(OnClickAddPerFriendBtn);
         withdrawBtn.onClick.AddListener(OnClickWithDrawBtn);
-        closeBtn.onClick.AddListener(OnClickCloseBtn);
         EventBus.GetInstance().AddListener("--refresh-money-count--", RefreshRedpacketText);
     }
 

@@ -126,6 +126,7 @@ public class GameMain : MonoBehaviour
         mainCanvas = GameObject.Find("MainCanvas").GetComponent<Canvas>();
         gameMenu = mainCanvas.transform.Find("MainUIGroup/GameMenu").gameObject;
         isApprove = true;
+        Version = Application.version;
         mainCanvas.transform.Find("MainUIGroup/GameMenu/eggArray");
         isLogin = true;
         GetComponent<GameCtrl>().Init(); //控制器实例化

@@ -93,11 +93,10 @@ public class InviteUI : MonoBehaviour {
     }
 
     private void OnClickedInvite() {
-        var data = new JSONObject();
-        data.AddField("avatar", "https://img0.baidu.com/it/u=737398139,3977819174&amp;fm=26&amp;fmt=auto&amp;gp=0.jpg");
-        data.AddField("invite_url", "http://invite.example/dist/cfiles/invite.html?code=ABC123");
-        var avatarUrl = data["avatar"].str; 
-        var shareUrl = data["invite_url"].str;
+        // Before any data has loaded, the share screen gets empty strings instead of URLs.
+        var isTestdata = _data == null || _data.IsNull;
+        var avatarUrl = isTestdata ? "" : _data["avatar"].str;
+        var shareUrl = isTestdata ? "" : _data["invite_url"].str;
 
         GameCtrl.GetInstance().OpenShareUI(avatarUrl, shareUrl);
     }

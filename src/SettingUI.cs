@@ -48,6 +48,10 @@ public class SettingUI : MonoBehaviour
             Signout();
         });
         versionText.text = GameMain.GetInstance().Version;
+        if (GameMain.GetInstance().isApprove)
+        {
+            InitApproveUI();
+        }
     }
 
 

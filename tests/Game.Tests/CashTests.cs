@@ -71,9 +71,11 @@ namespace Game.Tests
         [Fact]
         public void SettingsOpenTheAgreementThePrivacyPolicyAndAccountCancellation()
         {
-            using (var game = Harness.ReturningPlayer().Open(2f))
+            using (var game = Harness.OutOfReviewMode())
             {
                 game.Do("tap " + MainUI + "/settingBtn");
+                Assert.Equal(Application.version, game.Find<Text>("MainCanvas/SettingUI/versionText").text);
+                Assert.False(game.Player.Resolve("MainCanvas/SettingUI/contactWay").activeSelf);
                 game.Do("tap MainCanvas/SettingUI/userAgreementBtn");
                 Assert.True(GameCtrl.GetInstance().userAgreementUI.activeSelf);
                 game.Do("tap MainCanvas/UserAgreementUI/closeBtn");
@@ -90,6 +92,18 @@ namespace Game.Tests
                 Assert.False(GameCtrl.GetInstance().userAgreementUI.activeSelf);
                 Assert.False(GameCtrl.GetInstance().privacyPolicyUI.activeSelf);
                 Assert.True(Engine.Exceptions.Count == 0, game.Screen.ToString());
+            }
+        }
+
+        [Fact]
+        public void InReviewModeSettingsShowTheContactLineInsteadOfAccountCancellationAndSignOut()
+        {
+            using (var game = Harness.ReturningPlayer().Open(2f))
+            {
+                game.Do("tap " + MainUI + "/settingBtn");
+                Assert.True(game.Player.Resolve("MainCanvas/SettingUI/contactWay").activeSelf);
+                Assert.False(game.Player.Resolve("MainCanvas/SettingUI/accountCancellationBtn").activeSelf);
+                Assert.False(game.Player.Resolve("MainCanvas/SettingUI/signoutBtn").activeSelf);
             }
         }
 

@@ -53,8 +53,6 @@ namespace Game.Tests
                 Assert.InRange(coolTime - Seconds(rows["老王"]), 3, 4);
                 Assert.DoesNotContain("路过的鸡", rows.Keys);
 
-                game.Do("tap " + Friends + "/closeBtn");
-                Assert.False(GameCtrl.GetInstance().friendUI.gameObject.activeSelf);
                 Assert.Empty(Engine.Exceptions);
             }
         }

@@ -128,7 +128,7 @@ namespace Game.Tests
 
                 game.Do("tap " + Radio + "/radioUrl/btn");
                 game.Do("tap " + Share + "/btnShare");
-                Assert.Equal("http://invite.example/dist/cfiles/invite.html?code=ABC123", Bridge.Actions.Single(a => a.Key == "copyText").Value["text"].str);
+                Assert.Equal(InviteUrl, Bridge.Actions.Single(a => a.Key == "copyText").Value["text"].str);
                 Assert.Empty(Engine.Exceptions);
             }
         }
