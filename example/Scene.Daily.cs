@@ -22,12 +22,10 @@ namespace Example
             barrageItem.eliminateObj.SetActive(false);
             barrageItem.successsObj.SetActive(false);
             Link(clockIn, "barrageItem", barrage);
-            foreach (Component part in new Component[] { clockIn.enrollText, clockIn.enrollBtn, clockIn.enrollParent })
-                part.transform.SetParent(clockIn.ruleObj.transform, false);
+            Into(clockIn.ruleObj, clockIn.enrollText, clockIn.enrollBtn, clockIn.enrollParent);
             clockIn.enrollBtnText.transform.SetParent(clockIn.enrollBtn.transform, false);
-            foreach (Component part in new Component[] { clockIn.clockInSuccessText, clockIn.eliminateText, clockIn.estimateText,
-                         clockIn.clockInBtn, clockIn.clockInParent, clockIn.ruleTextObj.transform })
-                part.transform.SetParent(clockIn.clockInObj.transform, false);
+            Into(clockIn.clockInObj, clockIn.clockInSuccessText, clockIn.eliminateText, clockIn.estimateText,
+                clockIn.clockInBtn, clockIn.clockInParent, clockIn.ruleTextObj);
             clockIn.clockInBtnText.transform.SetParent(clockIn.clockInBtn.transform, false);
 
             // The withdraw page's clock-in pad.

@@ -43,12 +43,5 @@ namespace Example
             Link(effects, "addMoneyTextPrf", addMoneyText);
             Link(effects, "moneyIcon", mainUI.moneyIcon.gameObject);
         }
-
-        /// <summary>Puts the parts under the object that holds them.</summary>
-        static void Into(GameObject holder, params Object[] parts)
-        {
-            foreach (Object part in parts)
-                (part is GameObject go ? go.transform : ((Component)part).transform).SetParent(holder.transform, false);
-        }
     }
 }

@@ -31,8 +31,7 @@ namespace Example
             for (int i = 0; i < FrendsInfoSlots; i++)
             {
                 var slot = details.objFrendsInfoPad.transform.Find("frendsInfo" + i).gameObject.AddComponent<FrendsInfo>();
-                foreach (Component part in new Component[] { slot.imgAvatar, slot.textName, slot.textNum })
-                    part.transform.SetParent(slot.objUserInfo.transform, false);
+                Into(slot.objUserInfo, slot.imgAvatar, slot.textName, slot.textNum);
             }
 
             // InviteRecordUI: the list's content and the row prefab.

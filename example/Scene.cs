@@ -65,7 +65,8 @@ namespace Example
         /// <summary>Parts of screens that the game shows when it needs them: hidden in the scene.</summary>
         static readonly string[] hidden =
         {
-            "MainCanvas/HelpUI/hand", "MainCanvas/HelpUI/helpInfoGroup", "MainCanvas/HelpUI/shieldBg",
+            "MainCanvas/HelpUI/hand", "MainCanvas/HelpUI/helpInfoGroup", "MainCanvas/HelpUI/helpInfoGroup/helpInfoGroupBgBtn",
+            "MainCanvas/HelpUI/shieldBg",
             "MainCanvas/CertificationUI/tips", "MainCanvas/SettingUI/contactWay",
         };
 
@@ -87,13 +88,9 @@ namespace Example
             }
             // The tutorial's panels and background button sit inside helpInfoGroup, which HelpUI shows and hides.
             var help = GameObject.Find("MainCanvas/HelpUI").GetComponent<HelpUI>();
-            foreach (HelpInfoPanel panel in help.helpInfoPanelArray)
-            {
-                panel.transform.SetParent(help.helpInfoGroup.transform, false);
-                panel.gameObject.SetActive(false);
-            }
-            help.helpInfoGroupBgBtn.transform.SetParent(help.helpInfoGroup.transform, false);
-            help.helpInfoGroupBgBtn.gameObject.SetActive(false);
+            Into(help.helpInfoGroup, help.helpInfoPanelArray);
+            Into(help.helpInfoGroup, help.helpInfoGroupBgBtn);
+            foreach (HelpInfoPanel panel in help.helpInfoPanelArray) panel.gameObject.SetActive(false);
             foreach (string path in hidden) GameObject.Find(path).SetActive(false);
             Link(GameObject.Find("GameMain").GetComponent<GameCtrl>(), "toastUIPrf", toast);
 
@@ -101,7 +98,7 @@ namespace Example
             var main = GameObject.Find("GameMain").GetComponent<GameMain>();
             Transform menu = GameObject.Find("MainCanvas/MainUIGroup/GameMenu").transform;
             Link(main, "eggArrObj", menu.Find("eggArray").gameObject);
-            foreach (Egg egg in main.eggArray) egg.transform.SetParent(main.eggArrObj.transform, false);
+            Into(main.eggArrObj, main.eggArray);
             Link(main, "accelerateLayEggObj", menu.Find("chicken/accelerateLayEgg").gameObject);
             Link(main, "redPacketText", menu.Find("MainUI").GetComponent<MainUI>().redpacketText);
             main.redPacketText.text = "0";
@@ -113,8 +110,7 @@ namespace Example
             // group slides to another page.
             var mainUI = menu.Find("MainUI").GetComponent<MainUI>();
             var gameCtrl = main.GetComponent<GameCtrl>();
-            foreach (var tab in new[] { mainUI.homePageBtn, mainUI.taskBtn, mainUI.cashOutBtn, mainUI.stealEggBtn })
-                tab.transform.SetParent(GameObject.Find("MainCanvas/lowBar").transform, false);
+            Into(GameObject.Find("MainCanvas/lowBar"), mainUI.homePageBtn, mainUI.taskBtn, mainUI.cashOutBtn, mainUI.stealEggBtn);
             Link(gameCtrl, "homePageBtn", mainUI.homePageBtn.GetComponent<Image>());
             Link(gameCtrl, "taskBtn", mainUI.taskBtn.GetComponent<Image>());
             Link(gameCtrl, "withdrwaBtn", mainUI.cashOutBtn.GetComponent<Image>());
@@ -145,6 +141,13 @@ namespace Example
             GameObject blank = f.GetValue(owner) is Component c ? c.gameObject : f.GetValue(owner) as GameObject;
             if (blank != null && blank.transform.parent == owner.transform) UnityEngine.Object.DestroyImmediate(blank);
             f.SetValue(owner, value);
+        }
+
+        /// <summary>Puts the parts under the object that holds them.</summary>
+        static void Into(GameObject holder, params UnityEngine.Object[] parts)
+        {
+            foreach (UnityEngine.Object part in parts)
+                (part is GameObject go ? go.transform : ((Component)part).transform).SetParent(holder.transform, false);
         }
     }
 }
