@@ -37,12 +37,8 @@ public class CashDataManager
     private void OnRefreshCashData(object param)
     {
         var reqData = new JSONObject();
-        var playerInfo = GameMain.GetInstance() != null ? GameMain.GetInstance().GetGameData().playerInfo : null;
-        if (playerInfo != null)
-        {
-            reqData.AddField("token", playerInfo.token);
-            reqData.AddField("uid", playerInfo.uid);
-        }
+        reqData.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
+        reqData.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
         RequestUtils.Request(Constant.PAYINFO, reqData, (JSONObject res) =>
         {
             _cashData = res;

@@ -25,7 +25,6 @@ public class HenHouseUI : MonoBehaviour
     //初始化界面的信息
     public void InitUI()
     {
-        GameData.Config config = GameMain.GetInstance().GetGameData().config;
-        layTimeText.text = config != null ? Constant.FormatTime(config.egg_now_grow_time) : "";
+        layTimeText.text = Constant.FormatTime(GameMain.GetInstance().GetGameData().config.egg_now_grow_time);
     }
 }

@@ -99,7 +99,7 @@ public class TaskItem : MonoBehaviour
         textNum.text = "x" + (int)rewardJson[rewardName].i;
     }
 
-    private string GetRewardName(JSONObject rewardJson)
+    public static string GetRewardName(JSONObject rewardJson)
     {
         List<string> nameList = rewardJson.keys.Where(s => !s.Equals("pay_sign")).ToList();
         if (nameList.Count <= 0)

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,39 +25,18 @@ public class TaskSpecialUI : MonoBehaviour
     {
         _taskInfo = taskInfo;
 
-        textTitle.text = taskInfo["name"] != null ? taskInfo["name"].str : "";
-        textReward.text = GetRewardText(taskInfo["reward"]);
-        int progress = taskInfo["count"] != null ? (int)taskInfo["count"].i : 0;
-        int target = taskInfo["config"] != null && taskInfo["config"]["count"] != null ? (int)taskInfo["config"]["count"].i : 0;
-        textProgress.text = progress + "/" + target;
-    }
-
-    /// <summary>
-    /// 和 TaskItem 一样取第一个不是 pay_sign 的奖励,如 {"gold":50} 显示 x50。
-    /// </summary>
-    private string GetRewardText(JSONObject rewardJson)
-    {
-        if (rewardJson == null || rewardJson.IsNull || rewardJson.keys == null)
-        {
-            return "";
-        }
-        string rewardName = rewardJson.keys.FirstOrDefault(s => !s.Equals(Constant.RewardKey.PaySign));
-        if (rewardName == null)
-        {
-            return "";
-        }
-        return "x" + (int)rewardJson[rewardName].i;
+        textTitle.text = taskInfo["name"].str;
+        // 和 TaskItem 一样取第一个不是 pay_sign 的奖励,如 {"gold":50} 显示 x50
+        textReward.text = "x" + (int)taskInfo["reward"][TaskItem.GetRewardName(taskInfo["reward"])].i;
+        textProgress.text = taskInfo["count"].i + "/" + taskInfo["config"]["count"].i;
     }
 
     private void OnClickToRun()
     {
-        if (_taskInfo != null && _taskInfo["config"] != null && _taskInfo["config"].HasField("action_type"))
-        {
-            JSONObject config = _taskInfo["config"];
-            string actionType = config["action_type"].ToString().Replace("\"", "");
-            string action = config.HasField("action") ? config["action"].ToString().Replace("\"", "") : "";
-            MySentManager.GetInstance().TaskJump(actionType, action, Constant.ConditionType.special);
-        }
+        JSONObject config = _taskInfo["config"];
+        string actionType = config["action_type"].ToString().Replace("\"", "");
+        string action = config.HasField("action") ? config["action"].ToString().Replace("\"", "") : "";
+        MySentManager.GetInstance().TaskJump(actionType, action, Constant.ConditionType.special);
         GameCtrl.GetInstance().CloseTaskSpecialUI();
     }
 
