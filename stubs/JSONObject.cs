@@ -1,10 +1,12 @@
 // Stand-in for the JSONObject script that the Unity project held: the game's JSON reader and writer.
 // Written from its callers in src/, with only the members they use. A value is null, a string, a
-// number, a bool, an object (fields kept in the order they were read or added) or an array.
+// number, a bool, an object (fields kept in the order they were read or added) or an array. Text is
+// read with System.Text.Json.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Text.Json;
 
 public class JSONObject
 {
@@ -31,9 +33,11 @@ public class JSONObject
         JSONObject read;
         try
         {
-            read = new Reader(json).ReadDocument();
+            // A byte-order mark left by a text file is skipped.
+            using (JsonDocument doc = JsonDocument.Parse(json.TrimStart('\uFEFF')))
+                read = Read(doc.RootElement);
         }
-        catch (FormatException e)
+        catch (Exception e) when (e is JsonException || e is FormatException)
         {
             Console.Error.WriteLine("JSONObject: not valid JSON (" + e.Message + "): " + json);
             return;
@@ -222,167 +226,30 @@ public class JSONObject
 
     // ---- reading text ----
 
-    private sealed class Reader
+    /// <summary>A value read by System.Text.Json, in this class's form.</summary>
+    private static JSONObject Read(JsonElement e)
     {
-        private readonly string _s;
-        private int _at;
-
-        public Reader(string s)
+        switch (e.ValueKind)
         {
-            _s = s;
-            if (_s.Length > 0 && _s[0] == '\uFEFF') _at = 1; // a byte-order mark left by a text file
-        }
-
-        public JSONObject ReadDocument()
-        {
-            JSONObject value = ReadValue();
-            SkipSpace();
-            if (_at < _s.Length) throw Error("text after the value");
-            return value;
-        }
-
-        private FormatException Error(string what) => new FormatException(what + " at " + _at);
-
-        private void SkipSpace()
-        {
-            while (_at < _s.Length && (_s[_at] == ' ' || _s[_at] == '\t' || _s[_at] == '\n' || _s[_at] == '\r')) _at++;
-        }
-
-        private JSONObject ReadValue()
-        {
-            SkipSpace();
-            if (_at >= _s.Length) throw Error("missing value");
-            char c = _s[_at];
-            switch (c)
-            {
-                case '{': return ReadObject();
-                case '[': return ReadArray();
-                case '"': return new JSONObject(Type.STRING, ReadString());
-                case 't': ReadWord("true"); return new JSONObject(Type.BOOL, null, true);
-                case 'f': ReadWord("false"); return new JSONObject(Type.BOOL, null, false);
-                case 'n': ReadWord("null"); return new JSONObject(Type.NULL);
-                default:
-                    if (c == '-' || (c >= '0' && c <= '9')) return ReadNumber();
-                    throw Error("unexpected '" + c + "'");
-            }
-        }
-
-        private void ReadWord(string word)
-        {
-            if (string.CompareOrdinal(_s, _at, word, 0, word.Length) != 0) throw Error("expected " + word);
-            _at += word.Length;
-        }
-
-        private JSONObject ReadObject()
-        {
-            var obj = new JSONObject();
-            _at++; // '{'
-            SkipSpace();
-            if (_at < _s.Length && _s[_at] == '}') { _at++; return obj; }
-            while (true)
-            {
-                SkipSpace();
-                if (_at >= _s.Length || _s[_at] != '"') throw Error("expected a field name");
-                string key = ReadString();
-                SkipSpace();
-                if (_at >= _s.Length || _s[_at] != ':') throw Error("expected ':'");
-                _at++;
-                obj.Append(key, ReadValue());
-                SkipSpace();
-                if (_at >= _s.Length) throw Error("unclosed object");
-                if (_s[_at] == ',') { _at++; continue; }
-                if (_s[_at] == '}') { _at++; return obj; }
-                throw Error("expected ',' or '}'");
-            }
-        }
-
-        private JSONObject ReadArray()
-        {
-            var arr = new JSONObject(Type.ARRAY);
-            _at++; // '['
-            SkipSpace();
-            if (_at < _s.Length && _s[_at] == ']') { _at++; return arr; }
-            while (true)
-            {
-                arr._items.Add(ReadValue());
-                SkipSpace();
-                if (_at >= _s.Length) throw Error("unclosed array");
-                if (_s[_at] == ',') { _at++; continue; }
-                if (_s[_at] == ']') { _at++; return arr; }
-                throw Error("expected ',' or ']'");
-            }
-        }
-
-        private string ReadString()
-        {
-            _at++; // opening quote
-            var sb = new StringBuilder();
-            while (true)
-            {
-                if (_at >= _s.Length) throw Error("unclosed string");
-                char c = _s[_at++];
-                if (c == '"') return sb.ToString();
-                if (c < ' ') throw Error("control character in a string");
-                if (c != '\\') { sb.Append(c); continue; }
-                if (_at >= _s.Length) throw Error("unclosed string");
-                char e = _s[_at++];
-                switch (e)
-                {
-                    case '"': sb.Append('"'); break;
-                    case '\\': sb.Append('\\'); break;
-                    case '/': sb.Append('/'); break;
-                    case 'b': sb.Append('\b'); break;
-                    case 'f': sb.Append('\f'); break;
-                    case 'n': sb.Append('\n'); break;
-                    case 'r': sb.Append('\r'); break;
-                    case 't': sb.Append('\t'); break;
-                    case 'u':
-                        if (_at + 4 > _s.Length
-                            || !int.TryParse(_s.AsSpan(_at, 4), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out int code))
-                            throw Error("bad \\u escape");
-                        sb.Append((char)code); // a surrogate pair arrives as two escapes, one half each
-                        _at += 4;
-                        break;
-                    default: throw Error("bad escape \\" + e);
-                }
-            }
-        }
-
-        private JSONObject ReadNumber()
-        {
-            int start = _at;
-            if (_s[_at] == '-') _at++;
-            if (_at < _s.Length && _s[_at] == '0') _at++;
-            else if (!Digits()) throw Error("bad number");
-            bool whole = true;
-            if (_at < _s.Length && _s[_at] == '.')
-            {
-                _at++;
-                whole = false;
-                if (!Digits()) throw Error("bad number");
-            }
-            if (_at < _s.Length && (_s[_at] == 'e' || _s[_at] == 'E'))
-            {
-                _at++;
-                whole = false;
-                if (_at < _s.Length && (_s[_at] == '+' || _s[_at] == '-')) _at++;
-                if (!Digits()) throw Error("bad number");
-            }
-            string text = _s.Substring(start, _at - start);
-            // Kept as a canonical text: a whole number as written (if it fits a long), otherwise the
-            // shortest text that reads back as the same double.
-            if (whole && long.TryParse(text, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out long n))
-                return Number(n.ToString(CultureInfo.InvariantCulture));
-            double d = double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
-            if (double.IsInfinity(d)) throw Error("number out of range");
-            return Number(d.ToString("R", CultureInfo.InvariantCulture));
-        }
-
-        private bool Digits()
-        {
-            int start = _at;
-            while (_at < _s.Length && _s[_at] >= '0' && _s[_at] <= '9') _at++;
-            return _at > start;
+            case JsonValueKind.Object:
+                var obj = new JSONObject();
+                foreach (JsonProperty field in e.EnumerateObject()) obj.Append(field.Name, Read(field.Value));
+                return obj;
+            case JsonValueKind.Array:
+                var arr = new JSONObject(Type.ARRAY);
+                foreach (JsonElement item in e.EnumerateArray()) arr._items.Add(Read(item));
+                return arr;
+            case JsonValueKind.String: return new JSONObject(Type.STRING, e.GetString());
+            case JsonValueKind.True: return new JSONObject(Type.BOOL, null, true);
+            case JsonValueKind.False: return new JSONObject(Type.BOOL, null, false);
+            case JsonValueKind.Number:
+                // Kept as a canonical text: a whole number as written (if it fits a long), otherwise the
+                // shortest text that reads back as the same double.
+                if (e.TryGetInt64(out long n)) return Number(n.ToString(CultureInfo.InvariantCulture));
+                double d = double.Parse(e.GetRawText(), NumberStyles.Float, CultureInfo.InvariantCulture);
+                if (double.IsInfinity(d)) throw new FormatException("number out of range: " + e.GetRawText());
+                return Number(d.ToString("R", CultureInfo.InvariantCulture));
+            default: return new JSONObject(Type.NULL);
         }
     }
 }
