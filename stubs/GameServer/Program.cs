@@ -4,8 +4,6 @@
 // (.png/.jpg/.jpeg) with a blank PNG made here, a file kept in the data folder under the path's own name as it is, the log report "a" with {"code":0}, anything else with 404.
 // It keeps no game rules: a path answers whatever its file holds, whatever was sent.
 // Usage: GameServer [port, default 22930] [data folder, default the data folder beside GameServer.csproj]
-using System.Buffers.Binary;
-using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -103,33 +101,9 @@ static string DefaultDataDir()
 
 static byte[] BlankPng(int w, int h)
 {
-    // Opaque white RGBA rows, each led by filter byte 0, deflated with zlib.
-    int stride = 1 + w * 4;
-    var raw = new byte[h * stride];
-    for (int i = 0; i < raw.Length; i++) raw[i] = (byte)(i % stride == 0 ? 0 : 255);
-    var z = new MemoryStream();
-    using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) zs.Write(raw);
-    var ihdr = new byte[13];
-    BinaryPrimitives.WriteInt32BigEndian(ihdr, w);
-    BinaryPrimitives.WriteInt32BigEndian(ihdr.AsSpan(4), h);
-    ihdr[8] = 8; ihdr[9] = 6; // 8 bits, RGBA
+    // Opaque white RGBA, encoded by StbImageWriteSharp.
     var png = new MemoryStream();
-    png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-    foreach (var (type, data) in new[] { ("IHDR", ihdr), ("IDAT", z.ToArray()), ("IEND", Array.Empty<byte>()) })
-    {
-        var typed = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-        var word = new byte[4];
-        BinaryPrimitives.WriteInt32BigEndian(word, data.Length);
-        png.Write(word);
-        png.Write(typed);
-        uint crc = 0xFFFFFFFF;
-        foreach (var b in typed)
-        {
-            crc ^= b;
-            for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-        }
-        BinaryPrimitives.WriteUInt32BigEndian(word, ~crc);
-        png.Write(word);
-    }
+    new StbImageWriteSharp.ImageWriter().WritePng(Enumerable.Repeat((byte)255, w * h * 4).ToArray(), w, h,
+        StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, png);
     return png.ToArray();
 }
