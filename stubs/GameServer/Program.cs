@@ -5,61 +5,36 @@
 // It keeps no game rules: a path answers whatever its file holds, whatever was sent.
 // Usage: GameServer [port, default 22930] [data folder, default the data folder beside GameServer.csproj]
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 
 int port = args.Length > 0 ? int.Parse(args[0]) : 22930;
 string dataDir = Path.GetFullPath(args.Length > 1 ? args[1] : DefaultDataDir());
 byte[] blankPng = BlankPng(8, 8);
-var listener = new TcpListener(IPAddress.Loopback, port);
+var listener = new HttpListener();
+listener.Prefixes.Add($"http://127.0.0.1:{port}/");
 listener.Start();
 Console.WriteLine($"GameServer on http://127.0.0.1:{port}/ data: {dataDir}");
 while (true)
 {
-    var client = await listener.AcceptTcpClientAsync();
-    _ = Task.Run(() => Serve(client));
+    var context = await listener.GetContextAsync();
+    _ = Task.Run(() => Serve(context));
 }
 
-async Task Serve(TcpClient client)
+async Task Serve(HttpListenerContext context)
 {
-    using var _ = client;
     try
     {
-        var stream = client.GetStream();
-        var buf = new MemoryStream();
-        var chunk = new byte[8192];
-        int headEnd;
-        while ((headEnd = IndexOf(buf, "\r\n\r\n")) < 0)
-        {
-            int n = await stream.ReadAsync(chunk);
-            if (n == 0) return;
-            buf.Write(chunk, 0, n);
-        }
-        var all = buf.ToArray();
-        var lines = Encoding.ASCII.GetString(all, 0, headEnd).Split("\r\n");
-        var first = lines[0].Split(' ');
-        string method = first[0], target = first.Length > 1 ? first[1] : "/";
-        string Header(string name) => lines.Skip(1).Where(l => l.StartsWith(name + ":", StringComparison.OrdinalIgnoreCase))
-            .Select(l => l[(name.Length + 1)..].Trim()).FirstOrDefault();
-        int length = int.TryParse(Header("Content-Length"), out var cl) ? cl : 0;
-        bool chunked = (Header("Transfer-Encoding") ?? "").Contains("chunked", StringComparison.OrdinalIgnoreCase);
-        var body = new MemoryStream();
-        body.Write(all, headEnd + 4, all.Length - headEnd - 4);
-        while (chunked ? IndexOf(body, "0\r\n\r\n") < 0 : body.Length < length)
-        {
-            int n = await stream.ReadAsync(chunk);
-            if (n == 0) break;
-            body.Write(chunk, 0, n);
-        }
-        var (code, type, bytes, note) = Answer(target);
-        string bodyText = Encoding.UTF8.GetString(body.ToArray()).ReplaceLineEndings(" ");
-        Console.WriteLine($"{method} {target} {bodyText} -> {code} {note}");
-        var head = $"HTTP/1.1 {code} {(code == 200 ? "OK" : "Not Found")}\r\nContent-Type: {type}\r\n" +
-                   $"Content-Length: {bytes.Length}\r\nConnection: close\r\n\r\n";
-        await stream.WriteAsync(Encoding.ASCII.GetBytes(head));
-        await stream.WriteAsync(bytes);
+        string bodyText;
+        using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) bodyText = await reader.ReadToEndAsync();
+        var (code, type, bytes, note) = Answer(context.Request.RawUrl);
+        Console.WriteLine($"{context.Request.HttpMethod} {context.Request.RawUrl} {bodyText.ReplaceLineEndings(" ")} -> {code} {note}");
+        context.Response.StatusCode = code;
+        context.Response.ContentType = type;
+        context.Response.ContentLength64 = bytes.Length;
+        await context.Response.OutputStream.WriteAsync(bytes);
+        context.Response.Close();
     }
-    catch (Exception e) when (e is IOException or SocketException)
+    catch (Exception e) when (e is IOException or HttpListenerException)
     {
         Console.WriteLine("connection error: " + e.Message);
     }
@@ -78,12 +53,6 @@ async Task Serve(TcpClient client)
     if (path.Length > 0 && !segments.Contains("..") && File.Exists(file))
         return (200, "application/json; charset=utf-8", File.ReadAllBytes(file), Path.GetRelativePath(dataDir, file));
     return (404, "text/plain; charset=utf-8", Encoding.UTF8.GetBytes("not found: " + path), "not found (no " + Path.GetRelativePath(dataDir, file) + ")");
-}
-
-static int IndexOf(MemoryStream s, string pattern)
-{
-    var hay = s.GetBuffer().AsSpan(0, (int)s.Length);
-    return hay.IndexOf(Encoding.ASCII.GetBytes(pattern));
 }
 
 static string DefaultDataDir()
