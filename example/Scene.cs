@@ -59,6 +59,8 @@ namespace Example
             ("MainCanvas/TurntableRecordUI", new[] { typeof(TurntableRecordUI) }, false),
             ("MainCanvas/TurntableHelpUI", new[] { typeof(TurntableHelpUI) }, false),
             ("MainCanvas/TurntableResetUI", new[] { typeof(TurntableResetUI) }, false),
+            ("MainCanvas/SuccessUI", new Type[0], false),
+            ("MainCanvas/FailUI", new Type[0], false),
             ("MainCanvas/HelpUI", new[] { typeof(HelpUI) }, true),
         };
 

@@ -43,8 +43,8 @@ public class AdController
                 if(fullScreenCallBack != null)
                 {
                     fullScreenCallBack(jsonObject);
-                    fullScreenAd.LoadFullScreenAd();
                 }
+                fullScreenAd.LoadFullScreenAd();
             }
 
             if(jsonObject["adType"].ToString().Replace("\"", "").Equals("reward"))

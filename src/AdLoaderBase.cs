@@ -124,6 +124,10 @@ public class AdLoaderBase
         SharedPreUtils.GetInstance().remove(getLocalAdLoaderLoadSuccessKey());
         SharedPreUtils.GetInstance().remove(getLocalLastEcpmGroupNameKey());
         SharedPreUtils.GetInstance().remove(getLocalLastRequestTimeKey());
+        lastRealEcpm = 0;
+        lastEcpmGroupName = 0;
+        isLoadSuccess = false;
+        lastRequestTime = 0;
     }
 
     protected virtual string getAdType()

@@ -61,14 +61,20 @@ public class CertificationUI : MonoBehaviour
 
     private void VerifyFail(string obj)
     {
-
+        GameCtrl.GetInstance().OpenToastUI("实名认证失败：" + obj, "");
     }
 
     /// <summary>
     /// On success this screen closes before the ad config request and the client version check run.
+    /// A refusal (non-zero code) is told to the player, who stays on this screen.
     /// </summary>
     private void VerifySuccess(JSONObject obj)
     {
+        if (obj["code"].ToInt() != 0)
+        {
+            VerifyFail(obj["msg"].str);
+            return;
+        }
         GameCtrl.GetInstance().CloseCerificationUI();
         GameMain.GetInstance().RequsetAdConf();
         GameMain.GetInstance().ClientVersionCheck();

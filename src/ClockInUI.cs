@@ -64,9 +64,9 @@ public class ClockInUI : MonoBehaviour
         stageNumText.text = string.Format("{0}期", ClockInManager.GetInstance().clockInData.issue);
         timeText.text = string.Format("{0}", ClockInManager.GetInstance().clockInData.date);
         moneyText.text = ClockInManager.GetInstance().clockInData.amount.ToString();
-        // Estimate is amount divided by applicants as double; with zero applicants this gives
-        // infinity or NaN rather than throwing.
-        enrollText.text = string.Format("当前{0}人报名，预计每人可分{1}元", ClockInManager.GetInstance().clockInData.applicants, (ClockInManager.GetInstance().clockInData.amount / System.Convert.ToDouble(ClockInManager.GetInstance().clockInData.applicants)).ToString("F1"));
+        // Estimate is amount divided by applicants as double; with no applicants yet the first
+        // one would take the whole amount.
+        enrollText.text = string.Format("当前{0}人报名，预计每人可分{1}元", ClockInManager.GetInstance().clockInData.applicants, (ClockInManager.GetInstance().clockInData.amount / System.Convert.ToDouble(System.Math.Max(1, ClockInManager.GetInstance().clockInData.applicants))).ToString("F1"));
         //status: 0未报名1报名成功2未打卡3打卡成功
         if (ClockInManager.GetInstance().clockInData.status == (int)ClockInBtnType.EnrollNoSucc)
         {
@@ -162,6 +162,12 @@ public class ClockInUI : MonoBehaviour
         MySentManager.GetInstance().PostRequest("game/carve/status", sendJson,
             (JSONObject res)=> 
             {
+                // As with the check-in below, only code 0 marks the player as enrolled.
+                if (res == null || res["code"].ToInt() != 0)
+                {
+                    GameCtrl.GetInstance().OpenToastUI("报名失败!!!", "");
+                    return;
+                }
                 enrollBtn.GetComponent<Image>().sprite = successSp;
                 // Local status is only changed inside the success callback, so a failed request
                 // leaves the screen in its enrolled-not state.
@@ -171,7 +177,7 @@ public class ClockInUI : MonoBehaviour
                 // The player's own name is added to the banner list after a confirmed enroll.
                 AddName((int)ClockInBtnType.EnrollSucc);
             },
-            (string error)=> { }
+            (string error)=> { GameCtrl.GetInstance().OpenToastUI(error, ""); }
         );
         MySentManager.GetInstance().reportAppLog("enroll");
     }
@@ -227,7 +233,7 @@ public class ClockInUI : MonoBehaviour
                     GameCtrl.GetInstance().OpenToastUI(res["msg"].str, "");
                 }
             },
-            (string error) => {}
+            (string error) => { GameCtrl.GetInstance().OpenToastUI(error, ""); }
         );
     }
 

@@ -242,10 +242,10 @@ public static class Constant
 
     public static DateTime TimeStampToDateTime(string timeStamp)
     {
-        // The epoch is shifted to local time first, so the result and every date derived from it
-        // are in the device's time zone.
-        var startTime = TimeZoneInfo.ConvertTime(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc), TimeZoneInfo.Local);
-        return startTime.AddSeconds(double.Parse(timeStamp));
+        // The stamp is counted from the epoch in UTC, then shifted to local time, so the result and
+        // every date derived from it are in the device's time zone at that date.
+        var startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        return startTime.AddSeconds(double.Parse(timeStamp)).ToLocalTime();
     }
 
     /// <summary>
@@ -457,7 +457,7 @@ public static class Constant
     {
         try
         {
-            Convert.ToInt32(message);
+            int.Parse(message);
             return true;
         }
         catch

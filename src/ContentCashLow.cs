@@ -106,8 +106,13 @@ public class ContentCashLow : MonoBehaviour
         }
 
         var info = objCashPad.GetComponent<PadCashLow>().GetSelectedCashItemInfo();
-        // Assumes a tier is selected and cash data has loaded; a null selection or missing data
-        // throws here.
+        // Before the cash data and a tier are there, the player is told and the data is asked for
+        // again.
+        if (info == null || CashDataManager.GetInstance().GetCashData() == null)
+        {
+            GameMain.GetInstance().OpenToast();
+            return;
+        }
         if(CashDataManager.GetInstance().GetCashData()["amount"].f < info.money)
         {
             GameCtrl.GetInstance().OpenToastUI("红包不足", "");
@@ -158,14 +163,15 @@ public class ContentCashLow : MonoBehaviour
             GameMain.GetInstance().SentUserPacket();
             if(Constant.IsCommon_xxx())
             {
-                // After one second the local config is marked as withdrawn and the pad is redrawn
-                // from the cached data, so the tier gate reflects the new state without waiting
-                // for a reload.
+                // After one second the local config is marked as withdrawn and the pad, if still
+                // shown, is redrawn from the cached data, so the tier gate reflects the new state
+                // without waiting for a reload; a page opened later draws it on enable.
                 LeanTween.delayedCall(1f, ()=>
                 {
                     GameMain.GetInstance().GetGameData().gameConfig.sign_config.is_withdraw = 1;
                     var cashData2 = CashDataManager.GetInstance().GetCashData();
-                    OnLoadCashDataSuccess(cashData2);
+                    if (gameObject.activeInHierarchy)
+                        OnLoadCashDataSuccess(cashData2);
                 });
             }
         }, (int errorCode, string err) => {

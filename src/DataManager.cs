@@ -69,9 +69,8 @@ public class DataManager
     }
 
     /// <summary>
-    /// Expects tab-separated rows ending in "\r\n". The last character of every line is cut, so a
-    /// line without '\r' loses real data. Loading the same fileName again replaces the earlier
-    /// table.
+    /// Expects tab-separated rows; a line's ending '\r' is dropped. Loading the same fileName again
+    /// replaces the earlier table.
     /// </summary>
     public static void LoadString(string str, string fileName)
     {
@@ -82,7 +81,7 @@ public class DataManager
         string[] lines = str.Split('\n');
         for (int i = 0; i < lines.Length; i++)
         {
-            lines[i] = lines[i].Substring(0, lines[i].Length - 1);
+            lines[i] = lines[i].TrimEnd('\r');
             string[] words = lines[i].Split('\t');
             List<string> eachWord = new List<string>();
             for (int j = 0; j < words.Length; j++)

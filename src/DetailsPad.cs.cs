@@ -146,6 +146,8 @@ public class DetailsPad : MonoBehaviour
             {
                 SetFrendsInfo(frendsInfo, FrendsInfo.Mode.Level2, false);
             }
+            imgTabTipsBottom.sprite = spTabTipsL2;
+            imgTabTipsBottom.SetNativeSize();
             _crtTabIdx = tabIdx;
             return true;
         }

@@ -9,6 +9,6 @@ public class DialogEnterAnim : MonoBehaviour {
         // opens.
         gameObject.transform.GetComponent<RectTransform>().localScale = Vector3.zero;
 
-        LeanTween.scale(gameObject, new Vector3(1, 1, 0), 0.5f).setEaseOutBack();
+        LeanTween.scale(gameObject, Vector3.one, 0.5f).setEaseOutBack();
     }
 }

@@ -40,6 +40,7 @@ public class EcpmDataMgr : MonoBehaviour
             
             Debug.Log("激励视屏分级策略没有配置");
         }
+        www.Dispose();
 
 
         www = new WWW("http://cdn.config.example/apk/instl.json");
@@ -55,6 +56,7 @@ public class EcpmDataMgr : MonoBehaviour
         {
             Debug.Log("插屏分级策略没有配置");
         }
+        www.Dispose();
 
 
         www = new WWW("http://cdn.config.example/apk/flow.json");
@@ -70,5 +72,6 @@ public class EcpmDataMgr : MonoBehaviour
         {
             Debug.Log("信息流分级策略没有配置");
         }
+        www.Dispose();
     }
 }

@@ -27,8 +27,9 @@ public class EventBus
    {
        if (_dic.ContainsKey(eventName))
        {
-           // Listeners run in registration order; a null entry is skipped rather than throwing.
-           _dic[eventName].ForEach(x => x?.Invoke(eventData));
+           // Listeners run in registration order; a null entry is skipped rather than throwing. A copy
+           // is run, so a listener may add or remove listeners of this name while it runs.
+           new List<Action<object>>(_dic[eventName]).ForEach(x => x?.Invoke(eventData));
        }
    }
 
@@ -36,7 +37,7 @@ public class EventBus
    {
        if (_dic.ContainsKey(eventName))
        {
-           _dic[eventName].ForEach(x => x?.Invoke(eventData));
+           new List<Action<object>>(_dic[eventName]).ForEach(x => x?.Invoke(eventData));
            // Removes every listener for the name, including ones added with AddListener, not just
            // once-listeners.
            RemoveAllListener(eventName);

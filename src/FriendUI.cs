@@ -84,8 +84,7 @@ private List<FriendItem> friendList=new List<FriendItem>();
     }
 
     /// <summary>
-    /// Retries right away on a request error or a non-zero code, with no limit on the number of
-    /// attempts.
+    /// A request error or a non-zero code is told to the player; nothing is resent.
     /// </summary>
     private void AddProPlayVideoSuccess()
     {
@@ -96,7 +95,7 @@ private List<FriendItem> friendList=new List<FriendItem>();
         MySentManager.GetInstance().PostRequest("game/egg/friends/add", data, (res) => { AddFriendSuccess(res); }, (error) =>
         {
             Debug.Log(error);
-            AddProPlayVideoSuccess();
+            GameCtrl.GetInstance().OpenToastUI("添加好友失败!!!", "");
         });
 
     }
@@ -110,7 +109,7 @@ private List<FriendItem> friendList=new List<FriendItem>();
             InitData();
         }
         else {
-            AddProPlayVideoSuccess();
+            GameCtrl.GetInstance().OpenToastUI("添加好友失败!!!", "");
         } 
     }
 

@@ -202,21 +202,27 @@ public class GameCtrl : MonoBehaviour
 
         turntableResetUI = GameMain.GetInstance().mainCanvas.transform.Find("TurntableResetUI").gameObject;
         someUIList.Add(turntableResetUI);
+
+        successUI = GameMain.GetInstance().mainCanvas.transform.Find("SuccessUI").gameObject;
+        someUIList.Add(successUI);
+
+        failUI = GameMain.GetInstance().mainCanvas.transform.Find("FailUI").gameObject;
+        someUIList.Add(failUI);
     }
 
     string pos;
     System.Action action;
 
     /// <summary>
-    /// Only one pending interstitial is tracked. A second call before the delay fires overwrites
-    /// pos and action, and the first call's values are lost. The delay comes from
-    /// Constant.GetCurInsterPaltformTime().
+    /// Only one pending interstitial is tracked. A second call before the delay fires replaces the
+    /// pending one, its pos and action. The delay comes from Constant.GetCurInsterPaltformTime().
     /// </summary>
     public void CheckShowInsterAD(string pos = null, System.Action action = null)
     {
         this.pos = pos;
         this.action = action;
 
+        CancelInvoke("ShowInsterAd");
         Invoke("ShowInsterAd", Constant.GetCurInsterPaltformTime());
     }
 
@@ -413,13 +419,14 @@ public class GameCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// All three tab panels are switched on before the slide so that the neighbouring page is
-    /// visible while the group moves. Each completion handler then hides the two panels that ended
-    /// up off screen. Offsets are multiples of screenWidth: home sits at 0, friends at -1080 and
-    /// withdraw at -2160.
+    /// The task page, which is not in the sliding group, is closed first. All three tab panels are
+    /// switched on before the slide so that the neighbouring page is visible while the group moves.
+    /// Each completion handler then hides the two panels that ended up off screen. Offsets are
+    /// multiples of screenWidth: home sits at 0, friends at -1080 and withdraw at -2160.
     /// </summary>
     void MenuMove()
     {
+        CloseTaskUI();
         gameMenuUI.gameObject.SetActive(true);
         friendUI.gameObject.SetActive(true);
         withdrawUI.gameObject.SetActive(true);
@@ -679,6 +686,7 @@ public class GameCtrl : MonoBehaviour
     // taskUI
     public void OpenTaskUI()
     {
+        if (isMenuMove) return;
         CloseCurrentMenu();
 
         taskUI.SetActive(true);

@@ -140,7 +140,7 @@ public class GameMain : MonoBehaviour
         GameCtrl.GetInstance().mainUI.SetActive(true);
         GameCtrl.GetInstance().stealUI.SetActive(false);
         EventBus.GetInstance().AddListener(EventDef.LOAD_TASK_DATA_SUCCESS, OnLoadTaskDataSuccess); //任务数据刷新
-        EventBus.GetInstance().AddListener(EventDef.REFRESH_ALL_UI, (object p) => { GetInstance().RefreshAllUI(); }); //进入界面持续性刷新
+        EventBus.GetInstance().AddListener(EventDef.REFRESH_ALL_UI, OnRefreshAllUI); //进入界面持续性刷新
         EventBus.GetInstance().AddListener("--refresh-lay-egg-state--", RefreshLayEggState);
         EventBus.GetInstance().AddListener("--reset-redpacket-time--", SetWindFallTimeInterval);
         EventBus.GetInstance().AddListener("--notice-is-play--", RefreshNoticePlay);
@@ -298,17 +298,8 @@ public class GameMain : MonoBehaviour
                 PlayerPrefs.SetString("token", GetGameData().playerInfo.token);
             }
 
-            // Registered on every successful visit; a repeat visit on the same object would add a
-            // second listener and bind twice.
-            EventBus.GetInstance().AddListener(EventDef.WX_LOGIN_SUCCESS, (p) =>
-            {
-                PlayerPrefs.SetInt("IsBindWx", 1);
-                if (GameCtrl.GetInstance().wXLoadingUI.gameObject.activeSelf)
-                {
-                    GameCtrl.GetInstance().CloseWXLoadingUI();
-                }
-                BindWx((JSONObject)p);
-            });//微信登录成功回调
+            // Registered once however many visits succeed, and removed in OnDestroy.
+            EventBus.GetInstance().AddOnceListener(EventDef.WX_LOGIN_SUCCESS, OnWXLoginSuccess);//微信登录成功回调
             FriendManager.GetInstance();
             if (gameData.playerInfo.is_verified == 0)//未完成人脸认证
             {
@@ -325,6 +316,16 @@ public class GameMain : MonoBehaviour
             GameCtrl.GetInstance().OpenToastUI("网络链接不好，请重新进入", "");
             ReloadGame();
         }
+    }
+
+    private void OnWXLoginSuccess(object p)
+    {
+        PlayerPrefs.SetInt("IsBindWx", 1);
+        if (GameCtrl.GetInstance().wXLoadingUI.gameObject.activeSelf)
+        {
+            GameCtrl.GetInstance().CloseWXLoadingUI();
+        }
+        BindWx((JSONObject)p);
     }
 
     /// <summary>
@@ -558,7 +559,7 @@ public class GameMain : MonoBehaviour
             LoadEggsDataSuccessCallBack,
             error =>
             {
-                SentEggInfo();
+                OpenToast();
             });
     }
 
@@ -578,8 +579,8 @@ public class GameMain : MonoBehaviour
     private void LoadEggsDataSuccessCallBack(JSONObject jo)
     {
         Debug.Log("----------------- LoadEggsDataSuccessCallBack " + jo);
-        // A reply with a code field is read from data, and a nonzero code is still parsed, with
-        // any parse exception leading to a refetch. A reply with no code but a game field is read
+        // A reply with a code field is read from data, and a nonzero code is still parsed; when it
+        // cannot be, the server's message is shown. A reply with no code but a game field is read
         // from there; otherwise it is ignored.
         if (jo.HasField("code"))
         {
@@ -608,7 +609,7 @@ public class GameMain : MonoBehaviour
                 }
                 catch (Exception)
                 {
-                    SentEggInfo();
+                    GameCtrl.GetInstance().OpenToastUI(jo["msg"].str, "");
                 }
             }
         }
@@ -756,6 +757,11 @@ public class GameMain : MonoBehaviour
     /// <param name="obj"></param>
     private void OnLoadTaskDataSuccess(object obj)
     {
+    }
+
+    private void OnRefreshAllUI(object obj)
+    {
+        GetInstance().RefreshAllUI();
     }
 
     /// <summary>
@@ -1017,12 +1023,12 @@ public class GameMain : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs once per second via InvokeRepeating. A result of 0 from GetIndex stops the countdown
-    /// for that tick, which covers both an empty candidate list and a random pick whose pos is 0.
+    /// Runs once per second via InvokeRepeating. While eggs are laid and none is a candidate for
+    /// the finger (GetIndex gives -1), the countdown stops for that tick.
     /// </summary>
     private void TimeDown()
     {
-        if (GetIndex()==0) {
+        if (gameData.config.is_layed && GetIndex() == -1) {
             return;
         }
         noticeTime--;
@@ -1084,7 +1090,7 @@ public class GameMain : MonoBehaviour
     /// <returns></returns>
     private int GetIndex()
     {
-        int index = 0;
+        int index = -1;
         List<GameData.EggItem> curEggList = new List<GameData.EggItem>();
         for (int i = 0; i < gameData.config.eggs.Count; i++)
         {
@@ -1227,9 +1233,8 @@ public class GameMain : MonoBehaviour
         // Each listener added in Awake is removed here so the bus keeps no callbacks into a
         // destroyed GameMain after a scene reload.
         EventBus.GetInstance().RemoveListener(EventDef.LOAD_TASK_DATA_SUCCESS, OnLoadTaskDataSuccess); //任务数据刷新
-        // This lambda is a new delegate instance, not the one registered in Awake, so removal by
-        // delegate equality will not match that earlier listener.
-        EventBus.GetInstance().RemoveListener(EventDef.REFRESH_ALL_UI, (object p) => { GetInstance().RefreshAllUI(); }); //进入界面持续性刷新
+        EventBus.GetInstance().RemoveListener(EventDef.REFRESH_ALL_UI, OnRefreshAllUI); //进入界面持续性刷新
+        EventBus.GetInstance().RemoveListener(EventDef.WX_LOGIN_SUCCESS, OnWXLoginSuccess);
         EventBus.GetInstance().RemoveListener("--refresh-lay-egg-state--", RefreshLayEggState);
         EventBus.GetInstance().RemoveListener("--reset-redpacket-time--", SetWindFallTimeInterval);
         EventBus.GetInstance().RemoveListener("--notice-is-play--", RefreshNoticePlay);

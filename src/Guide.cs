@@ -63,9 +63,8 @@ public class Guide : MonoBehaviour
             target2 = t2;
             target2.rectTransform.GetWorldCorners(corners);
 
-            // This divides by 2 where the first target divides by 4, so the same element gives a
-            // cut-out twice as large here.
-            diameter = Vector2.Distance(WordToCanvasPos(canvas, corners[0]), WordToCanvasPos(canvas, corners[2])) / 2f;
+            // Divided by 4 as for the first target, so the same element gives the same cut-out.
+            diameter = Vector2.Distance(WordToCanvasPos(canvas, corners[0]), WordToCanvasPos(canvas, corners[2])) / 4f;
 
 			x = corners[0].x + (corners[3].x - corners[0].x) / 2;
 			y = corners[0].y + (corners[1].y - corners[0].y) / 2;

@@ -231,8 +231,7 @@ public class HelpUI : MonoBehaviour
                 float height = m_target.GetComponent<RectTransform>().sizeDelta.y;
                 Vector3 pos = m_target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
                 hand.transform.position = pos;
-                // Steps 2 and 3 scale to an absolute 1.2, while steps 4 and 5 scale from the
-                // current local scale.
+                // Every step scales to an absolute 1.2.
                 LeanTween.scale(hand, Vector3.one * 1.2f, 1.7f).setRepeat(-1);
 
                 GameCtrl.GetInstance().guideMask.SetActive(true);
@@ -268,9 +267,7 @@ public class HelpUI : MonoBehaviour
                 height = m_target.GetComponent<RectTransform>().sizeDelta.y;
                 pos = m_target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
                 hand.transform.position = pos;
-                // Scaling from localScale compounds if the hand was left enlarged by an earlier
-                // tween.
-                LeanTween.scale(hand, hand.transform.localScale * 1.2f, 1.7f).setRepeat(-1);
+                LeanTween.scale(hand, Vector3.one * 1.2f, 1.7f).setRepeat(-1);
 
                 GameCtrl.GetInstance().guideMask.SetActive(true);
 
@@ -287,7 +284,7 @@ public class HelpUI : MonoBehaviour
                 height = m_target.GetComponent<RectTransform>().sizeDelta.y;
                 pos = m_target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
                 hand.transform.position = pos;
-                LeanTween.scale(hand, hand.transform.localScale * 1.2f, 1.7f).setRepeat(-1);
+                LeanTween.scale(hand, Vector3.one * 1.2f, 1.7f).setRepeat(-1);
 
                 GameCtrl.GetInstance().guideMask.SetActive(true);
 

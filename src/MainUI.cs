@@ -255,8 +255,11 @@ public class MainUI : MonoBehaviour
             onLineRewardBtn.gameObject.SetActive(false);
             
             receiveObj.gameObject.SetActive(false); 
-            piggyBankBtn.gameObject.SetActive(false);  
-            henHouseBtn.gameObject.SetActive(false);  
+            // Either button may be left unassigned, as in Start.
+            if (piggyBankBtn != null)
+                piggyBankBtn.gameObject.SetActive(false);  
+            if (henHouseBtn != null)
+                henHouseBtn.gameObject.SetActive(false);  
             taskBtn.gameObject.SetActive(false);  
             lowBar.SetActive(false);
             // With the other bottom buttons hidden, the two remaining buttons are placed
@@ -279,6 +282,8 @@ public class MainUI : MonoBehaviour
         {
             accelerateIntervalMask.gameObject.SetActive(true);
             accelerateIntervalTime =AccelerateManager.GetInstance().manual_add_energy_interval_now_time;
+            // A countdown still running is replaced, so one tick a second stays.
+            CancelInvoke("SetAccelerateCountDownText");
             InvokeRepeating("SetAccelerateCountDownText", 0, 1);
         }
     }
@@ -665,12 +670,17 @@ public class MainUI : MonoBehaviour
         JSONObject jsonObj = new JSONObject();
         jsonObj.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
         MySentManager.GetInstance().PostRequest("game/carve/info", jsonObj, (res) => {
+            if (res == null || res["code"].ToInt() != 0)
+            {
+                GameCtrl.GetInstance().OpenToastUI("获取打卡信息失败!!!", "");
+                return;
+            }
             // The data node of the response is parsed into ClockInData before the screen opens, so
             // the screen sees fresh data.
             ClockInManager.GetInstance().clockInData = JsonUtility.FromJson<ClockInData>(res["data"].ToString());
             ClockInManager.GetInstance().InitData();
             GameCtrl.GetInstance().OpenClockInUI();
-        }, null);
+        }, (string error) => { GameCtrl.GetInstance().OpenToastUI("获取打卡信息失败!!!", ""); });
         
     }
 
@@ -703,6 +713,9 @@ public class MainUI : MonoBehaviour
     /// <param name="obj"></param>
     void SetBubble(object obj=null)
     {
+        // A later reset replaces the bubbles and the timer of an earlier one.
+        bubbleList.Clear();
+        CancelInvoke("RefreshBubbleTime");
         int bubbleCount = 0;
         // The bubble count is the smaller of the slot count and the claims left today. With 10 per
         // day, 8 used and 3 slots, it is 2.
@@ -732,8 +745,8 @@ public class MainUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Called when a bubble is claimed. bubbleList[i] belongs to bubbleArr[i], so the slot is
-    /// matched by its index in the array.
+    /// Called when a bubble is claimed. Each bubble keeps the index of its slot in bubbleArr, so a
+    /// bubble removed near the daily cap leaves the other slots' countdowns where they are.
     /// </summary>
     public void SetBubbleTime(RandomRewardBtn obj)
     {
@@ -747,7 +760,7 @@ public class MainUI : MonoBehaviour
                 }
                 else
                 {
-                    bubbleList.Remove(bubbleList[i]);
+                    bubbleList.RemoveAll(b => b.index == i);
                     GameMain.GetInstance().FingerShowOrHide(false);
                 }
             }
@@ -769,7 +782,7 @@ public class MainUI : MonoBehaviour
                     // A bubble shows when its countdown reaches zero, and never in review mode.
                     if (bubbleList[i].downtime <= 0&&!GameMain.GetInstance().isApprove)
                     {
-                        bubbleArr[i].gameObject.SetActive(true);
+                        bubbleArr[bubbleList[i].index].gameObject.SetActive(true);
                     }
                 }
             }
@@ -786,7 +799,7 @@ public class MainUI : MonoBehaviour
         LeanTween.delayedCall(2.5f, () => {
                 if (bubbleArr.Length > 0)
                 {
-                        Constant.StartSwayAnimation(bubbleArr[UnityEngine.Random.Range(0, bubbleArr.Length-1)].gameObject);
+                        Constant.StartSwayAnimation(bubbleArr[UnityEngine.Random.Range(0, bubbleArr.Length)].gameObject);
                     
                 }
                     

@@ -199,10 +199,10 @@ public class MySentManager : MonoBehaviour
                 json.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
                 json.AddField("type", "ad");
                 json.AddField("pos", data.HasField("pos") ? data["pos"].str : "pos_unknown");
-                // This report has no success callback. Its failure calls cbFail independently of
-                // the reward request below, so a caller can receive both cbFail and cbComplete.
+                // This report has no success callback, and its failure is only logged: the reward
+                // request below alone decides between cbFail and cbComplete.
                 PostRequest("condition/update", json, null, jo => {
-                    cbFail?.Invoke("视频未看");
+                    Debug.Log(jo);
 
                 });
                 // res1 is reused as the reward request body. is_complete is stripped so it is not
@@ -770,6 +770,7 @@ public class MySentManager : MonoBehaviour
                 OnMessageReceive(json.ToString());
             }
         }
+        unityWeb.Dispose();
     }
 
     /// <summary>
@@ -839,6 +840,7 @@ public class MySentManager : MonoBehaviour
                 Debug.Log("LoadImage fail，URL: " + url + ", error: " + unityWeb.error);
             }
         }
+        unityWeb.Dispose();
     }
 
 

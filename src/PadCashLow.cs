@@ -57,8 +57,7 @@ public class PadCashLow : MonoBehaviour, IOnClickCashItem
                 // On success the counters are updated locally, not reloaded; the text assumes a
                 // 5-day target.
                 btnSignIn.GetComponent<Image>().sprite = signInSp[1];
-                // The button is not disabled here, so a second tap can send another sign-in
-                // request.
+                btnSignIn.interactable = false;
                 GameMain.GetInstance().GetGameData().gameConfig.sign_config.sign_days++;
                 GameMain.GetInstance().GetGameData().gameConfig.sign_config.is_signed = 1;
                 signInText.text = string.Format("提现3元，需要连续签到5天 当前签到：{0} / 5", GameMain.GetInstance().GetGameData().gameConfig.sign_config.sign_days);

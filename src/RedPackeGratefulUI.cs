@@ -49,7 +49,7 @@ public class RedPackeGratefulUI : MonoBehaviour
         eggImg.gameObject.SetActive(true);
         animator.enabled = false;
         eggImg2.gameObject.SetActive(false);
-        animator.enabled = false;
+        animator2.enabled = false;
 
     }
 
@@ -126,10 +126,6 @@ public class RedPackeGratefulUI : MonoBehaviour
             jo.AddField("pos", _uiParams.pos);
             jo.AddField("egg_type", 5);
             jo.AddField("is_ad", true);
-            if (json.HasField("reward"))
-            {
-                jo.AddField("cost", json["reward"]);
-            }
             MySentManager.GetInstance().PostRequest("game/egg/gainsell", jo, (j) =>
             {
                 if (j != null && j["code"].ToInt() == 0)

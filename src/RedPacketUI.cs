@@ -191,9 +191,7 @@ public class RedPacketUI : MonoBehaviour
                 jsonParams.AddField("nickname", nickName);
                 MySentManager.GetInstance().PostRequest("game/egg/stealsell", jsonParams, jo =>
                 {
-                    // This branch reads jo["code"] without checking jo for null, unlike the home
-                    // branch.
-                    if (jo["code"].ToInt() == 0)
+                    if (jo != null && jo["code"].ToInt() == 0)
                     {
                         Debug.Log("---------------------egg_GAINSELL- jo " + jo);
 

@@ -32,15 +32,18 @@ public class ShareImage : MonoBehaviour {
             // Texture coordinates start at the bottom-left, so both 100x100 blocks sit 67 px above
             // the bottom edge. The background must be at least 660 px wide and 167 px tall.
             texture.SetPixels32(61, 67, 100, 100, avatar.GetPixels32());
+            Destroy(avatar);
         }
         // set qrcode
         if (imgQrcode.sprite != null && imgQrcode.sprite.texture != null) {
             var qrcode = TextureUtils.ScaleTexture(imgQrcode.sprite.texture, 100, 100);
             texture.SetPixels32(560, 67, 100, 100, qrcode.GetPixels32());
+            Destroy(qrcode);
         }
         // save
         texture.Apply();
         var bytes = texture.EncodeToJPG();
         File.WriteAllBytes(path, bytes);
+        Destroy(texture);
     }
 }

@@ -79,8 +79,8 @@ public class StealUI : MonoBehaviour
 
     private void OnClicNextBtn()
     {
-        // Moving on while the draw animation plays would change friendInfo, and StealEggSuccess
-        // reads friendInfo for the nickname.
+        // Moving on while the draw animation plays would change friendInfo in the middle of the
+        // draw.
         if (HorseRaceLamp.GetInstance().isOnClickPlaying)//点击抽取动画没播完，不能下一个
         {
             GameCtrl.GetInstance().OpenToastUI("正在偷好友蛋中，暂不能跳转","");
@@ -95,6 +95,7 @@ public class StealUI : MonoBehaviour
 
         if (friendInfo != null)
         {
+            FriendInfo next = friendInfo;
             JSONObject jsonInfo = new JSONObject();
             jsonInfo.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
             jsonInfo.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
@@ -103,9 +104,8 @@ public class StealUI : MonoBehaviour
 
             RequestUtils.Request("game/egg/stealegg/info",  jsonInfo, jo =>
             {
-                // The captured field is read when the reply arrives, so it holds the friend chosen
-                // here unless a later tap has changed it.
-                InitInfo(friendInfo);
+                // The friend chosen by this tap, whatever a later tap has done to the field.
+                InitInfo(next);
                 FriendManager.GetInstance().UpdateFriendEggs(jo);
                 HorseRaceLamp.GetInstance().HideHaloImg();
                 GameMain.GetInstance().RefreshEggs(FriendManager.GetInstance().EggList);
@@ -135,8 +135,9 @@ public class StealUI : MonoBehaviour
             jsonParams.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
             jsonParams.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
             jsonParams.AddField("nickname", friendInfo.nickname);
+            string nickname = friendInfo.nickname;
 
-            MySentManager.GetInstance().PostRequest("game/egg/stealegg", jsonParams, StealEggSuccess, err =>
+            MySentManager.GetInstance().PostRequest("game/egg/stealegg", jsonParams, jo => StealEggSuccess(jo, nickname), err =>
             {
                 GameMain.GetInstance().OpenToast();
             });
@@ -189,12 +190,12 @@ public class StealUI : MonoBehaviour
         GameMain.GetInstance().ShowOrHideChickenText(true);
     }
 
-    private void StealEggSuccess(JSONObject obj)
+    private void StealEggSuccess(JSONObject obj, string nickname)
     {
         // Every failure code is shown as the per-user steal limit message.
         if (obj.HasField("code") && obj["code"].ToInt() == 0)
         {
-            HorseRaceLamp.GetInstance().OnClickDrawFun(obj["data"], friendInfo.nickname);
+            HorseRaceLamp.GetInstance().OnClickDrawFun(obj["data"], nickname);
             MySentManager.GetInstance().reportAppLog("complete_stealEgg");
         }
         else

@@ -20,8 +20,9 @@ public class TurntableRecordUI : MonoBehaviour
         RequestUtils.Request("game/turntable/history", null, delegate(JSONObject res)
         {
             RenderTurntableRecordItems(res);
-        }, delegate
+        }, delegate (int errorCode, string err)
         {
+            GameCtrl.GetInstance().OpenToastUI("获取抽奖记录失败：" + err, "");
         });
     }
 

@@ -69,14 +69,15 @@ public class TurntableResetUI : MonoBehaviour
 
     private void ResetTurntable()
     {
-        // A failed reset does nothing, and the dialog stays open.
+        // A failed reset is told to the player, and the dialog stays open.
         RequestUtils.Request("game/turntable/reset", null, delegate
         {
             GameCtrl.GetInstance().OpenToastUI("已为您重置抽奖周期，请记得按时来抽奖哦");
             EventBus.GetInstance().Emit(EventDef.REFRESH_TURNTABLE_DATA);
             GameCtrl.GetInstance().CloseTurntableResetUI();
-        }, delegate
+        }, delegate (int errorCode, string err)
         {
+            GameCtrl.GetInstance().OpenToastUI("重置失败：" + err, "");
         });
     }
 }

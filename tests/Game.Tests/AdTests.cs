@@ -77,6 +77,7 @@ namespace Game.Tests
                 Assert.Contains("\"pos\":3,\"egg_type\":3,\"is_ad\":true,\"cost\":300", sell);
                 Assert.False(Shown(game, RedPacket));
                 Assert.Equal("x 300", game.Find<Text>(Receive + "/textReceiveNum").text);
+                Assert.Equal(Vector3.one, game.Find<ReceiveCompleteUI>(Receive).dlg.transform.localScale);
                 Assert.False(game.Player.Resolve("MainCanvas/MainUIGroup/GameMenu/eggArray/eggArray[3]/imageEgg").activeSelf);
                 Assert.True(Engine.Exceptions.Count == 0, game.Screen.ToString());
             }
@@ -149,6 +150,28 @@ namespace Game.Tests
                 game.Wait(2f);
                 Assert.True(Shown(game, MainUI + "/bubbleArr[0]"));
                 Assert.False(Shown(game, MainUI + "/bubbleArr[1]"));
+                Assert.True(Engine.Exceptions.Count == 0, game.Screen.ToString());
+            }
+        }
+
+        [Fact]
+        public void ASecondBubbleResetKeepsOneCountdownAndABubbleClaimedNearTheDailyCapStaysGone()
+        {
+            var data = Config(("\"bubble_config\":{\"day_times\":10,\"used_times\":0,\"list\":[30,60,90,", "\"bubble_config\":{\"day_times\":3,\"used_times\":0,\"list\":[1,4,60,"));
+            using (var game = Harness.OutOfReviewMode(data))
+            {
+                EventBus.GetInstance().Emit(EventDef.RESET_REDPACKET_TIME);
+                game.Wait(1.5f);
+                Assert.True(Shown(game, MainUI + "/bubbleArr[0]"));
+                Assert.False(Shown(game, MainUI + "/bubbleArr[1]"));
+
+                game.Do("tap " + MainUI + "/bubbleArr[0]/randomRewardBtn", 1f);
+                game.Do("tap " + RedPacket + "/getBtn", 1f);
+                Assert.Equal(1, GameMain.GetInstance().GetGameData().gameConfig.bubble_config.used_times);
+                game.Wait(2f);
+                Assert.True(Shown(game, MainUI + "/bubbleArr[1]"));
+                Assert.False(Shown(game, MainUI + "/bubbleArr[0]"));
+                Assert.False(Shown(game, MainUI + "/bubbleArr[2]"));
                 Assert.True(Engine.Exceptions.Count == 0, game.Screen.ToString());
             }
         }

@@ -50,8 +50,15 @@ namespace Game.Tests
                 Assert.True(game.Player.Resolve(ui + "/ruleObj").activeSelf);
                 Assert.Equal("当前3200人报名，预计每人可分3.1元", game.Find<Text>(ui + "/ruleObj/enrollText").text);
 
+                // An enrol the server refuses is told and leaves the button as it was.
+                File.WriteAllText(Path.Combine(game.DataDir, "game/carve/status.json"), "{\"code\":1,\"msg\":\"本期报名已结束\",\"data\":{}}");
                 game.Do("tap " + ui + "/ruleObj/enrollBtn", 1f);
-                Assert.Contains("\"status\":1", Assert.Single(game.Requests("game/carve/status")));
+                Assert.Contains("[toast] 报名失败!!!", game.Screen.ToString());
+                Assert.Equal("立即报名", game.Find<Text>(ui + "/ruleObj/enrollBtn/enrollBtnText").text);
+
+                File.WriteAllText(Path.Combine(game.DataDir, "game/carve/status.json"), Harness.ShippedData("game/carve/status.json"));
+                game.Do("tap " + ui + "/ruleObj/enrollBtn", 1f);
+                Assert.Contains("\"status\":1", game.Requests("game/carve/status").Last());
                 Assert.Equal("已报名", game.Find<Text>(ui + "/ruleObj/enrollBtn/enrollBtnText").text);
 
                 // The check-in day: the server's info now says enrolled and not yet checked in.

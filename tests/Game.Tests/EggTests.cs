@@ -132,6 +132,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheAccelerateCooldownCountsOneSecondASecondWhenTheLayingStateIsRefreshedAgain()
+        {
+            var data = Laying();
+            data["game/egg.json"] = data["game/egg.json"].Replace("\"egg_now_grow_time\":70", "\"egg_now_grow_time\":590");
+            using (var game = Harness.ReturningPlayer(data).Open(2f))
+            {
+                EventBus.GetInstance().Emit(EventDef.REFRESH_LAY_EGG_STATE);
+                game.Wait(3f);
+                string left = game.Find<Text>(Home + "/MainUI/accelerateIntervalMask/accelerateIntervalText").text;
+                Assert.InRange(int.Parse(left.Split(':')[1]), 45, 47);
+                Assert.True(Engine.Exceptions.Count == 0, game.Screen.ToString());
+            }
+        }
+
+        [Fact]
         public void InReviewModeRipeNowOnlyToasts()
         {
             using (var game = Harness.ReturningPlayer(Laying()).Open(2f))

@@ -144,5 +144,24 @@ namespace Game.Tests
                 Assert.Empty(Engine.Exceptions);
             }
         }
+
+        [Fact]
+        public void AProFriendTheServerRefusesOrCannotAddIsToldOnceAndNotAskedForAgain()
+        {
+            var data = new Dictionary<string, string> { ["game/egg/friends/add.json"] = "{\"code\":1,\"msg\":\"好友已满\",\"data\":{}}" };
+            using (var game = Harness.OutOfReviewMode(data))
+            {
+                game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
+                game.Do("tap " + Friends + "/addProFriendBtn", 2f);
+                Assert.Single(game.Requests("game/egg/friends/add"));
+                Assert.Contains("[toast] 添加好友失败!!!", game.Screen.ToString());
+                Assert.Equal(4, Rows(game).Count);
+
+                File.Delete(Path.Combine(game.DataDir, "game/egg/friends/add.json"));
+                game.Do("tap " + Friends + "/addProFriendBtn", 2f);
+                Assert.Equal(2, game.Requests("game/egg/friends/add").Count);
+                Assert.Empty(Engine.Exceptions);
+            }
+        }
     }
 }

@@ -63,8 +63,16 @@ namespace Game.Tests
                 Assert.Empty(game.Requests("user/verify"));
 
                 game.Do("toggle " + ui + "/toggle");
+                // A refusal is told and the screen stays, with the start held.
+                File.WriteAllText(Path.Combine(game.DataDir, "user/verify.json"), "{\"code\":1,\"msg\":\"身份信息不匹配\",\"data\":{}}");
                 game.Do("tap " + ui + "/agreeBtn", 2f);
-                Assert.Contains("\"id_no\":\"11010519491231002X\"", Assert.Single(game.Requests("user/verify")));
+                Assert.Contains("[toast] 实名认证失败：身份信息不匹配", game.Screen.ToString());
+                Assert.True(game.Player.Resolve(ui).activeSelf);
+                Assert.Empty(game.Requests("ad/conf"));
+
+                File.WriteAllText(Path.Combine(game.DataDir, "user/verify.json"), Harness.ShippedData("user/verify.json"));
+                game.Do("tap " + ui + "/agreeBtn", 2f);
+                Assert.Contains("\"id_no\":\"11010519491231002X\"", game.Requests("user/verify").Last());
                 Assert.False(game.Player.Resolve(ui).activeSelf);
                 Assert.Single(game.Requests("ad/conf"));
                 Assert.Single(game.Requests("client/version"));
@@ -77,6 +85,10 @@ namespace Game.Tests
         {
             using (var game = new Harness().Open())
             {
+                // A scene reload visits again; the login still binds once.
+                GameMain.GetInstance().ReloadGame();
+                game.Wait(1f);
+                Assert.Equal(2, game.Requests("user/visit").Count);
                 Assert.True(GameCtrl.GetInstance().wXLoadingUI.activeSelf);
                 Assert.Empty(game.Requests("game/egg"));
 
@@ -178,6 +190,58 @@ namespace Game.Tests
                 Assert.False(GameCtrl.GetInstance().friendUI.gameObject.activeSelf);
                 Assert.Equal("homepagechoose", game.Find<Image>("MainCanvas/lowBar/homePageBtn").sprite.name);
             }
+        }
+
+        [Fact]
+        public void AFailedEggFetchIsToldAndTriedAgainLaterAndARefusalWithoutDataIsShownOnce()
+        {
+            using (var game = Harness.ReturningPlayer())
+            {
+                File.Delete(Path.Combine(game.DataDir, "game/egg.json"));
+                game.Open(1f);
+                Assert.Contains("[toast] 网络状况不好,请稍后", game.Screen.ToString());
+                Assert.Single(game.Requests("game/egg"));
+
+                File.WriteAllText(Path.Combine(game.DataDir, "game/egg.json"), "{\"code\":1,\"msg\":\"登录已过期\"}");
+                game.Wait(2f);
+                Assert.Contains("[toast] 登录已过期", game.Screen.ToString());
+                game.Wait(3f);
+                Assert.Equal(2, game.Requests("game/egg").Count);
+            }
+        }
+
+        [Fact]
+        public void TheTaskPageClosesWhenAnotherTabOpensAndATaskTapBeforeASlideLocksNoTab()
+        {
+            using (var game = Harness.OutOfReviewMode())
+            {
+                game.Do("tap MainCanvas/lowBar/taskBtn", 1f);
+                Assert.True(GameCtrl.GetInstance().taskUI.activeSelf);
+                game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
+                Assert.False(GameCtrl.GetInstance().taskUI.activeSelf);
+                Assert.Equal("taskbtnnormal", game.Find<Image>("MainCanvas/lowBar/taskBtn").sprite.name);
+                Assert.True(GameCtrl.GetInstance().friendUI.gameObject.activeSelf);
+
+                game.Player.Execute("tap MainCanvas/lowBar/homePageBtn");
+                game.Do("tap MainCanvas/lowBar/taskBtn", 1f);
+                Assert.True(GameCtrl.GetInstance().mainUI.activeSelf);
+                game.Do("tap MainCanvas/lowBar/stealEggBtn", 1f);
+                Assert.True(GameCtrl.GetInstance().friendUI.gameObject.activeSelf);
+                Assert.Empty(Engine.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void AListenerThatRemovesItselfWhileItsEventRunsLetsTheOthersRun()
+        {
+            var heard = new List<string>();
+            System.Action<object> once = null;
+            once = p => { heard.Add("once"); EventBus.GetInstance().RemoveListener("--test-event--", once); };
+            EventBus.GetInstance().AddListener("--test-event--", once);
+            EventBus.GetInstance().AddListener("--test-event--", p => heard.Add("other"));
+            EventBus.GetInstance().Emit("--test-event--");
+            EventBus.GetInstance().Emit("--test-event--");
+            Assert.Equal(new[] { "once", "other", "other" }, heard);
         }
 
         [Fact]
