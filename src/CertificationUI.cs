@@ -56,7 +56,8 @@ public class CertificationUI : MonoBehaviour
         sendJson.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
         sendJson.AddField("name", nameInput.text);
         sendJson.AddField("id_no", numInput.text);
-        MySentManager.GetInstance().PostRequest("/user/verify", sendJson, VerifySuccess, VerifyFail);
+        // RequestUtils sends a refusal (non-zero code) to VerifyFail with the server's message.
+        RequestUtils.Request("/user/verify", sendJson, VerifySuccess, (errorCode, err) => VerifyFail(err));
     }
 
     private void VerifyFail(string obj)
@@ -66,15 +67,9 @@ public class CertificationUI : MonoBehaviour
 
     /// <summary>
     /// On success this screen closes before the ad config request and the client version check run.
-    /// A refusal (non-zero code) is told to the player, who stays on this screen.
     /// </summary>
     private void VerifySuccess(JSONObject obj)
     {
-        if (obj["code"].ToInt() != 0)
-        {
-            VerifyFail(obj["msg"].str);
-            return;
-        }
         GameCtrl.GetInstance().CloseCerificationUI();
         GameMain.GetInstance().RequsetAdConf();
         GameMain.GetInstance().ClientVersionCheck();

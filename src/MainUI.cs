@@ -669,18 +669,14 @@ public class MainUI : MonoBehaviour
     {
         JSONObject jsonObj = new JSONObject();
         jsonObj.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
-        MySentManager.GetInstance().PostRequest("game/carve/info", jsonObj, (res) => {
-            if (res == null || res["code"].ToInt() != 0)
-            {
-                GameCtrl.GetInstance().OpenToastUI("获取打卡信息失败!!!", "");
-                return;
-            }
+        // RequestUtils hands on the data node of a code-0 reply; anything else is a failure.
+        RequestUtils.Request("game/carve/info", jsonObj, (data) => {
             // The data node of the response is parsed into ClockInData before the screen opens, so
             // the screen sees fresh data.
-            ClockInManager.GetInstance().clockInData = JsonUtility.FromJson<ClockInData>(res["data"].ToString());
+            ClockInManager.GetInstance().clockInData = JsonUtility.FromJson<ClockInData>(data.ToString());
             ClockInManager.GetInstance().InitData();
             GameCtrl.GetInstance().OpenClockInUI();
-        }, (string error) => { GameCtrl.GetInstance().OpenToastUI("获取打卡信息失败!!!", ""); });
+        }, (errorCode, err) => { GameCtrl.GetInstance().OpenToastUI("获取打卡信息失败!!!", ""); });
         
     }
 
