@@ -45,12 +45,12 @@ public class TaskUI : MonoBehaviour, IOnClickTaskItemBtn
     private void OnLoadTaskDataSuccess(object param)
     {
         JSONObject list = ((JSONObject)param)["list"];
-        int num = list.Count - objTaskList.transform.childCount;
-        for (int i = 0; i < num; i++)
+        int missingRows = list.Count - objTaskList.transform.childCount;
+        for (int i = 0; i < missingRows; i++)
         {
             Object.Instantiate(prefabTaskItem, objTaskList.transform);
         }
-        for (int i = 0; i < -num; i++)
+        for (int i = 0; i < -missingRows; i++)
         {
             Object.DestroyImmediate(objTaskList.transform.GetChild(0).gameObject);
         }

@@ -65,17 +65,17 @@ public class TurntableRecordUI : MonoBehaviour
     private void CreateRecordItems(JSONObject listData)
     {
         objRecordListSV.gameObject.SetActive(true);
-        int num = listData.Count - objRecordList.transform.childCount;
-        if (num > 0)
+        int missingRows = listData.Count - objRecordList.transform.childCount;
+        if (missingRows > 0)
         {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < missingRows; i++)
             {
                 Object.Instantiate(prefabRecordItem, objRecordList.transform);
             }
         }
         else
         {
-            for (int num2 = 0; num2 < -num; num2++)
+            for (int i = 0; i < -missingRows; i++)
             {
                 // DestroyImmediate makes childCount and GetChild(0) reflect each removal right
                 // away inside the loop.
@@ -87,13 +87,13 @@ public class TurntableRecordUI : MonoBehaviour
     private void InitRecordItems(JSONObject listData)
     {
         // Entry i fills child i, so the row count must already match the entry count.
-        for (int num = listData.Count - 1; num >= 0; num--)
+        for (int i = listData.Count - 1; i >= 0; i--)
         {
-            JSONObject jSONObject = listData[num];
-            long time = jSONObject["create_time"].i;
-            string reward = jSONObject["name"].str;
-            int num2 = (int)jSONObject["count"].i;
-            objRecordList.transform.GetChild(num).gameObject.GetComponent<TurntableRecordItem>().Init(time, reward, num2);
+            JSONObject entry = listData[i];
+            long time = entry["create_time"].i;
+            string reward = entry["name"].str;
+            int count = (int)entry["count"].i;
+            objRecordList.transform.GetChild(i).gameObject.GetComponent<TurntableRecordItem>().Init(time, reward, count);
         }
     }
 }
