@@ -92,27 +92,27 @@ public class TurntableUI : MonoBehaviour
         else if (!_isRunning)
         {
             _isRunning = true;
-            JSONObject jsonObject = new JSONObject();
-            jsonObject.AddField("pos", "turntable");
+            JSONObject adParams = new JSONObject();
+            adParams.AddField("pos", "turntable");
             // The spin starts only after the ad succeeds. Its result is passed to DoLottery so any
             // reward field can be sent as "cost".
-            MySentManager.GetInstance().ADVideo(jsonObject, DoLottery, delegate
+            MySentManager.GetInstance().ADVideo(adParams, DoLottery, delegate
             {
                 _isRunning = false;
             });
         }
     }
 
-    private void DoLottery(JSONObject json1)
+    private void DoLottery(JSONObject adResult)
     {
-        JSONObject jsonObject = new JSONObject();
-        jsonObject.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
-        jsonObject.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
-        if (json1.HasField("reward"))
+        JSONObject wheelParams = new JSONObject();
+        wheelParams.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
+        wheelParams.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
+        if (adResult.HasField("reward"))
         {
-            jsonObject.AddField("cost", json1["reward"]);
+            wheelParams.AddField("cost", adResult["reward"]);
         }
-        RequestUtils.Request("game/packet/wheel", jsonObject, delegate(JSONObject res)
+        RequestUtils.Request("game/packet/wheel", wheelParams, delegate(JSONObject res)
         {
             // The first participation is stored in PlayerPrefs so the parttake log is sent only
             // once per install.
@@ -139,15 +139,15 @@ public class TurntableUI : MonoBehaviour
     public void StartRun(JSONObject res = null)
     {
         chooseImg.SetActive(false);
-        int num = res["pos"].ToInt();
+        int slot = res["pos"].ToInt();
         // Computes the rotation that brings the wheel back to 0 degrees. For example, z = 90 gives
         // 270.
-        float num2 = turntableitem.transform.localRotation.eulerAngles.z % 360f;
-        num2 = ((!(num2 > 0f)) ? (0f - num2) : (360f - num2));
+        float angleToZero = turntableitem.transform.localRotation.eulerAngles.z % 360f;
+        angleToZero = (angleToZero > 0f) ? (360f - angleToZero) : (0f - angleToZero);
         // Spins 7 full turns in the negative direction (-2520 degrees), then offsets 60 degrees
         // per slot, so the wheel has 6 slots. With z = 90 and pos = 2 this is 270 - 2520 + 120 =
         // -2130 degrees over 4 seconds.
-        turntableitem.LeanRotateAroundLocal(Vector3.forward, num2 - 2520f + 60f * (float)num, 4f).setEaseInOutQuad().setOnComplete((Action)delegate
+        turntableitem.LeanRotateAroundLocal(Vector3.forward, angleToZero - 2520f + 60f * slot, 4f).setEaseInOutQuad().setOnComplete((Action)delegate
         {
             LeanTween.delayedCall(turntableitem, 0.2f, (Action)delegate
             {
