@@ -84,8 +84,8 @@ public class TurntableCompleteUI : MonoBehaviour
         imgReceiveIcon.sprite = GetSpriteRewardIcon(_uiParams.receiveType);
         imgReceiveIcon.SetNativeSize();
         // Scales the icon's native size by 1.5, so a 100x80 sprite is shown at 150x120.
-        RectTransform component = imgReceiveIcon.GetComponent<RectTransform>();
-        component.sizeDelta = new Vector2(component.sizeDelta.x * 1.5f, component.sizeDelta.y * 1.5f);
+        RectTransform iconRect = imgReceiveIcon.GetComponent<RectTransform>();
+        iconRect.sizeDelta = new Vector2(iconRect.sizeDelta.x * 1.5f, iconRect.sizeDelta.y * 1.5f);
         textReceiveNum.text = "x " + _uiParams.receiveNum;
         switch (_uiParams.adRewardType)
         {
@@ -250,12 +250,12 @@ public class TurntableCompleteUI : MonoBehaviour
             return;
         }
 
-        JSONObject jsonObject = new JSONObject();
-        jsonObject.AddField("pos", _uiParams.pos);
-        jsonObject.AddField("ui_type", _uiParams.uiType);
+        JSONObject adParams = new JSONObject();
+        adParams.AddField("pos", _uiParams.pos);
+        adParams.AddField("ui_type", _uiParams.uiType);
         // The claim is sent only from the ad success callback. An ad failure shows the error text
         // as a toast and leaves the panel open.
-        MySentManager.GetInstance().ADVideo(jsonObject, delegate
+        MySentManager.GetInstance().ADVideo(adParams, delegate
         {
             DoReceive(true);
         }, delegate(string err)
@@ -273,10 +273,10 @@ public class TurntableCompleteUI : MonoBehaviour
             return;
         }
 
-        JSONObject jsonObject = new JSONObject();
-        jsonObject.AddField("pos", _uiParams.pos);
-        jsonObject.AddField("ui_type", _uiParams.uiType);
-        MySentManager.GetInstance().ADVideo(jsonObject, delegate
+        JSONObject adParams = new JSONObject();
+        adParams.AddField("pos", _uiParams.pos);
+        adParams.AddField("ui_type", _uiParams.uiType);
+        MySentManager.GetInstance().ADVideo(adParams, delegate
         {
             DoReceive(false);
         }, delegate(string err)
@@ -297,10 +297,10 @@ public class TurntableCompleteUI : MonoBehaviour
     private void DoReceive(bool isRateReceive)
     {
         Debug.Log("DoReceive:" + (isRateReceive ? "翻倍领取" : "直接领取"));
-        JSONObject jsonObject = new JSONObject();
-        jsonObject.AddField("pos", _uiParams.pos);
-        jsonObject.AddField("reward_key", _uiParams.rewardKey);
-        RequestUtils.Request("game/turntable/lottery/reward", jsonObject, delegate
+        JSONObject rewardParams = new JSONObject();
+        rewardParams.AddField("pos", _uiParams.pos);
+        rewardParams.AddField("reward_key", _uiParams.rewardKey);
+        RequestUtils.Request("game/turntable/lottery/reward", rewardParams, delegate
         {
             Debug.Log("DoReceive 领取成功");
             GameCtrl.GetInstance().OpenToastUI("领取成功", "");
