@@ -21,17 +21,17 @@ public class TurntableLight : MonoBehaviour
     /// </summary>
     public void ShowColor(int n)
     {
-        Image component = base.transform.GetComponent<Image>();
+        Image image = transform.GetComponent<Image>();
         switch (n)
         {
-            case 0:
-                component.sprite = lightWS;
+            case (int)enumLightColor.w:
+                image.sprite = lightWS;
                 break;
-            case 1:
-                component.sprite = lightYS;
+            case (int)enumLightColor.y:
+                image.sprite = lightYS;
                 break;
-            case 2:
-                component.sprite = lightRS;
+            case (int)enumLightColor.r:
+                image.sprite = lightRS;
                 break;
         }
     }
