@@ -9,7 +9,7 @@ public class TextureUtils : MonoBehaviour
         {
             for (int j = 0; j < result.width; ++j)
             {
-                Color newColor = source.GetPixelBilinear((float)((float)j / (float)result.width), (float)((float)i / (float)result.height));
+                Color newColor = source.GetPixelBilinear((float)j / result.width, (float)i / result.height);
                 result.SetPixel(j, i, newColor);
             }
         }
