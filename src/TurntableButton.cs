@@ -6,13 +6,13 @@ public class TurntableButton : MonoBehaviour {
     public GameObject turntable;
 
     private int radDotN1;
-    private int radDotN2;
+    private int radDotPulseCount;
 
     public void PlayTurntableBtnAllAnimation() {
         // Stopping first keeps repeated calls from stacking rotation tweens.
         StopTurntableBtnAllAnimation();
         radDotN1 = 0;
-        radDotN2 = 0;
+        radDotPulseCount = 0;
         PlayBtnTAnimation();
     }
 
@@ -45,14 +45,14 @@ public class TurntableButton : MonoBehaviour {
                 LeanTween.scale(radDot.gameObject, Vector3.one, 0.1f)
                 .setOnComplete(()=>
                 {
-                    if(radDotN2 % 2 == 1) {
+                    if(radDotPulseCount % 2 == 1) {
                         LeanTween.delayedCall(radDot.gameObject, 2, () => { PlayRadDotAnimation(); });
                     } else {
                         PlayRadDotAnimation();
                     }
                     // The count is raised after scheduling, and the next pulse completes later, so
                     // it always sees the new value.
-                    radDotN2++;
+                    radDotPulseCount++;
                 });
             });
     }
