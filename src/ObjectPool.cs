@@ -50,18 +50,18 @@ public class ObjectPool : MonoBehaviour
             return clone;
         }
 
-        GameObject go10 = pool[go.name].Dequeue();
-        go10.SetActive(true);
+        GameObject pooled = pool[go.name].Dequeue();
+        pooled.SetActive(true);
         if (space == Space.World)
         {
-            go10.transform.position = position;
+            pooled.transform.position = position;
         }
         else if (space == Space.Self)
         {
-            go10.transform.localPosition = position;
+            pooled.transform.localPosition = position;
         }
-        go10.transform.rotation = rotation;
-        return go10;
+        pooled.transform.rotation = rotation;
+        return pooled;
     }
 
     /// <summary>
@@ -98,7 +98,7 @@ public class ObjectPool : MonoBehaviour
 
         for (int i = 0; i < number; ++i)
         {
-            GameObject clone = Instantiate(go, parent) as GameObject;
+            GameObject clone = Instantiate(go, parent);
             clone.name = go.name;
             clone.SetActive(false);
             pool[go.name].Enqueue(clone);
