@@ -11,10 +11,10 @@ using UnityEngine.UI;
 public class RedPackeGratefulUI : MonoBehaviour
 {
     public Scrollbar scrollbar;
-    private int value;
+    private int tapCount;
     public Button addBtn;
     public Button giveupBtn;
-    int randomValue;
+    int adTapCount;
     public Text extraText;
     public Image eggImg;
     public Image eggImg2;
@@ -40,12 +40,12 @@ public class RedPackeGratefulUI : MonoBehaviour
 
     private void OnEnable()
     {
-        // Resets on every opening. randomValue is 3 to 6 because the int overload of Range
+        // Resets on every opening. adTapCount is 3 to 6 because the int overload of Range
         // excludes its maximum.
         scrollbar.size = 0;
-        value = 0;
+        tapCount = 0;
         eggImg.sprite = goldEggSprite[2];
-        randomValue = UnityEngine.Random.Range(3, 7);
+        adTapCount = UnityEngine.Random.Range(3, 7);
         eggImg.gameObject.SetActive(true);
         animator.enabled = false;
         eggImg2.gameObject.SetActive(false);
@@ -58,16 +58,16 @@ public class RedPackeGratefulUI : MonoBehaviour
         _uiParams = null;
     }
 
-    public void InitData(UIParams cyp)
+    public void InitData(UIParams uiParams)
     {
-        _uiParams = cyp;
+        _uiParams = uiParams;
     }
 
     public void OnClickEnergy()
     {   
         // The first tap smashes the first egg and swaps eggs after 1 s. Later taps replay the
         // second egg's animation, and Update(0) applies its first frame at once.
-        if (value == 0)
+        if (tapCount == 0)
         {
             animator.enabled = true;
             animator.Play("smashEgg");
@@ -83,20 +83,20 @@ public class RedPackeGratefulUI : MonoBehaviour
 
 
         }
-        value++;
+        tapCount++;
         // Four taps give a bar size of 0.5.
-        scrollbar.size = value / 8f;
+        scrollbar.size = tapCount / 8f;
         StopCoroutine("requce");
         // Restarting the drain on each tap makes it wait a full second after the latest tap.
         StartCoroutine("requce");
-        if (value == randomValue)
+        if (tapCount == adTapCount)
         {
 
             JSONObject json = new JSONObject();
             json.AddField("pos", "grateful");
             MySentManager.GetInstance().ADVideo(json, VideoRedPacketSuccess);
         }
-        else if (value == 8)
+        else if (tapCount == 8)
         {
             GameCtrl.GetInstance().CloseRedPakcetGratefulUI();
             GameCtrl.GetInstance().OpenToastUI("暂无广告播放!!!");
@@ -126,11 +126,11 @@ public class RedPackeGratefulUI : MonoBehaviour
             jo.AddField("pos", _uiParams.pos);
             jo.AddField("egg_type", 5);
             jo.AddField("is_ad", true);
-            MySentManager.GetInstance().PostRequest("game/egg/gainsell", jo, (j) =>
+            MySentManager.GetInstance().PostRequest("game/egg/gainsell", jo, (res) =>
             {
-                if (j != null && j["code"].ToInt() == 0)
+                if (res != null && res["code"].ToInt() == 0)
                 {
-                    Debug.Log("---------------------Redpacket - jo " + j);
+                    Debug.Log("---------------------Redpacket - jo " + res);
                     if (json.HasField("reward"))
                     {
                         // The shown amount prefers the ad result's reward and falls back to the
@@ -139,9 +139,9 @@ public class RedPackeGratefulUI : MonoBehaviour
                     }
                     else
                     {
-                        GameCtrl.GetInstance().OpenReceiveCompleteUI(j["data"]["sold_packet"].ToString(),true);
+                        GameCtrl.GetInstance().OpenReceiveCompleteUI(res["data"]["sold_packet"].ToString(),true);
                     }
-                    _uiParams._closeHandler(AppleCollectUICloseType.sellSuccess, j);
+                    _uiParams._closeHandler(AppleCollectUICloseType.sellSuccess, res);
                     GameCtrl.GetInstance().CloseRedPakcetGratefulUI();
                 }
                 else
@@ -183,13 +183,13 @@ public class RedPackeGratefulUI : MonoBehaviour
     IEnumerator requce()
     {
         // Drains one step per second. Once empty, both eggs reset to the intact sprite.
-        while (value > 0)
+        while (tapCount > 0)
         {
 
             yield return new WaitForSeconds(1f);
-            value--;
-            Debug.Log("-" + value);
-            scrollbar.size = value / 8f;
+            tapCount--;
+            Debug.Log("-" + tapCount);
+            scrollbar.size = tapCount / 8f;
             animator.enabled = false;
             animator2.enabled = false;
         }
