@@ -71,11 +71,11 @@ public class RedPacketUI : MonoBehaviour
         {
             eventParams.AddField("pos", "surprise");
         }
-        else if (_index == 1)
+        else if (_index == RedPacketMode.New)
         {
             eventParams.AddField("pos", "login");
         }
-        else if (_index == 2)
+        else if (_index == RedPacketMode.WindFall)
         {
             eventParams.AddField("pos", "windfall");
         }
@@ -85,7 +85,7 @@ public class RedPacketUI : MonoBehaviour
         }
 
 
-        MySentManager.GetInstance().ADVideo(eventParams, new Action<JSONObject>(VideoRedPacketSuccess), (string err) =>
+        MySentManager.GetInstance().ADVideo(eventParams, VideoRedPacketSuccess, (string err) =>
         {
         });
     }
@@ -94,9 +94,9 @@ public class RedPacketUI : MonoBehaviour
     /// <summary>
     /// 是否传入自己点破蛋后的 请求消息
     /// </summary>
-    public void InitData(UIParams cyp, string nickname = null)
+    public void InitData(UIParams uiParams, string nickname = null)
     {
-        _uiParams = cyp;
+        _uiParams = uiParams;
         nickName = nickname;
         titleImg.sprite = titleSpriteArr[3];
 
