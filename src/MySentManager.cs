@@ -183,9 +183,9 @@ public class MySentManager : MonoBehaviour
         }
         // cbFail is also passed straight to ShowRewardAd for failures reported before a result
         // arrives.
-        AdController.GetInstance().ShowRewardAd(res1 =>
+        AdController.GetInstance().ShowRewardAd(adResult =>
         {
-            if (res1["is_complete"].b)
+            if (adResult["is_complete"].b)
             {
                 // Only a completed view clears the cooldown flag and counts toward day_limit and
                 // the sign-in ad count.
@@ -205,21 +205,21 @@ public class MySentManager : MonoBehaviour
                     Debug.Log(jo);
 
                 });
-                // res1 is reused as the reward request body. is_complete is stripped so it is not
+                // adResult is reused as the reward request body. is_complete is stripped so it is not
                 // sent along with the fields added here.
-                res1.AddField("token", GetUserToken());
-                res1.AddField("uid", GetUID());
-                res1.AddField("group", GameMain.GetInstance().GetGameData().playerInfo.group);
-                res1.AddField("pos", data.HasField("pos") ? data["pos"].str : "pos_unknown");
-                res1.AddField("trans_uuid", ADManager.GetInstance().trans_uuid);
-                res1.AddField("slot_id", ADManager.GetInstance().slot_id);
-                res1.RemoveField("is_complete");
+                adResult.AddField("token", GetUserToken());
+                adResult.AddField("uid", GetUID());
+                adResult.AddField("group", GameMain.GetInstance().GetGameData().playerInfo.group);
+                adResult.AddField("pos", data.HasField("pos") ? data["pos"].str : "pos_unknown");
+                adResult.AddField("trans_uuid", ADManager.GetInstance().trans_uuid);
+                adResult.AddField("slot_id", ADManager.GetInstance().slot_id);
+                adResult.RemoveField("is_complete");
                 // Special positions skip the server reward and complete with an empty object.
                 // Other positions complete with the "data" field of the server response.
-                if (!Constant.ADVideoIsSpecial(res1["pos"].ToString()))
+                if (!Constant.ADVideoIsSpecial(adResult["pos"].ToString()))
                 {
-                    PostRequest("game/ad/ecpm/reward", res1,
-                 cbSuccess: json => { cbComplete?.Invoke(json["data"]); },
+                    PostRequest("game/ad/ecpm/reward", adResult,
+                 cbSuccess: response => { cbComplete?.Invoke(response["data"]); },
                  cbFail: jo => {
                      cbFail?.Invoke("视频未看");
                  });
@@ -251,10 +251,10 @@ public class MySentManager : MonoBehaviour
         // Unlike ADVideo, no day limit, cooldown or readiness check is applied, and no failure
         // callback reaches ShowFullScreenAd. cbFail runs only when a result arrives without
         // is_complete.
-        AdController.GetInstance().ShowFullScreenAd(res1 =>
+        AdController.GetInstance().ShowFullScreenAd(adResult =>
         {
-            Debug.Log(res1.ToString());
-            if (res1["is_complete"].b)
+            Debug.Log(adResult.ToString());
+            if (adResult["is_complete"].b)
             {
                 Debug.Log("全屏视频广告已看完(不是激励视频)");
                 cbComplete?.Invoke();
