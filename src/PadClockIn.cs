@@ -89,9 +89,9 @@ public class PadClockIn : MonoBehaviour
     {
         objPadRight.gameObject.SetActive(isShowClockInVideoBtn);
 
-        var iSize = objPadLeft.GetComponent<RectTransform>().sizeDelta;
+        var leftSize = objPadLeft.GetComponent<RectTransform>().sizeDelta;
         // Narrows the left panel when the video button is visible and widens it when hidden.
-        objPadLeft.GetComponent<RectTransform>().sizeDelta = new Vector2(isShowClockInVideoBtn ? iWidthFold : iWidthExpand, iSize.y);
+        objPadLeft.GetComponent<RectTransform>().sizeDelta = new Vector2(isShowClockInVideoBtn ? iWidthFold : iWidthExpand, leftSize.y);
 
         LayoutRebuilder.ForceRebuildLayoutImmediate(objPadLeft.GetComponent<RectTransform>());
         LayoutRebuilder.ForceRebuildLayoutImmediate(transform.GetComponent<RectTransform>());

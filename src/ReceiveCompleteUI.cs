@@ -87,17 +87,17 @@ public class ReceiveCompleteUI : MonoBehaviour
     /// Stores the amount as text and picks a layout. price is parsed again on confirm and in the
     /// close effects.
     /// </summary>
-    public void Init(string jo, bool isSpecial)
+    public void Init(string amount, bool isSpecial)
     {
 
-        price = jo;
+        price = amount;
         SpecialSet(isSpecial);
 
     }
 
 
 
-    public void Init(string jo)
+    public void Init(string amount)
     {
         Debug.Log(2222);
         textReceiveNum.text = 50.ToString();

@@ -27,11 +27,11 @@ public class RequestUtils {
 
     public static void Request(
         string uri,
-        JSONObject d = null,
+        JSONObject data = null,
         Action<JSONObject> cbSuccess = null,
         Action<int, string> cbFail = null
     ) {
-        MySentManager.GetInstance().PostRequest(uri, d,
+        MySentManager.GetInstance().PostRequest(uri, data,
             delegate (JSONObject res) {
                 // A null or JSON-null response is reported as code -1, the same code as a
                 // transport error, so callers cannot tell the two apart by code.
