@@ -194,26 +194,26 @@ public static class Constant
 
         // Each bound is compared on the absolute value, so negatives take the same unit as their
         // magnitude.
-        if (Math.Abs(data) < (decimal) Math.Pow((double) demarcation, 2))
+        if (Math.Abs(data) < (decimal) Math.Pow(demarcation, 2))
         {
             unit = "K";
             return Math.Round((data / demarcation), decimalPlaces) + unit;
         }
 
-        if (Math.Abs(data) < (decimal) Math.Pow((double) demarcation, 3))
+        if (Math.Abs(data) < (decimal) Math.Pow(demarcation, 3))
         {
             unit = "M";
-            return Math.Round((data / (decimal) Math.Pow((double) demarcation, 2)), decimalPlaces) + unit;
+            return Math.Round((data / (decimal) Math.Pow(demarcation, 2)), decimalPlaces) + unit;
         }
 
-        if (Math.Abs(data) < (decimal) Math.Pow((double) demarcation, 4))
+        if (Math.Abs(data) < (decimal) Math.Pow(demarcation, 4))
         {
             unit = "G";
-            return Math.Round((data / (decimal) Math.Pow((double) demarcation, 3)), decimalPlaces) + unit;
+            return Math.Round((data / (decimal) Math.Pow(demarcation, 3)), decimalPlaces) + unit;
         }
 
         unit = "T";
-        return Math.Round((data / (decimal) Math.Pow((double) demarcation, 4)), decimalPlaces) + unit;
+        return Math.Round((data / (decimal) Math.Pow(demarcation, 4)), decimalPlaces) + unit;
     }
 
     private const float shakingV = 0.2f;
@@ -363,9 +363,9 @@ public static class Constant
     /// </summary>
     public static bool IsDiffDate(long cur, long last)
     {
-        string v = GetFormatDate(cur.ToString());
-        string v1 = GetFormatDate(last.ToString());
-        return !v.Equals(v1);
+        string curDate = GetFormatDate(cur.ToString());
+        string lastDate = GetFormatDate(last.ToString());
+        return !curDate.Equals(lastDate);
     }
 
     public static string GetFormatDate(string timeStamp)
@@ -590,9 +590,9 @@ public static class Constant
     /// </summary>
     public static string ToFixedFloor(float num, int digits)
     {
-        int n = (int) Math.Pow(10.00, digits);
-        double a = Math.Floor(num * n) / n;
-        return string.Format("{0:F}", a);
+        int scale = (int) Math.Pow(10.00, digits);
+        double floored = Math.Floor(num * scale) / scale;
+        return string.Format("{0:F}", floored);
     }
 
     //时间戳转年月日
@@ -883,11 +883,11 @@ public static class Constant
             sum += int.Parse(Wi[i]) * int.Parse(Ai[i].ToString());
         }
 
-        int y = -1;
+        int checkIndex = -1;
         // The check digit is the weighted sum mod 11 looked up in arrVarifyCode. The comparison is
         // lower-cased, so 'X' and 'x' both pass.
-        Math.DivRem(sum, 11, out y);
-        if (arrVarifyCode[y] != input.Substring(17, 1).ToLower())
+        Math.DivRem(sum, 11, out checkIndex);
+        if (arrVarifyCode[checkIndex] != input.Substring(17, 1).ToLower())
         {
             return false;
         }
