@@ -207,14 +207,14 @@ public class AccelerateManager
     public void InitPopup()
     {
         
-        List<int> tmp = new List<int>();
+        List<int> probabilities = new List<int>();
         if (CurPopupReward != null)
         {
             for (int i = 0; i < CurPopupReward.popups.Count; i++)
             {
-                tmp.Add(CurPopupReward.popups[i].probability);
+                probabilities.Add(CurPopupReward.popups[i].probability);
             }
-            int randomIndex = Constant.GetIndex(tmp);
+            int randomIndex = Constant.GetIndex(probabilities);
             curPopup = CurPopupReward.popups[randomIndex];
         }
         else

@@ -35,22 +35,22 @@ public class AccelerateTipsUI : MonoBehaviour {
 		GameCtrl.GetInstance ().CloseAccelerateTipsUI ();
 
 
-		// value is set only by InitUI(EggAccelerateRewards); when it is 0, the coins come from the
+		// rewardValue is set only by InitUI(EggAccelerateRewards); when it is 0, the coins come from the
 		// PopupReward passed to the other InitUI.
-		if (value != 0) {
+		if (rewardValue != 0) {
 			switch (manualAcceletateTipsType) {
 
 			case EnumClass.ManualAccelerateTipsType.RewardRedPacket:
 				{
 					EffectsManager.GetInstance().PlayFlyEggOrCoin(transform.position, true, () =>
 						{
-							GameMain.GetInstance().PlayCoinNumTextJumpAnimation(value, () =>
+							GameMain.GetInstance().PlayCoinNumTextJumpAnimation(rewardValue, () =>
 								{
 								});
-							EffectsManager.GetInstance().PlayAddCoinTextEffect(value, null);
+							EffectsManager.GetInstance().PlayAddCoinTextEffect(rewardValue, null);
 						});
 					// Coins are added at once; the fly callback only plays the number animations.
-					GameMain.GetInstance().GetGameData().config.total_packet += value;
+					GameMain.GetInstance().GetGameData().config.total_packet += rewardValue;
 					GameMain.GetInstance().RefreshAllUI(null, 0.0f);
 
 				}
@@ -60,7 +60,7 @@ public class AccelerateTipsUI : MonoBehaviour {
 				{
 					// The quotient is rounded before doubling, so progress is always even. For
 					// example, 100 / 30 = 3.33 rounds to 3, giving 6.
-					int  progress=Mathf.RoundToInt((float)GameMain.GetInstance().GetGameData().config.egg_grow_time /AccelerateManager.GetInstance().manual_add_energy_total_value)*2;
+					int  progress=Mathf.RoundToInt(GameMain.GetInstance().GetGameData().config.egg_grow_time /AccelerateManager.GetInstance().manual_add_energy_total_value)*2;
 					GameMain.GetInstance().GetGameData().config.egg_now_grow_time-=progress;
 					if(GameMain.GetInstance().GetGameData().config.egg_now_grow_time>0)
 					{
@@ -125,7 +125,7 @@ public class AccelerateTipsUI : MonoBehaviour {
 			} else
 				tipsTypeValueText.text = info.rewards.ToString ();
 		
-			value = info.rewards;
+			rewardValue = info.rewards;
 
 		} else if (manualAcceletateTipsType == EnumClass.ManualAccelerateTipsType.DontFrequentlyClick) {
 			tipObj.SetActive (true);
@@ -135,11 +135,11 @@ public class AccelerateTipsUI : MonoBehaviour {
 
 	}
 
-	private int value;
+	private int rewardValue;
 	public void InitUI(PopupReward popupReward)
 	{
 		this.popupReward = popupReward;
-		value = 0;
+		rewardValue = 0;
 		// count rises on every call; the else branch alternates contentSp[0] and contentSp[1] with
 		// it, so contentSp needs at least two sprites.
 		count++;

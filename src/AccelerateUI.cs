@@ -140,10 +140,10 @@ public class AccelerateUI : MonoBehaviour {
         btn.interactable = true;
         btn.GetComponent<Image>().sprite = btnWhiteBGS;
     }
-    public void Init(GameData.Config m_params, bool isLogin)
+    public void Init(GameData.Config config, bool isLogin)
     {
-        int m_ADRes = (int)(m_params.egg_mature_day_times - m_params.egg_mature_used_times);
-        if (m_ADRes == 0)
+        int adTimesLeft = (int)(config.egg_mature_day_times - config.egg_mature_used_times);
+        if (adTimesLeft == 0)
         {
             ShowBtnGrey(accelerateVideoBtn);
         }
@@ -151,11 +151,11 @@ public class AccelerateUI : MonoBehaviour {
         {
             ShowBtnWhite(accelerateVideoBtn);
         }
-        accelerateVideoTimeText.text = string.Format("{0}", m_ADRes);
-        if (islayed != m_params.is_layed)
+        accelerateVideoTimeText.text = string.Format("{0}", adTimesLeft);
+        if (islayed != config.is_layed)
         {
 			
-            islayed = m_params.is_layed;
+            islayed = config.is_layed;
             if (IsInvoking("StartRefreshLayTime"))
             {
                 CancelInvoke("StartRefreshLayTime");
