@@ -132,15 +132,15 @@ public class AdUtils
     {
         List<SlotInfo> slots = ADManager.GetInstance().getAdSettings().slots;
 
-        String instlSlotId = "";
+        String adSlotId = "";
         for (int i = 0; i < slots.Count; i++)
         {
             if (slots[i].type.Equals(adType.ToString()) && !slots[i].slot_id.Equals("reward_install_open"))
             {
-                instlSlotId = slots[i].ads[0].ad_slot_id;
+                adSlotId = slots[i].ads[0].ad_slot_id;
                 break;
             }
         }
-        return instlSlotId;
+        return adSlotId;
     }
 }
