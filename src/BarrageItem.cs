@@ -29,13 +29,13 @@ public class BarrageItem : MonoBehaviour
         // by GetIndex over the counts, so info is changed in place.
         if (ClockInManager.GetInstance().clockInData.status != (int)ClockInBtnType.EnrollNoSucc && ClockInManager.GetInstance().clockInData.status != (int)ClockInBtnType.EnrollSucc)
         {
-            List<int> nums = new List<int>();
-            nums.Add(ClockInManager.GetInstance().clockInData.punch);
+            List<int> weights = new List<int>();
+            weights.Add(ClockInManager.GetInstance().clockInData.punch);
             // Second weight is applicants minus punch; with applicants 100 and punch 30 the
             // weights are 30 and 70.
-            nums.Add(ClockInManager.GetInstance().clockInData.applicants - ClockInManager.GetInstance().clockInData.punch);
-            int index = Constant.GetIndex(nums);
-            // GetIndex returns a position in nums, so adding 1 maps position 0 and 1 onto stage
+            weights.Add(ClockInManager.GetInstance().clockInData.applicants - ClockInManager.GetInstance().clockInData.punch);
+            int index = Constant.GetIndex(weights);
+            // GetIndex returns a position in weights, so adding 1 maps position 0 and 1 onto stage
             // values starting at 1.
             info.clockInStage = 1 + index;
         }

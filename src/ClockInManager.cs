@@ -56,12 +56,12 @@ public class ClockInManager
         int count = Math.Min(Math.Max(clockInData.applicants, 0), MAX_NAME_COUNT);
         for (int i = 0; i < count; i++)
         {
-            ClockInName value = new ClockInName();
-            value.clockInname = SURNAMES[UnityEngine.Random.Range(0, SURNAMES.Length)] + "**";
-            value.clockInStage = isEnroll ? (int)ClockState.Enroll : (int)ClockState.SClockIn;
+            ClockInName entry = new ClockInName();
+            entry.clockInname = SURNAMES[UnityEngine.Random.Range(0, SURNAMES.Length)] + "**";
+            entry.clockInStage = isEnroll ? (int)ClockState.Enroll : (int)ClockState.SClockIn;
             //打卡时段内的随机时间
-            value.clockInTime = string.Format("{0}:{1}", UnityEngine.Random.Range(SECTION_START_HOUR, SECTION_END_HOUR), UnityEngine.Random.Range(0, 60));
-            nameList.Add(value);
+            entry.clockInTime = string.Format("{0}:{1}", UnityEngine.Random.Range(SECTION_START_HOUR, SECTION_END_HOUR), UnityEngine.Random.Range(0, 60));
+            nameList.Add(entry);
         }
     }
 
@@ -84,21 +84,21 @@ public class ClockInManager
     /// <summary>
     /// 把玩家自己加进弹幕名单。ClockInUI 传入的阶段是按钮状态(报名成功、打卡成功),这里换成弹幕阶段。
     /// </summary>
-    public void AddClockInName(ClockInName value)
+    public void AddClockInName(ClockInName entry)
     {
-        if (value == null)
+        if (entry == null)
         {
             return;
         }
-        if (value.clockInStage == (int)ClockInBtnType.EnrollSucc)
+        if (entry.clockInStage == (int)ClockInBtnType.EnrollSucc)
         {
-            value.clockInStage = (int)ClockState.Enroll;
+            entry.clockInStage = (int)ClockState.Enroll;
         }
-        else if (value.clockInStage == (int)ClockInBtnType.clockInSucc)
+        else if (entry.clockInStage == (int)ClockInBtnType.clockInSucc)
         {
-            value.clockInStage = (int)ClockState.SClockIn;
+            entry.clockInStage = (int)ClockState.SClockIn;
         }
-        nameList.Add(value);
+        nameList.Add(entry);
     }
 
     /// <summary>

@@ -33,8 +33,8 @@ public class ClockInUI : MonoBehaviour
     /// <summary>
     /// Banner start slots for the enroll view, two rows; the check-in view uses three rows.
     /// </summary>
-    Vector2[] VectorArr2 = new Vector2[] { new Vector2(900, 80), new Vector2(900, -80) };
-    Vector2[] VectorArr3 = new Vector2[] { new Vector2(900, 161), new Vector2(900, 0), new Vector2(900, -161) };
+    Vector2[] enrollSlots = new Vector2[] { new Vector2(900, 80), new Vector2(900, -80) };
+    Vector2[] clockInSlots = new Vector2[] { new Vector2(900, 161), new Vector2(900, 0), new Vector2(900, -161) };
     int index;
     public Sprite notSuccSp;
     public Sprite successSp;
@@ -198,18 +198,18 @@ public class ClockInUI : MonoBehaviour
                 return;
             }
         }
-        JSONObject obj = new JSONObject();
-        obj.AddField("pos", "clockIn");
+        JSONObject adParams = new JSONObject();
+        adParams.AddField("pos", "clockIn");
         // The check-in request is only sent from the ad success callback, so the ad must complete
         // first.
-        MySentManager.GetInstance().ADVideo(obj, CallBackClockInSuccess, (string error)=> { GameCtrl.GetInstance().OpenToastUI(error, ""); });
+        MySentManager.GetInstance().ADVideo(adParams, CallBackClockInSuccess, (string error)=> { GameCtrl.GetInstance().OpenToastUI(error, ""); });
         MySentManager.GetInstance().reportAppLog("clockIn");
     }
 
     /// <summary>
     /// 广告回调,请求打卡
     /// </summary>
-    private void CallBackClockInSuccess(JSONObject obj)
+    private void CallBackClockInSuccess(JSONObject adResult)
     {
         JSONObject sendJson = new JSONObject();
         sendJson.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
@@ -250,27 +250,27 @@ public class ClockInUI : MonoBehaviour
     {
         while (index < ClockInManager.GetInstance().nameList.Count)
         {
-            GameObject obj = null;
+            GameObject banner = null;
             if (ClockInManager.GetInstance().clockInData.status == (int)ClockInBtnType.EnrollNoSucc || ClockInManager.GetInstance().clockInData.status == (int)ClockInBtnType.EnrollSucc)
             {
                 // The slot cycles through the rows, e.g. with three slots index 4 uses the middle
                 // row.
-                obj = ObjectPool.instance.GetObject(barrageItem, VectorArr2[index % VectorArr2.Length], new Quaternion(0, 0, 0, 0), enrollParent.transform);
-                obj.transform.parent = enrollParent.transform;
-                obj.transform.localPosition = VectorArr2[index % VectorArr2.Length];
+                banner = ObjectPool.instance.GetObject(barrageItem, enrollSlots[index % enrollSlots.Length], new Quaternion(0, 0, 0, 0), enrollParent.transform);
+                banner.transform.parent = enrollParent.transform;
+                banner.transform.localPosition = enrollSlots[index % enrollSlots.Length];
             }            
             else if(ClockInManager.GetInstance().clockInData.status == (int)ClockInBtnType.clockInNoSucc || ClockInManager.GetInstance().clockInData.status == (int)ClockInBtnType.clockInSucc)
             {
-                obj = ObjectPool.instance.GetObject(barrageItem, VectorArr3[index % VectorArr3.Length], new Quaternion(0, 0, 0, 0), clockInParent.transform);
-                obj.transform.parent = clockInParent.transform;
-                obj.transform.localPosition = VectorArr3[index % VectorArr3.Length];
+                banner = ObjectPool.instance.GetObject(barrageItem, clockInSlots[index % clockInSlots.Length], new Quaternion(0, 0, 0, 0), clockInParent.transform);
+                banner.transform.parent = clockInParent.transform;
+                banner.transform.localPosition = clockInSlots[index % clockInSlots.Length];
             }
-            // If status matches none of the four values obj stays null and this line throws.
-            obj.GetComponent<BarrageItem>().InitData(ClockInManager.GetInstance().nameList[index]);
+            // If status matches none of the four values banner stays null and this line throws.
+            banner.GetComponent<BarrageItem>().InitData(ClockInManager.GetInstance().nameList[index]);
             // Each banner slides to x -900 over 10 seconds and then returns to the pool.
-            LeanTween.moveLocalX(obj, -900, 10).setOnComplete(()=> 
+            LeanTween.moveLocalX(banner, -900, 10).setOnComplete(()=> 
             {
-                ObjectPool.instance.PutObject(obj, 0.1f);
+                ObjectPool.instance.PutObject(banner, 0.1f);
             });
             index++;
             if (index >= ClockInManager.GetInstance().nameList.Count)
@@ -284,11 +284,11 @@ public class ClockInUI : MonoBehaviour
 
     private void AddName(int state)
     {
-        ClockInName value = new ClockInName();
-        value.clockInname = GameMain.GetInstance().GetGameData().playerInfo.nickname;
-        value.clockInStage = state;
+        ClockInName entry = new ClockInName();
+        entry.clockInname = GameMain.GetInstance().GetGameData().playerInfo.nickname;
+        entry.clockInStage = state;
         // Minutes are not zero-padded, so 9:05 is stored as 9:5.
-        value.clockInTime = string.Format("{0}:{1}", System.DateTime.Now.Hour, System.DateTime.Now.Minute);
-        ClockInManager.GetInstance().AddClockInName(value);
+        entry.clockInTime = string.Format("{0}:{1}", System.DateTime.Now.Hour, System.DateTime.Now.Minute);
+        ClockInManager.GetInstance().AddClockInName(entry);
     }
 }
