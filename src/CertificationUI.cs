@@ -60,15 +60,15 @@ public class CertificationUI : MonoBehaviour
         RequestUtils.Request("/user/verify", sendJson, VerifySuccess, (errorCode, err) => VerifyFail(err));
     }
 
-    private void VerifyFail(string obj)
+    private void VerifyFail(string msg)
     {
-        GameCtrl.GetInstance().OpenToastUI("实名认证失败：" + obj, "");
+        GameCtrl.GetInstance().OpenToastUI("实名认证失败：" + msg, "");
     }
 
     /// <summary>
     /// On success this screen closes before the ad config request and the client version check run.
     /// </summary>
-    private void VerifySuccess(JSONObject obj)
+    private void VerifySuccess(JSONObject res)
     {
         GameCtrl.GetInstance().CloseCerificationUI();
         GameMain.GetInstance().RequsetAdConf();
