@@ -15,8 +15,7 @@ public class BubbleTips : MonoBehaviour
     public void SetInfo(string title,string msg) {
         // Title and message are joined on two lines; a message that itself contains "{msg}" text
         // after the title is left as is because title is replaced first.
-        string str = bubbleStr.Replace("{title}", title).Replace("{msg}", msg);
-        infoText.text = str;
+        infoText.text = bubbleStr.Replace("{title}", title).Replace("{msg}", msg);
     }
 
     public void CloseBubbleTips() {

@@ -54,7 +54,7 @@ public class Chick : MonoBehaviour
 
 	bool IsFront()
 	{
-		Vector2 flyPos = (Vector2)transform.localPosition;
+		Vector2 flyPos = transform.localPosition;
 		var isFront = false;
 		if ((_flyTarget - flyPos).x > 0)
 		{
