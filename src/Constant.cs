@@ -311,9 +311,9 @@ public static class Constant
     /// <summary>
     /// Its default of false requests a millisecond stamp, the opposite of the GetTimeStamp default.
     /// </summary>
-    public static string GetTimeStampStr(bool bflag = false)
+    public static string GetTimeStampStr(bool inSeconds = false)
     {
-        return "?v=" + GetTimeStamp(bflag);
+        return "?v=" + GetTimeStamp(inSeconds);
     }
 
     //时间戳
@@ -332,10 +332,10 @@ public static class Constant
     /// The default true returns seconds and false returns milliseconds. Both are counted from the
     /// UTC epoch.
     /// </summary>
-    public static long GetTimeStamp(bool bflag = true)
+    public static long GetTimeStamp(bool inSeconds = true)
     {
         TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0);
-        if (bflag)
+        if (inSeconds)
             return Convert.ToInt64(ts.TotalSeconds);
 
         return Convert.ToInt64(ts.TotalMilliseconds);
