@@ -317,8 +317,8 @@ public class Egg : MonoBehaviour
             // Assumes eggs[i] sits at position i, so pos doubles as the list index.
             if (index == i)
             {
-                // Type 4 marks the slot empty in the shared config, alongside SPACE set locally.
-                GameMain.GetInstance().GetGameData().config.eggs[i].egg_type = 4;
+                // Marks the slot empty in the shared config too, alongside SPACE set locally.
+                GameMain.GetInstance().GetGameData().config.eggs[i].egg_type = (int)EnumClass.GrowState.SPACE;
                 break;
             }
         }

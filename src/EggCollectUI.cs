@@ -66,15 +66,15 @@ public class EggCollectUI : MonoBehaviour
         }
     }
     /// <summary>
-    /// growState 1 shows the gold egg panel, 0 the normal egg panel, and any other value the
-    /// rubbish panel. nickname is only read when selling on a friend's farm.
+    /// growState GOLDEGG shows the gold egg panel, NORMALEGG the normal egg panel, and any other
+    /// value the rubbish panel. nickname is only read when selling on a friend's farm.
     /// </summary>
     public void Init(UIParams param, string nickname = null)
     {
         _uiParams = param;
         nickName = nickname;
 
-        if (_uiParams.growState == 1)
+        if (_uiParams.growState == (int)EnumClass.GrowState.GOLDEGG)
         {
 
             goldEggPanel.SetActive(true);
@@ -100,7 +100,7 @@ public class EggCollectUI : MonoBehaviour
                 goldNormalGetBtn.gameObject.SetActive(true);
             });
         }
-        else if (_uiParams.growState == 0)
+        else if (_uiParams.growState == (int)EnumClass.GrowState.NORMALEGG)
         {
             normalEggPanel.SetActive(true);
             goldEggPanel.SetActive(false);

@@ -25,7 +25,7 @@ private List<FriendItem> friendList=new List<FriendItem>();
         addProFriendBtn.onClick.AddListener(OnClickAddProFriendBtn);
         addPerFriendBtn.onClick.AddListener(OnClickAddPerFriendBtn);
         withdrawBtn.onClick.AddListener(OnClickWithDrawBtn);
-        EventBus.GetInstance().AddListener("--refresh-money-count--", RefreshRedpacketText);
+        EventBus.GetInstance().AddListener(EventDef.REFRESH_MONEY_COUNT, RefreshRedpacketText);
     }
 
     private void ItemCallBack(GameObject cell, int index)
@@ -162,6 +162,6 @@ private List<FriendItem> friendList=new List<FriendItem>();
 
     private void OnDestroy()
     {
-        EventBus.GetInstance().RemoveListener("--refresh-money-count--", RefreshRedpacketText);
+        EventBus.GetInstance().RemoveListener(EventDef.REFRESH_MONEY_COUNT, RefreshRedpacketText);
     }
 }

@@ -482,12 +482,12 @@ public class GameCtrl : MonoBehaviour
     public void OpenAccelerateTipsUI(EggAccelerateRewards info)
     {
 
-        if(info.acc_tips_state == 4)
+        if(info.acc_tips_state == (int)EnumClass.ManualAccelerateTipsType.Interstitial)
         { 
             MySentManager.GetInstance().ShowInsterAd("");
             return;
         } 
-        else if(info.acc_tips_state == 0)
+        else if(info.acc_tips_state == (int)EnumClass.ManualAccelerateTipsType.NoInterface)
         {
             return;
         }
