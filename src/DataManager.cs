@@ -74,10 +74,10 @@ public class DataManager
     /// </summary>
     public static void LoadString(string str, string fileName)
     {
-        List<List<string>> temp;
-        if (all.TryGetValue(fileName, out temp))
+        List<List<string>> oldTable;
+        if (all.TryGetValue(fileName, out oldTable))
             all.Remove(fileName);
-        List<List<string>> cur = new List<List<string>>();
+        List<List<string>> table = new List<List<string>>();
         string[] lines = str.Split('\n');
         for (int i = 0; i < lines.Length; i++)
         {
@@ -88,28 +88,28 @@ public class DataManager
             {
                 eachWord.Add(words[j]);
             }
-            cur.Add(eachWord);
+            table.Add(eachWord);
         }
-        all.Add(fileName, cur);
+        all.Add(fileName, table);
     }
 
     public static void LoadAllLevelData()
     {
         CurrentLevelJoList.Clear();
-        List<List<string>> temp;
-        all.TryGetValue("levelData", out temp);
+        List<List<string>> table;
+        all.TryGetValue("levelData", out table);
         // Row 0 is the header. Reading stops at the first row whose column count differs, such as
         // a trailing blank line.
-        for (int i = 1; i < temp.Count; i++)
+        for (int i = 1; i < table.Count; i++)
         {
-            if (i > 0 && temp[i].Count != temp[0].Count)
+            if (i > 0 && table[i].Count != table[0].Count)
                 break;
             JSONObject json = new JSONObject();
-            json.AddField("id", int.Parse(temp[i][0]));
-            json.AddField("name", temp[i][1]);
-            json.AddField("res_name", temp[i][2]);
-            json.AddField("res_path", temp[i][3]);
-            json.AddField("suction", int.Parse(temp[i][4]));
+            json.AddField("id", int.Parse(table[i][0]));
+            json.AddField("name", table[i][1]);
+            json.AddField("res_name", table[i][2]);
+            json.AddField("res_path", table[i][3]);
+            json.AddField("suction", int.Parse(table[i][4]));
             json.AddField("weigh", "");
             currentLevelJoList.Add(json);
             // Entries are appended and this list is only emptied by Clear, so calling this twice
@@ -120,27 +120,27 @@ public class DataManager
 
     public static string GetErrorData(string code)
     {
-        int returnNum = 0;
-        List<List<string>> temp;
-        if (!all.TryGetValue("errorData", out temp))
+        int rowIndex = 0;
+        List<List<string>> table;
+        if (!all.TryGetValue("errorData", out table))
         {
             return null;
         }
 
-        for (int i = 1; i < temp.Count; i++)
+        for (int i = 1; i < table.Count; i++)
         {
-            if (i > 0 && temp[i].Count != temp[0].Count)
+            if (i > 0 && table[i].Count != table[0].Count)
                 break;
-            string result = temp[i][0];
-            if (code == result)
+            string rowCode = table[i][0];
+            if (code == rowCode)
             {
-                returnNum = i;
+                rowIndex = i;
                 break;
             }
         }
 
-        // An unknown code leaves returnNum at 0, which returns the header row's third column.
-        return temp[returnNum][2];
+        // An unknown code leaves rowIndex at 0, which returns the header row's third column.
+        return table[rowIndex][2];
     }
 
     public static string GetABName(int index)
