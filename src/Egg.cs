@@ -84,9 +84,9 @@ public class Egg : MonoBehaviour
     /// <summary>
     /// Eggs reuse the supplied server JSON; red packets and rubbish are handled as in a click.
     /// </summary>
-    public void Sell(JSONObject json, string str = null)
+    public void Sell(JSONObject json, string nickname = null)
     {
-        nickName = str;
+        nickName = nickname;
         if (GROW_STATE == EnumClass.GrowState.NORMALEGG || GROW_STATE == EnumClass.GrowState.GOLDEGG)
         {
             UIParams p = SetEggCollectParam(json);
@@ -191,9 +191,9 @@ public class Egg : MonoBehaviour
         {
             p.growState = fItem.egg_type;
         }
-        p._closeHandler = ((AppleCollectUICloseType rt, JSONObject treeJo) =>
+        p._closeHandler = ((AppleCollectUICloseType closeType, JSONObject treeJo) =>
         {
-            Debug.Log("---------------------OpenAppleCollectUI succ " + rt + " treeJo  " + treeJo);
+            Debug.Log("---------------------OpenAppleCollectUI succ " + closeType + " treeJo  " + treeJo);
             // Reward text comes from "reward" when present, else from "sold_packet".
             if (treeJo.HasField("reward"))
             {
@@ -220,7 +220,7 @@ public class Egg : MonoBehaviour
         UIParams p = Params.GetParamsInstance();
         p.pos = fItem.pos;
         p.growState = fItem.egg_type;
-        p._closeHandler = ((AppleCollectUICloseType rt, JSONObject treeJo) =>
+        p._closeHandler = ((AppleCollectUICloseType closeType, JSONObject treeJo) =>
         {
             RefreshEggPosState(p.pos);
             GameMain.GetInstance().RefreshAllUI();
@@ -233,26 +233,26 @@ public class Egg : MonoBehaviour
     /// <summary>
     /// 初始化蛋的类型
     /// </summary>
-    /// <param name="fi">Fi.</param>
-    public void InitData(GameData.EggItem fi)
+    /// <param name="eggItem">Egg item.</param>
+    public void InitData(GameData.EggItem eggItem)
     {
-        fItem = fi;
+        fItem = eggItem;
         // egg_type is cast straight to the enum and also indexes eggSpriteArray, so the list must
         // follow enum order.
-        GROW_STATE = (EnumClass.GrowState)fi.egg_type;
+        GROW_STATE = (EnumClass.GrowState)eggItem.egg_type;
         ChangeState(GROW_STATE);
     }
     /// <summary>
     /// 改变蛋的状态
     /// </summary>
-    /// <param name="gs">Gs.</param>
-    public void ChangeState(EnumClass.GrowState gs)
+    /// <param name="growState">Grow state.</param>
+    public void ChangeState(EnumClass.GrowState growState)
     {
         gameObject.SetActive(true);
-        if (gs != EnumClass.GrowState.SPACE)
+        if (growState != EnumClass.GrowState.SPACE)
         {
             imageEgg.gameObject.SetActive(true);
-            if (gs == EnumClass.GrowState.GOLDEGG || gs == EnumClass.GrowState.NORMALEGG)
+            if (growState == EnumClass.GrowState.GOLDEGG || growState == EnumClass.GrowState.NORMALEGG)
             {
                 ShowEffect();
             }
@@ -260,17 +260,17 @@ public class Egg : MonoBehaviour
             {
                 ClearEffect();
             }
-            if (gs == EnumClass.GrowState.REDPACKET && GameMain.GetInstance().isApprove)
+            if (growState == EnumClass.GrowState.REDPACKET && GameMain.GetInstance().isApprove)
             {
                 imageEgg.sprite = eggSpriteArray[(int)EnumClass.GrowState.NORMALEGG];
             }
             else
             {
-                imageEgg.sprite = eggSpriteArray[(int)gs];
+                imageEgg.sprite = eggSpriteArray[(int)growState];
             }
             imageEgg.SetNativeSize();
             // Only gold and normal eggs join the ripe list that shows the large halo.
-            if (gs != EnumClass.GrowState.RUBBISH && gs != EnumClass.GrowState.REDPACKET)
+            if (growState != EnumClass.GrowState.RUBBISH && growState != EnumClass.GrowState.REDPACKET)
                 GameMain.GetInstance().AddRipeEggList(this);//添加展示大光环
         }
         else

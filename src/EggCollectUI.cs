@@ -320,11 +320,11 @@ public class EggCollectUI : MonoBehaviour
         }
         // is_ad is sent as true only on this path. The other sell paths reset it to false first.
         isPlayVideo = true;
-        JSONObject tbp = new JSONObject();
-        tbp.AddField("pos", "multipleget");
+        JSONObject adParams = new JSONObject();
+        adParams.AddField("pos", "multipleget");
         // The request is sent only after the advert callback succeeds. If the advert fails,
         // nothing happens and the popup stays open.
-        MySentManager.GetInstance().ADVideo(tbp, (res) =>
+        MySentManager.GetInstance().ADVideo(adParams, (res) =>
         {
             MultipleGetSuccess(res);
         }, (err) =>
@@ -337,34 +337,34 @@ public class EggCollectUI : MonoBehaviour
     /// the own farm, the close handler receives the advert result, with sold_packet and
     /// egg_gain_rate_times copied in only when both are in the reply.
     /// </summary>
-    private void MultipleGetSuccess(JSONObject json)
+    private void MultipleGetSuccess(JSONObject adResult)
     {
-        JSONObject js = new JSONObject();
-        js.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
-        js.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
-        js.AddField("pos", _uiParams.pos);
-        js.AddField("egg_type", _uiParams.growState);
-        js.AddField("is_ad", isPlayVideo);
-        if (json.HasField("reward"))
+        JSONObject reqData = new JSONObject();
+        reqData.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
+        reqData.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
+        reqData.AddField("pos", _uiParams.pos);
+        reqData.AddField("egg_type", _uiParams.growState);
+        reqData.AddField("is_ad", isPlayVideo);
+        if (adResult.HasField("reward"))
         {
-            js.AddField("cost", json["reward"]);
+            reqData.AddField("cost", adResult["reward"]);
         }
         if (GameMain.GetInstance().isSelfHome)
         {
-            js.AddField("ip", "192.168.1.1");
-            MySentManager.GetInstance().PostRequest("game/egg/gainsell", js, (JSONObject jo) =>
+            reqData.AddField("ip", "192.168.1.1");
+            MySentManager.GetInstance().PostRequest("game/egg/gainsell", reqData, (JSONObject jo) =>
             {
                 if (jo != null && jo["code"].ToInt() == 0)
                 {
                     if (jo["data"].HasField("sold_packet") && jo["data"].HasField("egg_gain_rate_times"))
                     {
-                        json.AddField("sold_packet", jo["data"]["sold_packet"]);
-                        json.AddField("egg_gain_rate_times", jo["data"]["egg_gain_rate_times"]);
+                        adResult.AddField("sold_packet", jo["data"]["sold_packet"]);
+                        adResult.AddField("egg_gain_rate_times", jo["data"]["egg_gain_rate_times"]);
                     }
 
                     Debug.Log("---------------------egg_GAINSELL- jo " + jo);
                     GameCtrl.GetInstance().CloseEggCollectUI();
-                    _uiParams._closeHandler(AppleCollectUICloseType.sellSuccess, json);
+                    _uiParams._closeHandler(AppleCollectUICloseType.sellSuccess, adResult);
                     if (!Convert.ToBoolean(TDManager.GetInstance().isParttakeGoldEgg))
                     {
                         TDManager.GetInstance().isParttakeGoldEgg = 1;
@@ -390,8 +390,8 @@ public class EggCollectUI : MonoBehaviour
         }
         else
         {
-            js.AddField("nickname", nickName);
-            MySentManager.GetInstance().PostRequest("game/egg/stealsell", js, (JSONObject jo) =>
+            reqData.AddField("nickname", nickName);
+            MySentManager.GetInstance().PostRequest("game/egg/stealsell", reqData, (JSONObject jo) =>
             {
                 if (jo["code"].ToInt() == 0)
                 {
@@ -432,9 +432,9 @@ public class EggCollectUI : MonoBehaviour
     /// </summary>
     void OnClickNowCleanRubbishBtn()
     {
-        JSONObject tbp = new JSONObject();
-        tbp.AddField("pos", "cleanrubbish");
-        MySentManager.GetInstance().ADVideo(tbp, (res) =>
+        JSONObject adParams = new JSONObject();
+        adParams.AddField("pos", "cleanrubbish");
+        MySentManager.GetInstance().ADVideo(adParams, (res) =>
         {
             Debug.Log("---------- OnClickedWeedingADVideo");
             CleanRubbishSuccess();
