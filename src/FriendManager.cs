@@ -24,10 +24,10 @@ public class FriendManager
 
     void OnRefreshFriendData(object obj)
     {
-        JSONObject js = new JSONObject();
-        js.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
-        js.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
-        MySentManager.GetInstance().PostRequest("game/egg/friends", js, (JSONObject res) =>
+        JSONObject reqData = new JSONObject();
+        reqData.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
+        reqData.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
+        MySentManager.GetInstance().PostRequest("game/egg/friends", reqData, (JSONObject res) =>
         {
             InitFriend(res);
         }, null);
@@ -130,24 +130,24 @@ public class FriendManager
 
     public void RemoveFriend(string nickname)
     {
-        FriendInfo f = GetFriendInfo(nickname);
-        if (f != null)
+        FriendInfo friend = GetFriendInfo(nickname);
+        if (friend != null)
         {
-            friendList.Remove(f);
+            friendList.Remove(friend);
         }
     }
     private FriendInfo GetFriendInfo(string nickname)
     {
-        FriendInfo f = null;
+        FriendInfo friend = null;
         for (int i=0;i< friendList.Count;i++)
         {
             if(friendList[i].nickname==nickname)
             {
-                f = friendList[i];
+                friend = friendList[i];
                 break;
             }
         }
-        return f;
+        return friend;
     }
     /// <summary>
     /// Returns 0 when the nickname is not found, which is the same as a match at the first index.
@@ -172,24 +172,24 @@ public class FriendManager
     /// </summary>
     public FriendInfo GetNextFriendInfo(string nickname)
     {
-        FriendInfo f = null;
+        FriendInfo nextFriend = null;
         for (int i = 0; i < friendList.Count; i++)
         {
             if (friendList[i].nickname == nickname)
             {
                 if (i + 1 < friendList.Count)
                 {
-                    f = friendList[i + 1];
+                    nextFriend = friendList[i + 1];
 
                 }
                 else
                 {
-                    f = friendList[0];
+                    nextFriend = friendList[0];
                 }
                 break;
             }
         }
-        return f;
+        return nextFriend;
     }
 
     public void UpdateFriendEggs(JSONObject json)

@@ -18,7 +18,7 @@ public class FriendUI : MonoBehaviour
 
     public Image moneyIcon;
     public Text moneyText;
-private List<FriendItem> friendList=new List<FriendItem>();
+private List<FriendItem> friendItemList=new List<FriendItem>();
     // Start is called before the first frame update
     void Start()
     {
@@ -72,10 +72,10 @@ private List<FriendItem> friendList=new List<FriendItem>();
             MySentManager.GetInstance().reportAppLog("parttake_addFriend");
         }
 
-        JSONObject tbp = new JSONObject();
-        tbp.AddField("pos", "addprofriend");
+        JSONObject adParams = new JSONObject();
+        adParams.AddField("pos", "addprofriend");
         
-        MySentManager.GetInstance().ADVideo(tbp,(res)=> {
+        MySentManager.GetInstance().ADVideo(adParams,(res)=> {
             AddProPlayVideoSuccess();
         },(err)=> {
             GameCtrl.GetInstance().OpenToastUI(err, "");
@@ -128,16 +128,16 @@ private List<FriendItem> friendList=new List<FriendItem>();
         List<FriendInfo> friends = FriendManager.GetInstance().FriendList;
         for (int i = 0; i < friends.Count; i++)
         {
-            if (i + 1 > friendList.Count)
+            if (i + 1 > friendItemList.Count)
             {
                 FriendItem item = Instantiate(friendItem, content);
                 item.InitfFriendItem(friends[i], this);
-                friendList.Add(item);
+                friendItemList.Add(item);
             }
             else
             {
-                friendList[i].gameObject.SetActive(true);
-                friendList[i].InitfFriendItem(friends[i], this);
+                friendItemList[i].gameObject.SetActive(true);
+                friendItemList[i].InitfFriendItem(friends[i], this);
             }
         }
         moneyText.text = GameMain.GetInstance().GetGameData().config.total_packet.ToString();
@@ -154,9 +154,9 @@ private List<FriendItem> friendList=new List<FriendItem>();
 
     void HideFriendItem()
     {
-        for (int j = 0; j < friendList.Count; j++)
+        for (int j = 0; j < friendItemList.Count; j++)
         {
-            friendList[j].gameObject.SetActive(false);
+            friendItemList[j].gameObject.SetActive(false);
         }
     }
 
