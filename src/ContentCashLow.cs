@@ -169,9 +169,9 @@ public class ContentCashLow : MonoBehaviour
                 LeanTween.delayedCall(1f, ()=>
                 {
                     GameMain.GetInstance().GetGameData().gameConfig.sign_config.is_withdraw = 1;
-                    var cashData2 = CashDataManager.GetInstance().GetCashData();
+                    var cashData = CashDataManager.GetInstance().GetCashData();
                     if (gameObject.activeInHierarchy)
-                        OnLoadCashDataSuccess(cashData2);
+                        OnLoadCashDataSuccess(cashData);
                 });
             }
         }, (int errorCode, string err) => {

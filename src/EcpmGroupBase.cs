@@ -180,8 +180,8 @@ public class EcpmGroupBase
     /// </summary>
     public void updateRequestNum()
     {
-        int num = SharedPreUtils.GetInstance().getInt(getLocalRequestNumKey(), 0);
-        SharedPreUtils.GetInstance().putInt(getLocalRequestNumKey(), num + 1);
+        int requestNum = SharedPreUtils.GetInstance().getInt(getLocalRequestNumKey(), 0);
+        SharedPreUtils.GetInstance().putInt(getLocalRequestNumKey(), requestNum + 1);
     }
 
     /// <summary>

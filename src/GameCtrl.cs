@@ -588,7 +588,7 @@ public class GameCtrl : MonoBehaviour
     /// the normal popup and the third shows the grateful one and resets the counter to 0. In
     /// approve mode nothing is shown and the counter does not move.
     /// </summary>
-    public void OpenRedPacketUI(UIParams cyp = null, EnumClass.GrowState growState = EnumClass.GrowState.SPACE, String nickName = null)
+    public void OpenRedPacketUI(UIParams uiParams = null, EnumClass.GrowState growState = EnumClass.GrowState.SPACE, String nickName = null)
     {
         if (!GameMain.GetInstance().isApprove)
         {
@@ -599,13 +599,13 @@ public class GameCtrl : MonoBehaviour
             && !Constant.IsCommon_xxxxx())
             {
                 redpacketGratefulUI.gameObject.SetActive(true);
-                redpacketGratefulUI.GetComponent<RedPackeGratefulUI>().InitData(cyp);
+                redpacketGratefulUI.GetComponent<RedPackeGratefulUI>().InitData(uiParams);
                 GameMain.GetInstance().curRedPacketValue = 0;
             }
             else
             {
                 redPacketUI.gameObject.SetActive(true);
-                redPacketUI.InitData(cyp, nickName);
+                redPacketUI.InitData(uiParams, nickName);
             }
         }
 
@@ -743,9 +743,9 @@ public class GameCtrl : MonoBehaviour
         return loadingUI.transform.GetComponentInChildren<Scrollbar>().size;
     }
 
-    public void SetLoadingProgress(float p)
+    public void SetLoadingProgress(float progress)
     {
-        loadingUI.transform.GetComponentInChildren<Scrollbar>().size = p;
+        loadingUI.transform.GetComponentInChildren<Scrollbar>().size = progress;
     }
 
     public void OpenLuckyTurntableUI()
@@ -886,14 +886,14 @@ public class GameCtrl : MonoBehaviour
     /// The toast passes itself in here. Unlike the replacement above, this destroy is deferred to
     /// the end of the frame.
     /// </summary>
-    public void CloseToastUI(GameObject obj)
+    public void CloseToastUI(GameObject toast)
     {
-        Destroy(obj);
+        Destroy(toast);
     }
 
-    public void OpenReceiveCompleteUI(string jo, bool isSpecial = false)
+    public void OpenReceiveCompleteUI(string price, bool isSpecial = false)
     {
-        receiveCompleteUI.GetComponent<ReceiveCompleteUI>().Init(jo, isSpecial);
+        receiveCompleteUI.GetComponent<ReceiveCompleteUI>().Init(price, isSpecial);
         receiveCompleteUI.SetActive(true);
     }
 
@@ -991,11 +991,11 @@ public class GameCtrl : MonoBehaviour
         accelerateUI.gameObject.SetActive(false);
     }
 
-    public void OpenEggCollectUI(UIParams _p = null, String nickName = null)
+    public void OpenEggCollectUI(UIParams uiParams = null, String nickName = null)
     {
 
         Debug.Log("--------------OpenEggCollectUI collectNum ");
-        eggCollectUI.GetComponent<EggCollectUI>().Init(_p, nickName);
+        eggCollectUI.GetComponent<EggCollectUI>().Init(uiParams, nickName);
         eggCollectUI.SetActive(true);
     }
 
@@ -1087,10 +1087,10 @@ public class GameCtrl : MonoBehaviour
         /// </summary>
         public static Boolean InvokeKeyAndRemove(String key, String data = null)
         {
-            GameCtrl.Handlers temp;
-            if (GameCtrl.GetInstance().eventDictionary.TryGetValue(key, out temp))
+            GameCtrl.Handlers handlers;
+            if (GameCtrl.GetInstance().eventDictionary.TryGetValue(key, out handlers))
             {
-                temp.Invoke(data);
+                handlers.Invoke(data);
                 GameCtrl.GetInstance().eventDictionary.Remove(key);
                 return true;
             }
@@ -1104,10 +1104,10 @@ public class GameCtrl : MonoBehaviour
         /// </summary>
         public static void InvokeKey(String key, String data = null)
         {
-            GameCtrl.Handlers temp;
-            if (GameCtrl.GetInstance().eventDictionary.TryGetValue(key, out temp))
+            GameCtrl.Handlers handlers;
+            if (GameCtrl.GetInstance().eventDictionary.TryGetValue(key, out handlers))
             {
-                temp.Invoke(data);
+                handlers.Invoke(data);
             }
         }
 
@@ -1122,11 +1122,11 @@ public class GameCtrl : MonoBehaviour
         /// ignored rather than replacing the old ones. Dictionary.Add would throw on a duplicate
         /// key, so the early return is also what keeps this call from failing.
         /// </summary>
-        public static void AddStaticListener(String tempKey, System.Action<String> successCb, System.Action<String> failCb = null, JSONObject data = null)
+        public static void AddStaticListener(String key, System.Action<String> successCb, System.Action<String> failCb = null, JSONObject data = null)
         {
 
             GameCtrl.Handlers handlers;
-            if (GameCtrl.GetInstance().eventDictionary.TryGetValue(tempKey, out handlers))
+            if (GameCtrl.GetInstance().eventDictionary.TryGetValue(key, out handlers))
             {
                 return;
             }
@@ -1143,11 +1143,11 @@ public class GameCtrl : MonoBehaviour
                 }
             }
 
-            handlers.key = tempKey;
+            handlers.key = key;
             handlers.successCallback = successCb;
             handlers.failCallback = failCb;
 
-            GameCtrl.GetInstance().eventDictionary.Add(tempKey, handlers);
+            GameCtrl.GetInstance().eventDictionary.Add(key, handlers);
         }
     }
 }
