@@ -285,11 +285,11 @@ public class GameMain : MonoBehaviour
     /// and registers the chat login listener. Unverified players go to certification; verified ones
     /// request ad settings and the version check in parallel. Any other code reloads the scene.
     /// </summary>
-    private void OnCallBackVisitSuccess(JSONObject obj)
+    private void OnCallBackVisitSuccess(JSONObject reply)
     {
-        if (obj.HasField("code") && obj["code"].ToInt() == 0)
+        if (reply.HasField("code") && reply["code"].ToInt() == 0)
         {
-            gameData.playerInfo = JsonUtility.FromJson<GameData.PlayerInfo>(obj["data"].ToString());
+            gameData.playerInfo = JsonUtility.FromJson<GameData.PlayerInfo>(reply["data"].ToString());
             EventBus.GetInstance().Emit("--refresh-age-img--", null);
             TDManager.GetInstance();
             if (isApprove)
@@ -318,14 +318,14 @@ public class GameMain : MonoBehaviour
         }
     }
 
-    private void OnWXLoginSuccess(object p)
+    private void OnWXLoginSuccess(object loginEvent)
     {
         PlayerPrefs.SetInt("IsBindWx", 1);
         if (GameCtrl.GetInstance().wXLoadingUI.gameObject.activeSelf)
         {
             GameCtrl.GetInstance().CloseWXLoadingUI();
         }
-        BindWx((JSONObject)p);
+        BindWx((JSONObject)loginEvent);
     }
 
     /// <summary>
@@ -356,7 +356,7 @@ public class GameMain : MonoBehaviour
         MySentManager.GetInstance().PostRequest("user/wx/bind", postData, AdConf, BingWxFail);
     }
 
-    private void BingWxFail(string obj)
+    private void BingWxFail(string error)
     {
         GameCtrl.GetInstance().OpenToastUI("微信登录失败!!!", "");
     }
@@ -383,12 +383,12 @@ public class GameMain : MonoBehaviour
     /// AdConf, and an unbound one is shown the chat login screen, whose success event leads to
     /// BindWx.
     /// </summary>
-    private void OnClientVersionCallBack(JSONObject obj)
+    private void OnClientVersionCallBack(JSONObject reply)
     {
         // Replace strips the quote marks that the JSONObject ToString leaves around string values.
-        if (Constant.IsUpdate(obj["data"]["version_name"].ToString(), obj["data"]["app_version_code"].ToString()))
+        if (Constant.IsUpdate(reply["data"]["version_name"].ToString(), reply["data"]["app_version_code"].ToString()))
         {
-            CoerceUpdate.DownLoadApkUrl = obj["data"]["download_url"].ToString().Replace("\"", "");
+            CoerceUpdate.DownLoadApkUrl = reply["data"]["download_url"].ToString().Replace("\"", "");
             GameCtrl.GetInstance().OpenVersionUpdateUI();
         }
         else
@@ -413,11 +413,11 @@ public class GameMain : MonoBehaviour
     /// code-0 reply replaces playerInfo. The loading bar runs for 5s until SetAndroidConfig cancels
     /// it and finishes it in 0.4s.
     /// </summary>
-    public void AdConf(JSONObject obj = null)
+    public void AdConf(JSONObject reply = null)
     {
-        if (obj != null && obj.HasField("code") && obj["code"].ToInt() == 0)
+        if (reply != null && reply.HasField("code") && reply["code"].ToInt() == 0)
         {
-            gameData.playerInfo = JsonUtility.FromJson<GameData.PlayerInfo>(obj["data"].ToString());
+            gameData.playerInfo = JsonUtility.FromJson<GameData.PlayerInfo>(reply["data"].ToString());
         }
         GameCtrl.GetInstance().OpenLoadingUI();
         LeanTween.value(GameCtrl.GetInstance().loadingUI, 0f, 1f, 5f).setOnUpdate((float val) => { GameCtrl.GetInstance().SetLoadingProgress(val); });
@@ -459,10 +459,10 @@ public class GameMain : MonoBehaviour
             });
     }
 
-    private void OnAdConfSuccess(JSONObject obj)
+    private void OnAdConfSuccess(JSONObject reply)
     {
         AdSettings tmpSetting =
-            JsonUtility.FromJson<AdSettings>(obj["data"].ToString());
+            JsonUtility.FromJson<AdSettings>(reply["data"].ToString());
         ADManager.GetInstance().SetAdSetting(tmpSetting);
     }
 
@@ -494,13 +494,13 @@ public class GameMain : MonoBehaviour
             });
     }
 
-    private void LoadEggsConfigSuccessCallBack(JSONObject obj)
+    private void LoadEggsConfigSuccessCallBack(JSONObject reply)
     {
-        if (obj.HasField("code") && obj["code"].ToInt() == 0)
+        if (reply.HasField("code") && reply["code"].ToInt() == 0)
         {
             // The red packet counter starts a fresh cycle of grateful_config.interval, and the
             // wind-fall timer is rearmed now that gameConfig exists.
-            gameData.gameConfig = JsonUtility.FromJson<GameData.GameConfig>(obj["data"].ToString());
+            gameData.gameConfig = JsonUtility.FromJson<GameData.GameConfig>(reply["data"].ToString());
             redPacketValue = gameData.gameConfig.grateful_config.interval;
             curRedPacketValue = 0;
             GameCtrl.GetInstance().mainUI.GetComponent<MainUI>().ShowOrHideReceiveBtn();
@@ -513,11 +513,11 @@ public class GameMain : MonoBehaviour
         }
     }
 
-    private void LoadGuideConfigSuccess(JSONObject obj)
+    private void LoadGuideConfigSuccess(JSONObject reply)
     {
-        if (obj.HasField("code") && obj["code"].ToInt() == 0)
+        if (reply.HasField("code") && reply["code"].ToInt() == 0)
         {
-            gameData.guideInfo = JsonUtility.FromJson<GameData.GuideInfo>(obj["data"].ToString());
+            gameData.guideInfo = JsonUtility.FromJson<GameData.GuideInfo>(reply["data"].ToString());
             isCompleteNoviceGuide = GetGameData().guideInfo.is_tutorial;
             // Players who finished the guide fetch live egg data; new players get the bundled
             // eggData1 so the tutorial runs without a server egg state.
@@ -533,8 +533,8 @@ public class GameMain : MonoBehaviour
                 accelerateLayEggObj.SetActive(true);
                 eggArrObj.SetActive(false);
                 //获取一套内置的蛋数据
-                JSONObject jsonObject = new JSONObject(Resources.Load<TextAsset>("Data/eggData1").text);
-                gameData.config = JsonUtility.FromJson<GameData.Config>(jsonObject["data"].ToString());
+                JSONObject bundledEggData = new JSONObject(Resources.Load<TextAsset>("Data/eggData1").text);
+                gameData.config = JsonUtility.FromJson<GameData.Config>(bundledEggData["data"].ToString());
                 RefreshGameData();
             }
         }
@@ -641,12 +641,12 @@ public class GameMain : MonoBehaviour
             });
     }
 
-    private void SentUserPacketSuccess(JSONObject obj)
+    private void SentUserPacketSuccess(JSONObject reply)
     {
         // A null reply shows the toast, which schedules another fetch 2s later.
-        if (obj != null)
+        if (reply != null)
         {
-            GameMain.GetInstance().GetGameData().config.total_packet = obj["data"]["packet"].ToInt() ;
+            GameMain.GetInstance().GetGameData().config.total_packet = reply["data"]["packet"].ToInt() ;
             redPacketText.text = GameMain.GetInstance().GetGameData().config.total_packet.ToString();
         }
         else
@@ -795,16 +795,16 @@ public class GameMain : MonoBehaviour
     /// </summary>
     public bool isAllSpace()
     {
-        bool isS = true;
+        bool allEmpty = true;
         for (int i = 0; i < gameData.config.eggs.Count; i++)
         {
-            if (gameData.config.eggs[i].egg_type != 4)
+            if (gameData.config.eggs[i].egg_type != (int)EnumClass.GrowState.SPACE)
             {
-                isS = false;
+                allEmpty = false;
                 break;
             }
         }
-        return isS;
+        return allEmpty;
     }
 
     /// <summary>
@@ -860,19 +860,19 @@ public class GameMain : MonoBehaviour
             // Re-checked on every tween step so the withdraw hint appears as soon as the animated
             // total crosses 3000.
             GuideWithDrawBtn();
-        }, (float)(lastNum), (float)resultNum, jumpTime).setOnComplete(() =>
+        }, (float)lastNum, (float)resultNum, jumpTime).setOnComplete(() =>
         {
             if (onComplete != null)
                 onComplete();
         });
 
-        Vector3 tempV = tempText.transform.localPosition;
+        Vector3 restPos = tempText.transform.localPosition;
         // The rest position is forced to y = 0, and the text is put back there when the bobbing
         // completes.
-        tempV.y = 0;
-        tempText.gameObject.LeanMoveLocalY(tempV.y + 8, jumpTime / jumpNum).setRepeat(jumpNum).setOnComplete(() =>
+        restPos.y = 0;
+        tempText.gameObject.LeanMoveLocalY(restPos.y + 8, jumpTime / jumpNum).setRepeat(jumpNum).setOnComplete(() =>
         {
-            tempText.transform.localPosition = tempV;
+            tempText.transform.localPosition = restPos;
         });
     }
 
@@ -1193,7 +1193,7 @@ public class GameMain : MonoBehaviour
     /// </summary>
     private bool isCanShow()
     {
-        bool isCanShow = true;
+        bool canShow = true;
         if (GameCtrl.GetInstance().eggCollectUI.activeSelf || GameCtrl.GetInstance().luckyTurntableUI.activeSelf
             || GameCtrl.GetInstance().receiveCompleteUI.activeSelf || GameCtrl.GetInstance().redPacketUI.gameObject.activeSelf
             || HorseRaceLamp.GetInstance().isOnClickPlaying || GameCtrl.GetInstance().friendUI.gameObject.activeSelf
@@ -1201,9 +1201,9 @@ public class GameMain : MonoBehaviour
             || GameCtrl.GetInstance().clockInUI.activeSelf || GameCtrl.GetInstance().piggyBankUI.activeSelf
             || GameCtrl.GetInstance().henHouseUI.activeSelf || GameCtrl.GetInstance().redpacketGratefulUI.activeSelf)
         {
-            isCanShow = false;
+            canShow = false;
         }
-        return isCanShow;
+        return canShow;
     }
 
     /// <summary>
@@ -1270,9 +1270,9 @@ public class GameMain : MonoBehaviour
     {
         if (!isGuideCallWith && GetGameData().config.total_packet >= 3000)
         {
-            MainUI tmpUI = GameCtrl.GetInstance().mainUI.GetComponent<MainUI>();
-            guideHand.transform.parent = tmpUI.withdrawBtn.transform;
-            guideHand.transform.position = tmpUI.withdrawBtn.transform.position;
+            MainUI mainUI = GameCtrl.GetInstance().mainUI.GetComponent<MainUI>();
+            guideHand.transform.parent = mainUI.withdrawBtn.transform;
+            guideHand.transform.position = mainUI.withdrawBtn.transform.position;
             guideHand.gameObject.SetActive(true);
         }
     }
@@ -1321,8 +1321,8 @@ public class GameMain : MonoBehaviour
     {
         for (int i = 0; i < chickParent.childCount; i++)
         {
-            GameObject trans = chickParent.GetChild(i).gameObject;
-            ObjectPool.instance.PutObject(trans, 0);
+            GameObject pooledChick = chickParent.GetChild(i).gameObject;
+            ObjectPool.instance.PutObject(pooledChick, 0);
         }
     }
 
