@@ -179,33 +179,33 @@ public class HelpUI : MonoBehaviour
     /// <summary>
     /// 检查强引导
     /// </summary>
-    /// <param name="stap"></param>
-    /// <param name="m_target1"></param>
-    /// <param name="m_target2"></param>
-    public void CheckHelp(HelpState stap, GameObject m_target1 = null, GameObject m_target2 = null)
+    /// <param name="step"></param>
+    /// <param name="target1"></param>
+    /// <param name="target2"></param>
+    public void CheckHelp(HelpState step, GameObject target1 = null, GameObject target2 = null)
     {
-        Debug.Log("------------------CheckHelp stap " + stap);
-        GameObject m_target = m_target1;
+        Debug.Log("------------------CheckHelp stap " + step);
+        GameObject target = target1;
         // The step is saved before any UI opens, so even a failing step is resumed next launch.
-        HelpUI.StepNum = stap;
+        HelpUI.StepNum = step;
 
         //按步骤进行强引导
         switch (HelpUI.StepNum)
         {
-            // The first switch only picks the target; m_target1 is replaced for steps 2 to 5 and
+            // The first switch only picks the target; target1 is replaced for steps 2 to 5 and
             // unused otherwise.
             case HelpState.HelpStep2:
-                m_target = GameMain.GetInstance().accelerateVideoGuideBtn.gameObject;
+                target = GameMain.GetInstance().accelerateVideoGuideBtn.gameObject;
                 break;
             case HelpState.HelpStep3:
-                m_target = GameMain.GetInstance().eggArray[1].gameObject;
+                target = GameMain.GetInstance().eggArray[1].gameObject;
                 break;
             case HelpState.HelpStep4:
-                m_target = GameMain.GetInstance().multipleGetRewardGuideBtn.gameObject;
+                target = GameMain.GetInstance().multipleGetRewardGuideBtn.gameObject;
                 break;
 
             case HelpState.HelpStep5:
-                m_target = GameMain.GetInstance().redPacketSureGuideBtn.gameObject;
+                target = GameMain.GetInstance().redPacketSureGuideBtn.gameObject;
 
                 break;
         }
@@ -227,16 +227,16 @@ public class HelpUI : MonoBehaviour
                 hand.SetActive(true);
                 // Places the hand at the target's local bottom-right corner, e.g. a 200x100 button
                 // gives offset (100, -50) from its pivot, assuming a centered pivot.
-                float width = m_target.GetComponent<RectTransform>().sizeDelta.x;
-                float height = m_target.GetComponent<RectTransform>().sizeDelta.y;
-                Vector3 pos = m_target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
+                float width = target.GetComponent<RectTransform>().sizeDelta.x;
+                float height = target.GetComponent<RectTransform>().sizeDelta.y;
+                Vector3 pos = target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
                 hand.transform.position = pos;
                 // Every step scales to an absolute 1.2.
                 LeanTween.scale(hand, Vector3.one * 1.2f, 1.7f).setRepeat(-1);
 
                 GameCtrl.GetInstance().guideMask.SetActive(true);
 
-                GameCtrl.GetInstance().guideMask.GetComponent<Guide>().ShowHelp(2, m_target.GetComponent<Image>());
+                GameCtrl.GetInstance().guideMask.GetComponent<Guide>().ShowHelp(2, target.GetComponent<Image>());
                 break;
 
             //新手蛋
@@ -246,15 +246,15 @@ public class HelpUI : MonoBehaviour
                 OpenHelpInfoPanel(2);
                 helpInfoGroupBgBtn.gameObject.SetActive(false);
                 hand.SetActive(true);
-                width = m_target.GetComponent<RectTransform>().sizeDelta.x;
-                height = m_target.GetComponent<RectTransform>().sizeDelta.y;
-                pos = m_target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
+                width = target.GetComponent<RectTransform>().sizeDelta.x;
+                height = target.GetComponent<RectTransform>().sizeDelta.y;
+                pos = target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
                 hand.transform.position = pos;
                 LeanTween.scale(hand, Vector3.one * 1.2f, 1.7f).setRepeat(-1);
 
                 GameCtrl.GetInstance().guideMask.SetActive(true);
 
-                GameCtrl.GetInstance().guideMask.GetComponent<Guide>().ShowHelp(3, m_target.GetComponent<Image>());
+                GameCtrl.GetInstance().guideMask.GetComponent<Guide>().ShowHelp(3, target.GetComponent<Image>());
                 break;
             //三倍领取
             case HelpState.HelpStep4:
@@ -263,15 +263,15 @@ public class HelpUI : MonoBehaviour
                 OpenHelpInfoPanel(3);
                 helpInfoGroupBgBtn.gameObject.SetActive(false);
                 hand.SetActive(true);
-                width = m_target.GetComponent<RectTransform>().sizeDelta.x;
-                height = m_target.GetComponent<RectTransform>().sizeDelta.y;
-                pos = m_target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
+                width = target.GetComponent<RectTransform>().sizeDelta.x;
+                height = target.GetComponent<RectTransform>().sizeDelta.y;
+                pos = target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
                 hand.transform.position = pos;
                 LeanTween.scale(hand, Vector3.one * 1.2f, 1.7f).setRepeat(-1);
 
                 GameCtrl.GetInstance().guideMask.SetActive(true);
 
-                GameCtrl.GetInstance().guideMask.GetComponent<Guide>().ShowHelp(4, m_target.GetComponent<Image>());
+                GameCtrl.GetInstance().guideMask.GetComponent<Guide>().ShowHelp(4, target.GetComponent<Image>());
                 break;
             //红包提现
             case HelpState.HelpStep5:
@@ -280,16 +280,16 @@ public class HelpUI : MonoBehaviour
                 OpenHelpInfoPanel(4);
                 helpInfoGroupBgBtn.gameObject.SetActive(false);
                 hand.SetActive(true);
-                width = m_target.GetComponent<RectTransform>().sizeDelta.x;
-                height = m_target.GetComponent<RectTransform>().sizeDelta.y;
-                pos = m_target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
+                width = target.GetComponent<RectTransform>().sizeDelta.x;
+                height = target.GetComponent<RectTransform>().sizeDelta.y;
+                pos = target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
                 hand.transform.position = pos;
                 LeanTween.scale(hand, Vector3.one * 1.2f, 1.7f).setRepeat(-1);
 
                 GameCtrl.GetInstance().guideMask.SetActive(true);
 
                 // Uses the same ShowHelp id 4 as step 4.
-                GameCtrl.GetInstance().guideMask.GetComponent<Guide>().ShowHelp(4, m_target.GetComponent<Image>());
+                GameCtrl.GetInstance().guideMask.GetComponent<Guide>().ShowHelp(4, target.GetComponent<Image>());
                 break;
             case HelpState.HelpOver:
 
@@ -302,13 +302,13 @@ public class HelpUI : MonoBehaviour
                 //关闭手指
                 hand.SetActive(false);
 
-                JSONObject tutorial_finish = new JSONObject();
-                tutorial_finish.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
-                tutorial_finish.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
-                tutorial_finish.AddField("pos", GameMain.GetInstance().eggArray[1].fItem.pos);
+                JSONObject finishData = new JSONObject();
+                finishData.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
+                finishData.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
+                finishData.AddField("pos", GameMain.GetInstance().eggArray[1].fItem.pos);
                 // Completion is only recorded locally after the server answers code 0; on failure
                 // the saved step stays HelpOver and is retried next entry.
-                MySentManager.GetInstance().PostRequest("game/egg/tutorial/finish", tutorial_finish, (JSONObject jo) =>
+                MySentManager.GetInstance().PostRequest("game/egg/tutorial/finish", finishData, (JSONObject jo) =>
                 {
                     if (jo != null && jo["code"].ToInt() == 0)
                     {
