@@ -353,15 +353,15 @@ public class MainUI : MonoBehaviour
             GameCtrl.GetInstance().OpenToastUI("在线奖励今日已领取完毕！", "");
             return;
         }
-        JSONObject isparttack = new JSONObject();
-        isparttack.AddField("pos", "onlinereward");
-        MySentManager.GetInstance().ADVideo(isparttack, OnLineRewardVideoSuccess, (str) => {
+        JSONObject adParams = new JSONObject();
+        adParams.AddField("pos", "onlinereward");
+        MySentManager.GetInstance().ADVideo(adParams, OnLineRewardVideoSuccess, (str) => {
             
             Debug.Log("在线奖励广告播放未完成");
         });
     }
 
-    void OnLineRewardVideoSuccess(JSONObject json)
+    void OnLineRewardVideoSuccess(JSONObject adResult)
     {
         JSONObject jsonObj = new JSONObject();
         jsonObj.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
@@ -369,9 +369,9 @@ public class MainUI : MonoBehaviour
         jsonObj.AddField("packet_type",4);
         jsonObj.AddField("reward_times",1);
         // cost is sent only when the advert result carries a reward field.
-        if (json.HasField("reward"))
+        if (adResult.HasField("reward"))
         {
-            jsonObj.AddField("cost", json["reward"]);
+            jsonObj.AddField("cost", adResult["reward"]);
         }
         MySentManager.GetInstance().PostRequest("game/packet/reward", jsonObj, (res) => {
             if (res != null && res["code"].ToInt() == 0)
@@ -590,7 +590,7 @@ public class MainUI : MonoBehaviour
             {
                 // Each full bar removes an equal share of the grow time. For example, 3600 seconds
                 // of growth with a total of 8 removes 450 seconds.
-                accelerateTime = Mathf.RoundToInt(gameData.config.egg_grow_time / (float)AccelerateManager.GetInstance().manual_add_energy_total_value);
+                accelerateTime = Mathf.RoundToInt(gameData.config.egg_grow_time / AccelerateManager.GetInstance().manual_add_energy_total_value);
                 gameData.config.egg_now_grow_time -= accelerateTime;
                 AccelerateManager.GetInstance().SentMsg(accelerateTime);
                 GameCtrl.GetInstance().accelerateUI.RefreshGrowTime();
@@ -614,7 +614,7 @@ public class MainUI : MonoBehaviour
     {
         energyFlyObj.transform.localPosition = new Vector3(370.5f, -536.8f, 0);
         Vector3 posStart = energyFlyObj.transform.position;
-        Vector3 scaleStart= (Vector3)energyFlyObj.transform.localScale;
+        Vector3 scaleStart= energyFlyObj.transform.localScale;
       
         EffectsManager.GetInstance().MoveToAccelerateSlider(scaleStart,posStart,() => { });
         
@@ -637,7 +637,7 @@ public class MainUI : MonoBehaviour
         accelerateTime = acceleTime;
         energyFlyObj.transform.localPosition = new Vector3(370.5f, -536.8f, 0);
         Vector3 posStart = energyFlyObj.transform.position;
-        Vector3 scaleStart = (Vector3)energyFlyObj.transform.localScale;
+        Vector3 scaleStart = energyFlyObj.transform.localScale;
 
         EffectsManager.GetInstance().MoveToAccelerateSlider(scaleStart, posStart, () => { });
         Invoke("SliderRun", 1f);
@@ -744,11 +744,11 @@ public class MainUI : MonoBehaviour
     /// Called when a bubble is claimed. Each bubble keeps the index of its slot in bubbleArr, so a
     /// bubble removed near the daily cap leaves the other slots' countdowns where they are.
     /// </summary>
-    public void SetBubbleTime(RandomRewardBtn obj)
+    public void SetBubbleTime(RandomRewardBtn clickedBubble)
     {
         for (int i = 0; i < bubbleArr.Length; i++)
         {
-            if (obj== bubbleArr[i])
+            if (clickedBubble== bubbleArr[i])
             {
                 if (gameData.gameConfig.bubble_config.day_times>=gameData.gameConfig.bubble_config.used_times+ bubbleArr.Length)
                 {
