@@ -77,11 +77,11 @@ public class InviteRecordUI : MonoBehaviour
         }
 
         // 确保 content 中包含的 InviteRecordItem 个数足够
-        int nTotal = _itemCount + items.Count;
-        int nCrt = svRecord.content.transform.childCount;
-        if (nTotal > nCrt)
+        int neededCount = _itemCount + items.Count;
+        int childCount = svRecord.content.transform.childCount;
+        if (neededCount > childCount)
         {
-            int delta = nTotal - nCrt;
+            int delta = neededCount - childCount;
             for (int i = 0; i < delta; i++)
             {
                 Instantiate(prefabRecordItem, svRecord.content.transform);
@@ -114,11 +114,11 @@ public class InviteRecordUI : MonoBehaviour
     /// <summary>
     /// 获取对应级别的Tag图片
     /// </summary>
-    /// <param name="cat">关系等级 (一级朋友=1;二级朋友=2)</param>
+    /// <param name="category">关系等级 (一级朋友=1;二级朋友=2)</param>
     /// <returns></returns>
-    private Sprite GetTagSprite(int cat)
+    private Sprite GetTagSprite(int category)
     {
-        switch (cat)
+        switch (category)
         {
             case 1:
                 return spTagLevel1;
