@@ -68,10 +68,10 @@ public class InviteUI : MonoBehaviour {
     /// </summary>
     private IEnumerator RelayoutSvContent() {
         yield return new WaitForEndOfFrame();
-        var rtext = textRules.GetComponent<RectTransform>();
-        LayoutRebuilder.ForceRebuildLayoutImmediate(rtext);
-        var rsv = objSvContent.GetComponent<RectTransform>();
-        rsv.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, Mathf.Abs(rtext.offsetMax.y) + rtext.sizeDelta.y);
+        var rulesRect = textRules.GetComponent<RectTransform>();
+        LayoutRebuilder.ForceRebuildLayoutImmediate(rulesRect);
+        var contentRect = objSvContent.GetComponent<RectTransform>();
+        contentRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, Mathf.Abs(rulesRect.offsetMax.y) + rulesRect.sizeDelta.y);
     }
 
 
@@ -81,9 +81,9 @@ public class InviteUI : MonoBehaviour {
 
     private void OnClickedHelp() {
         // Before any data has loaded, the help screen gets empty strings instead of URLs.
-        var isTestdata = _data == null || _data.IsNull;
-        var avatarUrl = isTestdata ? "" : _data["avatar"].str;
-        var inviteUrl = isTestdata ? "" : _data["invite_url"].str;
+        var notLoaded = _data == null || _data.IsNull;
+        var avatarUrl = notLoaded ? "" : _data["avatar"].str;
+        var inviteUrl = notLoaded ? "" : _data["invite_url"].str;
         GameCtrl.GetInstance().OpenInviteHelpUI(avatarUrl, inviteUrl);
     }
 
@@ -94,9 +94,9 @@ public class InviteUI : MonoBehaviour {
 
     private void OnClickedInvite() {
         // Before any data has loaded, the share screen gets empty strings instead of URLs.
-        var isTestdata = _data == null || _data.IsNull;
-        var avatarUrl = isTestdata ? "" : _data["avatar"].str;
-        var shareUrl = isTestdata ? "" : _data["invite_url"].str;
+        var notLoaded = _data == null || _data.IsNull;
+        var avatarUrl = notLoaded ? "" : _data["avatar"].str;
+        var shareUrl = notLoaded ? "" : _data["invite_url"].str;
 
         GameCtrl.GetInstance().OpenShareUI(avatarUrl, shareUrl);
     }
