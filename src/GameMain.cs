@@ -353,10 +353,10 @@ public class GameMain : MonoBehaviour
         // reuses AdConf with the bind response.
         postData.RemoveField("ts");
 
-        MySentManager.GetInstance().PostRequest("user/wx/bind", postData, AdConf, BingWxFail);
+        MySentManager.GetInstance().PostRequest("user/wx/bind", postData, AdConf, BindWxFail);
     }
 
-    private void BingWxFail(string error)
+    private void BindWxFail(string error)
     {
         GameCtrl.GetInstance().OpenToastUI("微信登录失败!!!", "");
     }
