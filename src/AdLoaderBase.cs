@@ -181,7 +181,6 @@ public class AdLoaderBase
         if (groupName > 0)
         {
             int level = getEcpmLevel();
-            Dictionary<string, object> group_params = new Dictionary<string, object>();
 
             dictParams.Add(string.Format("level{0}", level), groupName + "");
             setLastEcpmGroupName(groupName);

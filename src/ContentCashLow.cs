@@ -95,7 +95,7 @@ public class ContentCashLow : MonoBehaviour
             }, (string error) =>
             {
                 GameMain.GetInstance().OpenToast();
-            }); ;
+            });
         }
         if (!MySentManager.GetInstance().IsLogin())
         {

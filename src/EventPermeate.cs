@@ -34,8 +34,6 @@ public class EventPermeate : MonoBehaviour, IPointerClickHandler, IPointerDownHa
 	{
 		List<RaycastResult> results = new List<RaycastResult>();
 		EventSystem.current.RaycastAll(data, results);
-		// Not read afterwards.
-		GameObject current = data.pointerCurrentRaycast.gameObject;
 
 		// Only the first hit equal to target1 gets the event; target2 is never checked, and
 		// nothing is sent when target1 is absent.

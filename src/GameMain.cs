@@ -1302,7 +1302,7 @@ public class GameMain : MonoBehaviour
         HideChick();//先还原上一次的鸡
         for (int i = 0; i < level; i++)
         {
-            GameObject newChick = ObjectPool.instance.GetObject(chick, GetChickArea(), new Quaternion(0, 0, 0, 0), chickParent.transform, Space.Self);
+            ObjectPool.instance.GetObject(chick, GetChickArea(), new Quaternion(0, 0, 0, 0), chickParent.transform, Space.Self);
         }
     }
 

@@ -492,7 +492,6 @@ public class MySentManager : MonoBehaviour
     public GameData.PlayerInfo GetUserInfo()
     {
 
-        JSONObject js = new JSONObject();
         return GameMain.GetInstance().GetGameData().playerInfo;
     }
 

@@ -64,7 +64,7 @@ public class PadCashLow : MonoBehaviour, IOnClickCashItem
             }, (string error) =>
             {
                 GameCtrl.GetInstance().OpenToastUI("签到未成功!!!", "");
-            }); ;
+            });
         }
     }
 
